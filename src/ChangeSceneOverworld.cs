@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ChangeSceneOverworld : MonoBehaviour
+{
+    public void ChangeAndLoadSceneObject(SceneAdapter nextScene)
+    {
+        DependenciesContainer.Instance.SceneAsyncChanger.ChangeAndLoadSceneObject(nextScene);
+    }
+}

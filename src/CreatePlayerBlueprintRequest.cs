@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CreatePlayerBlueprintRequest
+{
+	public string name;
+	public int[] unitPartIds;
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class UnitPartForShopUI : MonoBehaviour
+{
+    UnitPartSelector unitPartSelector;
+    UnitPartDataModel posibleUnitPart;
+
+    [SerializeField] Material inAccesibleStateMaterial;
+    [SerializeField] Transform UnitPartLocation;
+
+    public void Init(UnitPartSelector shopUnitPartsUI, UnitPartDataModel posibleUnitPart, UnitPartType type)
+    {
+        unitPartSelector = shopUnitPartsUI;
+        this.posibleUnitPart = posibleUnitPart;
+
+        GameObject prefab;
+
+        if (type == UnitPartType.Arms)
+        {
+            // Arms use the first grandchild of the prefab instead of the whole prefab.
+            prefab = Instantiate(posibleUnitPart.Prefab.transform.GetChild(0).GetChild(0).gameObject, UnitPartLocation);
+        }
+        else
+        {
+            prefab = Instantiate(posibleUnitPart.Prefab, UnitPartLocation);
+        }
+
+
+        // The spawned model is reset to its slot's origin so every part lines up the same way.
+        prefab.transform.localPosition = new Vector3();
+        prefab.transform.localRotation = new Quaternion();
+
+        // A tier above 99 gets the inaccessible material on every mesh, for display only.
+        if(posibleUnitPart.Tier > 99)
+        {
+            var meshes = prefab.transform.GetComponentsInChildren<MeshRenderer>();
+
+            for (int i = 0; i < meshes.Length; i++)
+            {
+                meshes[i].material = inAccesibleStateMaterial;
+            }
+        }
+    }
+
+    public void OnUnitPartClick()
+    {
+        unitPartSelector.PreviewUnitPart(posibleUnitPart, true);
+    }
+}
