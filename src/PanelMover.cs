@@ -11,6 +11,7 @@ public partial class PanelMover : MonoBehaviour
     [SerializeField] protected float speedDuration;
     [SerializeField] protected bool useDuration;
     protected bool ongoingMovement = false;
+    protected Vector3 step;
 
     #region AnimationMethods
     /// <summary>

@@ -221,7 +221,7 @@ public class PopUpHandler : MonoBehaviour
     /// <summary>
     /// Method for Message
     /// </summary>
-    public void Message(Action MessageAction, bool BackGround, string Title, string MainText)
+    public void Message(Action MessageAction, bool BackGround, string Title, string MainText = "")
     {
         // OK closes and then runs MessageAction, while cancel only closes.
         CheckPopUpDemand(BackGround, Title, MainText);

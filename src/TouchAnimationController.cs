@@ -10,6 +10,7 @@ public partial class TouchAnimationController : MonoBehaviour
     float width;
     [SerializeField] float movablespeed;
     [SerializeField] List<GameObject> movableObjectsI;
+    List<KeyValuePair<GameObject, Vector3>> movableObjects;
     [SerializeField] MeshRenderer[] meshRenderers;
     [SerializeField] bool useThisObject;
 

@@ -70,6 +70,7 @@ namespace UnityEngine
             Input.BeginFrame();
             SceneManager.Pump();
             StartPending();
+            UIInput.ProcessFrame();
             foreach (var b in LiveBehaviours()) { StartIfPending(b); SendMessage(b, "Update"); }
             RunCoroutines(false);
             foreach (var b in LiveBehaviours()) SendMessage(b, "LateUpdate");

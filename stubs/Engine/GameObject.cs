@@ -43,6 +43,8 @@ namespace UnityEngine
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
                     if (required != null && GetComponent(required) == null) AddComponent(required);
+            if (type.IsSubclassOf(typeof(Transform)) && transform.GetType() == typeof(Transform))
+                return Components[0] = transform.ReplaceWith((Transform)Activator.CreateInstance(type, true));
             Component component = AddComponentInternal(type);
             if (activeInHierarchy) EngineHost.Awaken(component);
             return component;
@@ -127,6 +129,7 @@ namespace UnityEngine
             }
             Transform from = transform, to = clone.transform;
             to.SetLocal(from.localPosition, from.localRotation, from.localScale);
+            if (from is RectTransform rect) ((RectTransform)to).sizeDelta = rect.sizeDelta;
             EngineHost.Register(clone);
             foreach (var child in from.Children)
                 child.gameObject.CloneHierarchy(map).transform.SetParent(to, false);

@@ -22,7 +22,8 @@ namespace UnityEngine
                 if (type.IsArray) return type.GetArrayRank() == 1 && Serializable(type.GetElementType());
                 if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0]);
                 if (typeof(IDictionary).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)) return false;
-                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsSerializable;
+                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsSerializable
+                    || typeof(ScriptableObject).IsAssignableFrom(type);
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
@@ -41,11 +42,26 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A reference to another asset, written as its path under Resources.</summary>
+        private sealed class AssetReferenceConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => typeof(ScriptableObject).IsAssignableFrom(objectType);
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+                => reader.Value is string path ? Resources.Load(path, objectType) : null;
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+                => writer.WriteValue(Resources.PathOf((Object)value));
+        }
+
+        private static readonly JsonConverter assetReference = new AssetReferenceConverter();
+
         private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
             ContractResolver = new UnityFieldsResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            Converters = { assetReference },
         };
 
         public static string ToJson(object obj) => ToJson(obj, false);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources, written for this project: a ScriptableObject asset is filled from
 // Resources/<name>.json beside the program (its serialized fields, as JsonUtility reads them) and cached.
+// A field that references another asset holds that asset's path, as a string.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,9 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        private static readonly Dictionary<Object, string> paths = new Dictionary<Object, string>();
+
+        internal static string PathOf(Object asset) => asset != null && paths.TryGetValue(asset, out var path) ? path : null;
 
         /// <summary>The folder the assets are read from.</summary>
         public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -23,6 +27,7 @@ namespace UnityEngine
             if (!File.Exists(file) || !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
             asset = ScriptableObject.CreateInstance(type, so => JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so));
             asset.name = Path.GetFileName(path);
+            paths[asset] = path;
             return loaded[path] = asset;
         }
 
@@ -30,6 +35,11 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
             => loaded.Values.Where(a => a != null).OfType<T>().ToArray();
 
-        internal static void Clear() => loaded.Clear();
+        internal static void Clear()
+        {
+            foreach (var asset in loaded.Values) asset.destroyed = true;
+            loaded.Clear();
+            paths.Clear();
+        }
     }
 }

@@ -17,6 +17,20 @@ namespace UnityEngine
             localPos = position; localRot = rotation; localScl = scale;
         }
 
+        /// <summary>Puts a RectTransform in this plain Transform's place (pose, parent, children), as Unity does when one is added.</summary>
+        internal Transform ReplaceWith(Transform replacement)
+        {
+            replacement.gameObject = gameObject;
+            replacement.SetLocal(localPos, localRot, localScl);
+            replacement.parentTransform = parentTransform;
+            if (parentTransform != null) parentTransform.Children[parentTransform.Children.IndexOf(this)] = replacement;
+            foreach (var child in Children) child.parentTransform = replacement;
+            replacement.Children.AddRange(Children);
+            Children.Clear();
+            destroyed = true;
+            return replacement;
+        }
+
         #region Hierarchy
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }

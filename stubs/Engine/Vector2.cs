@@ -27,7 +27,9 @@ namespace UnityEngine
             }
         }
 
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+        public void Scale(Vector2 scale) { x *= scale.x; y *= scale.y; }
+
+    public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
             t = Mathf.Clamp01(t);
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);

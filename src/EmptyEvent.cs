@@ -1,0 +1,4 @@
+/// <summary>
+/// An event without arguments
+/// </summary>
+public delegate void EmptyEvent();
