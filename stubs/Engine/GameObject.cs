@@ -106,8 +106,10 @@ namespace UnityEngine
         internal void Activate()
         {
             if (!activeInHierarchy) return;
-            foreach (var component in Components.ToArray()) EngineHost.Awaken(component);
-            foreach (var child in transform.Children.ToArray()) child.gameObject.Activate();
+            foreach (var component in Components.ToArray())
+                if (activeInHierarchy) EngineHost.Awaken(component);
+            foreach (var child in transform.Children.ToArray())
+                if (activeInHierarchy) child.gameObject.Activate();
         }
 
         internal IEnumerable<GameObject> SelfAndDescendants()

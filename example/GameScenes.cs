@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// The scenes the game loads by name, each with its builder.
+/// </summary>
+public static class GameScenes
+{
+    public const string First = "LogIn";
+
+    public static void Register()
+    {
+        EngineHost.RegisterScene("LogIn", LogInScene.Build);
+        EngineHost.RegisterScene("OverWorld", OverWorldScene.Build);
+    }
+}

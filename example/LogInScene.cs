@@ -1,0 +1,70 @@
+using Assets.UIScripts;
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The first scene: it creates the container of the game, the loading screen and the pop-ups, which
+/// all live on across scenes.
+/// </summary>
+public static class LogInScene
+{
+    public static void Build()
+    {
+        var scene = new SceneBuilder();
+        Container(scene);
+        LoadingScreen(scene);
+        PopUps(scene);
+        scene.Object<EventSystem>("EventSystem");
+        var title = scene.Object<Text>("Title");
+        title.gameObject.AddComponent<LocalizedTextScript>().LocalizedString = Resources.Load<LocalizedString>("Localization/Title");
+        scene.Activate();
+    }
+
+    private static void Container(SceneBuilder scene)
+    {
+        var go = scene.Object("DependenciesContainer");
+        var container = go.AddComponent<DependenciesContainer>();
+        SceneBuilder.Set(container, "settings", Resources.Load<ApplicationSettings>("ApplicationSettings"));
+        SceneBuilder.Set(container, "sceneAsyncChangerScriptebleObject", Resources.Load<SceneAsyncChangerScriptebleObject>("SceneAsyncChangerScriptebleObject"));
+        SceneBuilder.Set(container, "sceneAsyncChanger", go.AddComponent<SceneAsyncChanger>());
+        SceneBuilder.Set(container, "screenShake", go.AddComponent<ScreenShake>());
+        go.AddComponent<FirstActivateDependencyContainer>();
+    }
+
+    private static void LoadingScreen(SceneBuilder scene)
+    {
+        var loading = scene.Object<LoadScreenActivator>("LoadingScreen");
+        loading.animator = loading.gameObject.AddComponent<Animator>();
+        var bar = scene.Object("LoadingBar", loading.transform);
+        SceneBuilder.Set(loading, "allLoadingBarObject", bar);
+        SceneBuilder.Set(loading, "loadingBar", scene.Object<Image>("Bar", bar.transform));
+        SceneBuilder.Set(loading, "percentageText", scene.Object<Text>("Percentage", bar.transform));
+        SceneBuilder.Set(loading, "closeSound", scene.Object<StudioEventEmitter>("CloseSound", loading.transform));
+        SceneBuilder.Set(loading, "openSound", scene.Object<StudioEventEmitter>("OpenSound", loading.transform));
+    }
+
+    private static void PopUps(SceneBuilder scene)
+    {
+        var popUps = scene.Object<PopUpHandler>("PopUps");
+        var backDrop = scene.Object<Animator>("Backdrop", popUps.transform).gameObject;
+        var background = scene.Object<Animator>("PopUpBackground", popUps.transform).gameObject;
+        var proceed = scene.Object<Button>("Proceed", background.transform);
+        var cancel = scene.Object<Button>("Cancel", background.transform);
+        var ok = scene.Object<Button>("Ok", background.transform);
+        var userName = scene.Object<InputField>("PopUpUserName", background.transform).gameObject;
+        var password = scene.Object<InputField>("PopUpPassword", background.transform).gameObject;
+        SceneBuilder.Set(popUps, "popUpObjects", new[] { backDrop, background, proceed.gameObject, cancel.gameObject, ok.gameObject, userName, password });
+        SceneBuilder.Set(popUps, "backDrop", backDrop);
+        SceneBuilder.Set(popUps, "popUpBackground", background);
+        SceneBuilder.Set(popUps, "proceedButton", proceed);
+        SceneBuilder.Set(popUps, "cancelButton", cancel);
+        SceneBuilder.Set(popUps, "okButton", ok);
+        SceneBuilder.Set(popUps, "inPutFieldUserName", userName);
+        SceneBuilder.Set(popUps, "inputFieldPassWord", password);
+        SceneBuilder.Set(popUps, "titleText", scene.Object<Text>("PopUpTitle", background.transform));
+        SceneBuilder.Set(popUps, "mainText", scene.Object<Text>("PopUpText", background.transform));
+        Object.DontDestroyOnLoad(popUps.gameObject);
+    }
+}

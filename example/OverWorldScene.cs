@@ -1,0 +1,43 @@
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The overworld: its sounds and the settings panel.
+/// </summary>
+public static class OverWorldScene
+{
+    public static void Build()
+    {
+        var scene = new SceneBuilder();
+        scene.Object<EventSystem>("EventSystem");
+        var audio = scene.Object<OverworldAudioController>("OverworldAudio");
+        SceneBuilder.Set(audio, "music", scene.Object<StudioEventEmitter>("Music", audio.transform));
+        SceneBuilder.Set(audio, "selectContinent", scene.Object<StudioEventEmitter>("SelectContinent", audio.transform));
+        SceneBuilder.Set(audio, "back", scene.Object<StudioEventEmitter>("Back", audio.transform));
+        SettingsPanel(scene);
+        scene.Activate();
+    }
+
+    /// <summary>
+    /// The switches for music, ambient sound, sound effects and vibration.
+    /// </summary>
+    public static void SettingsPanel(SceneBuilder scene)
+    {
+        var panel = scene.Object("SettingsPanel");
+        string[] audioSettings = { "MusicToggle", "SoundFXToggle", "AmbientToggle" };
+        for (int i = 0; i < audioSettings.Length; i++)
+        {
+            var toggle = scene.Object<Toggle>(audioSettings[i], panel.transform);
+            var button = toggle.gameObject.AddComponent<AudioSettingsButton>();
+            SceneBuilder.Set(button, "toggle", toggle);
+            SceneBuilder.Set(button, "whileOn", scene.Object<Image>("On", toggle.transform));
+            SceneBuilder.Set(button, "whileOff", scene.Object<Image>("Off", toggle.transform));
+            var settingType = typeof(AudioSettingsButton).GetField("settingType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            settingType.SetValue(button, System.Enum.ToObject(settingType.FieldType, i));
+        }
+        var vibration = scene.Object<Toggle>("VibrationToggle", panel.transform);
+        SceneBuilder.Set(vibration.gameObject.AddComponent<VibrationToggle>(), "toggle", vibration);
+    }
+}
