@@ -17,7 +17,27 @@ public static class OverWorldScene
         SceneBuilder.Set(audio, "selectContinent", scene.Object<StudioEventEmitter>("SelectContinent", audio.transform));
         SceneBuilder.Set(audio, "back", scene.Object<StudioEventEmitter>("Back", audio.transform));
         SettingsPanel(scene);
+        SocialTab(scene);
         scene.Activate();
+    }
+
+    /// <summary>
+    /// The social tab, dragged sideways between its closed and open borders.
+    /// </summary>
+    private static void SocialTab(SceneBuilder scene)
+    {
+        var closed = scene.Object<RectTransform>("SocialTabClosed");
+        closed.position = new Vector3(0f, 300f, 0f);
+        var open = scene.Object<RectTransform>("SocialTabOpen");
+        open.position = new Vector3(400f, 300f, 0f);
+        var tab = scene.Object<RectTransform>("SocialTab");
+        tab.position = closed.position;
+        var drag = tab.gameObject.AddComponent<UIDrag>();
+        SceneBuilder.Set(drag, "startBorder", closed);
+        SceneBuilder.Set(drag, "endBorder", open);
+        var mover = tab.gameObject.AddComponent<SocialTabMover>();
+        SceneBuilder.Set(mover, "minSpeed", 300f);
+        SceneBuilder.Set(mover, "speedDuration", 1000f);
     }
 
     /// <summary>

@@ -119,3 +119,54 @@ public class ScreensTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => ran, 100));
     }
 }
+
+/// <summary>The social tab of the overworld: dragged within its borders, then snapped or flicked.</summary>
+public class SocialTabTests : IDisposable
+{
+    private readonly GameObject tab;
+
+    public SocialTabTests()
+    {
+        GameWorld.Start();
+        GameWorld.ChangeScene(5);
+        tab = GameObject.Find("SocialTab");
+    }
+
+    public void Dispose() => EngineHost.Reset();
+
+    private float SettledX()
+    {
+        EngineHost.Frames(30);
+        return tab.transform.position.x;
+    }
+
+    [Fact]
+    public void SlowDragSnapsToTheNearerBorder()
+    {
+        UIInput.Drag(tab, new Vector2(0, 300), new Vector2(150, 300), 30);
+        Assert.Equal(0f, SettledX());
+
+        UIInput.Drag(tab, new Vector2(0, 300), new Vector2(250, 300), 30);
+        Assert.Equal(400f, SettledX());
+    }
+
+    [Fact]
+    public void FlickFollowsItsDirection()
+    {
+        UIInput.Drag(tab, new Vector2(0, 300), new Vector2(150, 300), 3);
+        Assert.Equal(400f, SettledX());
+
+        UIInput.Drag(tab, new Vector2(400, 300), new Vector2(300, 300), 2);
+        Assert.Equal(0f, SettledX());
+    }
+
+    [Fact]
+    public void DragStaysWithinTheBorders()
+    {
+        tab.GetComponent<SocialTabMover>().enabled = false;
+        UIInput.Drag(tab, new Vector2(0, 300), new Vector2(900, 300), 6);
+        Assert.Equal(400f, tab.transform.position.x);
+        UIInput.Drag(tab, new Vector2(400, 300), new Vector2(-500, 300), 6);
+        Assert.Equal(0f, tab.transform.position.x);
+    }
+}
