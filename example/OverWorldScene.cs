@@ -54,8 +54,8 @@ public static class OverWorldScene
             SceneBuilder.Set(button, "toggle", toggle);
             SceneBuilder.Set(button, "whileOn", scene.Object<Image>("On", toggle.transform));
             SceneBuilder.Set(button, "whileOff", scene.Object<Image>("Off", toggle.transform));
-            var settingType = typeof(AudioSettingsButton).GetField("settingType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            settingType.SetValue(button, System.Enum.ToObject(settingType.FieldType, i));
+            var settingType = typeof(AudioSettingsButton).GetNestedType("AudioSettings", System.Reflection.BindingFlags.NonPublic);
+            SceneBuilder.Set(button, "settingType", System.Enum.ToObject(settingType, i));
         }
         var vibration = scene.Object<Toggle>("VibrationToggle", panel.transform);
         SceneBuilder.Set(vibration.gameObject.AddComponent<VibrationToggle>(), "toggle", vibration);
