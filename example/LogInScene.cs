@@ -5,15 +5,16 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The first scene: it creates the container of the game, the loading screen and the pop-ups, which
-/// all live on across scenes.
+/// The first scene: the log-in screen, and the container of the game, the loading screen and the
+/// pop-ups, which all live on across scenes.
 /// </summary>
 public static class LogInScene
 {
     public static void Build()
     {
         var scene = new SceneBuilder();
-        Container(scene);
+        Container(scene.Object("DependenciesContainer")).gameObject.AddComponent<FirstActivateDependencyContainer>();
+        LogInScreen(scene);
         LoadingScreen(scene);
         PopUps(scene);
         scene.Object<EventSystem>("EventSystem");
@@ -22,15 +23,30 @@ public static class LogInScene
         scene.Activate();
     }
 
-    private static void Container(SceneBuilder scene)
+    /// <summary>
+    /// The container with its assets; the play-test scenes carry one too.
+    /// </summary>
+    public static DependenciesContainer Container(GameObject go)
     {
-        var go = scene.Object("DependenciesContainer");
         var container = go.AddComponent<DependenciesContainer>();
+        SceneBuilder.Set(container, "serverAPI", Resources.Load<ServerAPI>("ServerAPI"));
+        SceneBuilder.Set(container, "factionsData", Resources.Load<FactionsData>("FactionsData"));
+        SceneBuilder.Set(container, "unitPartScriptebleObject", Resources.Load<UnitPartScriptebleObject>("UnitPartScriptebleObject"));
         SceneBuilder.Set(container, "settings", Resources.Load<ApplicationSettings>("ApplicationSettings"));
         SceneBuilder.Set(container, "sceneAsyncChangerScriptebleObject", Resources.Load<SceneAsyncChangerScriptebleObject>("SceneAsyncChangerScriptebleObject"));
         SceneBuilder.Set(container, "sceneAsyncChanger", go.AddComponent<SceneAsyncChanger>());
         SceneBuilder.Set(container, "screenShake", go.AddComponent<ScreenShake>());
-        go.AddComponent<FirstActivateDependencyContainer>();
+        return container;
+    }
+
+    private static void LogInScreen(SceneBuilder scene)
+    {
+        var gui = scene.Object<LogInGUI>("LogInScreen");
+        SceneBuilder.Set(gui, "logInController", gui.gameObject.AddComponent<LogInController>());
+        SceneBuilder.Set(gui, "mailAddressInput", scene.Object<InputField>("MailAddress", gui.transform));
+        SceneBuilder.Set(gui, "passwordInput", scene.Object<InputField>("Password", gui.transform));
+        scene.Object<Button>("LogIn", gui.transform).onClick.AddListener(gui.LogIn);
+        scene.Object<Button>("ResetPassword", gui.transform).onClick.AddListener(gui.ResetPassword);
     }
 
     private static void LoadingScreen(SceneBuilder scene)

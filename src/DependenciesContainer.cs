@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The one container of the game's services and global assets. The first scene creates it; Init
-/// makes it the instance and keeps it across scene changes.
+/// makes it the instance, creates the services on its object and keeps it across scene changes.
 /// </summary>
 public class DependenciesContainer : MonoBehaviour
 {
@@ -14,9 +16,22 @@ public class DependenciesContainer : MonoBehaviour
     [SerializeField] private SceneAsyncChangerScriptebleObject sceneAsyncChangerScriptebleObject;
     [SerializeField] private SceneAsyncChanger sceneAsyncChanger;
     [SerializeField] private ScreenShake screenShake;
+    [SerializeField] private FactionsData factionsData;
+    [SerializeField] private UnitPartScriptebleObject unitPartScriptebleObject;
+
+    private User user;
+    private UserDataService userDataService;
+    private PlayerDataService playerDataService;
+    private ArmyDataService armyDataService;
+    private ArenaDataService arenaDataService;
+    private MatchDataService matchDataService;
+    private PurchaseDataService purchaseDataService;
+    private UnitPartService unitPartService;
+    private LevelsDataService levelsDataService;
 
     /// <summary>
-    /// Raised once Init has created the services.
+    /// Raised once the services are created and the user's profile is loaded, after the objects of
+    /// the loaded scene have started; each subscriber hears it once.
     /// </summary>
     public event Action OnAfterInit;
 
@@ -36,6 +51,22 @@ public class DependenciesContainer : MonoBehaviour
     public SceneAsyncChangerScriptebleObject SceneAsyncChangerScriptebleObject => sceneAsyncChangerScriptebleObject;
     public SceneAsyncChanger SceneAsyncChanger => sceneAsyncChanger;
     public ScreenShake ScreenShake => screenShake;
+    public FactionsData FactionsData => factionsData;
+    public UnitPartScriptebleObject UnitPartScriptebleObject => unitPartScriptebleObject;
+    /// <summary>
+    /// Created on first use, which is after log-in: creating it requests the profile.
+    /// </summary>
+    public User User => user ?? (user = new User());
+    public UserDataModel UserDataModel => User.UserDataModel;
+    public PlayerDataModel PlayerDataModel => User.PlayerDataModel;
+    public UserDataService UserDataService => userDataService;
+    public PlayerDataService PlayerDataService => playerDataService;
+    public ArmyDataService ArmyDataService => armyDataService;
+    public ArenaDataService ArenaDataService => arenaDataService;
+    public MatchDataService MatchDataService => matchDataService;
+    public PurchaseDataService PurchaseDataService => purchaseDataService;
+    public UnitPartService UnitPartService => unitPartService;
+    public LevelsDataService LevelsDataService => levelsDataService;
     #endregion
 
     /// <summary>
@@ -46,6 +77,35 @@ public class DependenciesContainer : MonoBehaviour
         Instance = this;
         IsInUse = true;
         DontDestroyOnLoad(gameObject);
-        OnAfterInit?.Invoke();
+        userDataService = gameObject.AddComponent<UserDataService>();
+        playerDataService = gameObject.AddComponent<PlayerDataService>();
+        armyDataService = gameObject.AddComponent<ArmyDataService>();
+        arenaDataService = gameObject.AddComponent<ArenaDataService>();
+        matchDataService = gameObject.AddComponent<MatchDataService>();
+        purchaseDataService = gameObject.AddComponent<PurchaseDataService>();
+        unitPartService = gameObject.AddComponent<UnitPartService>();
+        levelsDataService = gameObject.AddComponent<LevelsDataService>();
+        factionsData.Init();
+        SceneManager.sceneLoaded += OnSceneLoaded;
+        StartCoroutine(RaiseAfterInit());
+    }
+
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        StartCoroutine(RaiseAfterInit());
+    }
+
+    private IEnumerator RaiseAfterInit()
+    {
+        yield return null;
+        yield return new WaitUntil(() => user != null && user.Ready);
+        Action subscribers = OnAfterInit;
+        OnAfterInit = null;
+        subscribers?.Invoke();
+    }
+
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 }

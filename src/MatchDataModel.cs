@@ -11,6 +11,14 @@ public class MatchDataModel
     private int maxPlayers;
     private IDandName[] players;
 
+    /// <summary>
+    /// The values of State; a match the first player joins is New.
+    /// </summary>
+    public static class MatchState
+    {
+        public const int New = 0;
+    }
+
     public MatchDataModel(int matchId, int arenaId, int state, int maxPlayerCount, IDandName[] players)
     {
         ID = matchId;

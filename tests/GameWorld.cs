@@ -2,17 +2,27 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
-/// Starts the game as the example does, in a fresh world with its own save folder.
+/// Starts the game as the example does, in a fresh world with its own save folder, with the backend
+/// stand-in running on this machine from its seed.
 /// </summary>
 public static class GameWorld
 {
+    private static readonly Lazy<bool> server = new Lazy<bool>(() =>
+    {
+        GameServer.Backend.Create("http://127.0.0.1:5080").StartAsync().Wait();
+        return true;
+    });
+
     public static string SaveFolder { get; private set; }
 
     /// <summary>A new game on a new device.</summary>
     public static void Start()
     {
+        _ = server.Value;
+        GameServer.Backend.Reset();
         SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Restart();
     }
@@ -35,6 +45,22 @@ public static class GameWorld
         string name = DependenciesContainer.Instance.SceneAsyncChanger.ChangeSceneScrptObject.name;
         if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == name && !LoadScreenActivator.Instance.IsLoading, 600))
             throw new TimeoutException("scene " + name + " did not load");
+    }
+
+    /// <summary>Logs in on the log-in screen as a player would.</summary>
+    public static void TypeAndLogIn(string mail, string password)
+    {
+        Find<InputField>("MailAddress").text = mail;
+        Find<InputField>("Password").text = password;
+        UIInput.Click(GameObject.Find("LogIn"));
+    }
+
+    /// <summary>Logs in as the play-test user and waits until the overworld is built and the profile is in.</summary>
+    public static void LogIn()
+    {
+        TypeAndLogIn("playtester2", "playtest");
+        if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "OverWorld" && DependenciesContainer.Instance.User.Ready && !LoadScreenActivator.Instance.IsLoading, 600))
+            throw new TimeoutException("log-in did not reach the overworld");
     }
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();

@@ -57,3 +57,13 @@ namespace UnityEngine
         public int order { get; set; }
     }
 }
+
+// Named by a using; a namespace of a referenced library exists only through a type in it.
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public class FormerlySerializedAsAttribute : System.Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { }
+    }
+}

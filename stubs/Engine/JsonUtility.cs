@@ -37,7 +37,9 @@ namespace UnityEngine
             {
                 JsonObjectContract contract = base.CreateObjectContract(objectType);
                 if (contract.DefaultCreator == null && !objectType.IsAbstract)
-                    contract.DefaultCreator = () => Activator.CreateInstance(objectType, true);
+                    contract.DefaultCreator = () => objectType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                        ? Activator.CreateInstance(objectType, true)
+                        : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType); // as Unity, without a constructor
                 return contract;
             }
         }

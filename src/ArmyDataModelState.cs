@@ -1,0 +1,6 @@
+/// <summary>
+/// The state of an army's data.
+/// </summary>
+public enum ArmyDataModelState
+{
+}

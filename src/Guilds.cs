@@ -1,0 +1,6 @@
+/// <summary>
+/// The guild a player belongs to.
+/// </summary>
+public enum Guilds
+{
+}

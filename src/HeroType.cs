@@ -1,0 +1,6 @@
+/// <summary>
+/// The kind of hero a faction fields.
+/// </summary>
+public enum HeroType
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The data of a squad the player can place.
+/// </summary>
+public interface ISquatDataModel
+{
+}

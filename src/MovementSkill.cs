@@ -1,0 +1,6 @@
+/// <summary>
+/// How a unit moves over the field.
+/// </summary>
+public enum MovementSkill
+{
+}
