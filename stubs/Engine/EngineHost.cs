@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public static class EngineHost
+    public static partial class EngineHost
     {
         /// <summary>Seconds one frame advances Time by.</summary>
         public static float FrameStep = 1f / 30f;
@@ -61,6 +61,7 @@ namespace UnityEngine
             SceneManager.Clear();
             Input.Clear();
             Time.Reset();
+            ResetNetwork();
         }
 
         /// <summary>Runs one frame: Start, Update, coroutines, LateUpdate, end-of-frame, then pending destroys.</summary>
