@@ -1,16 +1,19 @@
 using FMODUnity;
+using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The overworld: its sounds and the settings panel.
+/// The overworld: its sounds, the settings panel, the social tab, the resource bar and the profile
+/// panel; played on its own, its play-test container logs in the mock user.
 /// </summary>
 public static class OverWorldScene
 {
     public static void Build()
     {
         var scene = new SceneBuilder();
+        PlaytestContainer(scene);
         scene.Object<EventSystem>("EventSystem");
         var audio = scene.Object<OverworldAudioController>("OverworldAudio");
         SceneBuilder.Set(audio, "music", scene.Object<StudioEventEmitter>("Music", audio.transform));
@@ -18,7 +21,50 @@ public static class OverWorldScene
         SceneBuilder.Set(audio, "back", scene.Object<StudioEventEmitter>("Back", audio.transform));
         SettingsPanel(scene);
         SocialTab(scene);
+        ResourceBar(scene);
+        ProfilePanel(scene);
         scene.Activate();
+    }
+
+    /// <summary>
+    /// A switched-off container that PlaytestController uses when no container of the game is in use.
+    /// </summary>
+    public static void PlaytestContainer(SceneBuilder scene)
+    {
+        var mock = LogInScene.Container(scene.Inactive(scene.Object("MockDependenciesContainer")));
+        SceneBuilder.Set(scene.Object<PlaytestController>("PlaytestController"), "mockDependenciesContainer", mock);
+    }
+
+    /// <summary>
+    /// The player's fuel, scrap and uranium with the change of each.
+    /// </summary>
+    public static void ResourceBar(SceneBuilder scene)
+    {
+        var bar = scene.Object<ResourcesGUI>("ResourceBar");
+        foreach (string resource in new[] { "fuel", "scrap", "uranium" })
+        {
+            SceneBuilder.Set(bar, resource + "Text", scene.Object<TextMeshProUGUI>(resource + "Text", bar.transform));
+            SceneBuilder.Set(bar, resource + "ChangeText", scene.Object<TextMeshProUGUI>(resource + "ChangeText", bar.transform));
+        }
+    }
+
+    /// <summary>
+    /// The profile panel: name, faction icon, elite title and prestige stats; the Profile button opens it.
+    /// </summary>
+    private static void ProfilePanel(SceneBuilder scene)
+    {
+        var panel = scene.Inactive(scene.Object("ProfilePanel"));
+        scene.Object<Button>("Profile").onClick.AddListener(() => panel.SetActive(true));
+        var profile = panel.AddComponent<ProfileUI>();
+        SceneBuilder.Set(profile, "heroIcon", scene.Object<Image>("HeroIcon", panel.transform));
+        SceneBuilder.Set(profile, "title", scene.Object<TextMeshProUGUI>("EliteTitle", panel.transform));
+        var info = panel.AddComponent<UserInfoGUI>();
+        SceneBuilder.Set(info, "uiName", new[] { scene.Object<Text>("PlayerName", panel.transform) });
+        SceneBuilder.Set(info, "uiProfileImage", new Image[0]);
+        var stats = panel.AddComponent<PrestigeStatsGUI>();
+        foreach (string field in new[] { "bruutsDestroyedText", "arenaPlayedText", "SquadsDestroyedText", "progressText" })
+            SceneBuilder.Set(stats, field, scene.Object<Text>(field, panel.transform));
+        SceneBuilder.Set(stats, "progressBar", scene.Object<Image>("ProgressBar", panel.transform));
     }
 
     /// <summary>

@@ -36,6 +36,13 @@ public static class Program
                         EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                         EngineHost.Frame();
                         break;
+                    case "read":
+                        var go = Find(words[1]);
+                        Console.WriteLine(words[1] + ": " + (go.GetComponent<Text>()?.text ?? go.GetComponent<TMPro.TMP_Text>()?.text));
+                        break;
+                    case "scene":
+                        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+                        break;
                     case "frames":
                         EngineHost.Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
                         break;

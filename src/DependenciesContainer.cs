@@ -99,6 +99,12 @@ public class DependenciesContainer : MonoBehaviour
     {
         yield return null;
         yield return new WaitUntil(() => user != null && user.Ready);
+        if (UserStats.Instance == null)
+        {
+            PlayerDataModel player = user.PlayerDataModel;
+            gameObject.AddComponent<UserStats>().Init(user.UserDataModel.UserName, null, (Factions)player.faction, default(Guilds),
+                player.Heroeskilled, player.MatchesPlayed, player.ArmiesKilled);
+        }
         Action subscribers = OnAfterInit;
         OnAfterInit = null;
         subscribers?.Invoke();

@@ -18,22 +18,22 @@ public static class GameWorld
 
     public static string SaveFolder { get; private set; }
 
-    /// <summary>A new game on a new device.</summary>
-    public static void Start()
+    /// <summary>A new game on a new device, from the first scene or, as a play-test, from another.</summary>
+    public static void Start(string firstScene = GameScenes.First)
     {
         _ = server.Value;
         GameServer.Backend.Reset();
         SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Restart();
+        Restart(firstScene);
     }
 
     /// <summary>The game started again on the same device: what it stored is still there.</summary>
-    public static void Restart()
+    public static void Restart(string firstScene = GameScenes.First)
     {
         EngineHost.Reset();
         EngineHost.SetPersistentDataPath(SaveFolder);
         GameScenes.Register();
-        SceneManager.LoadScene(GameScenes.First);
+        SceneManager.LoadScene(firstScene);
         EngineHost.Frame();
     }
 
