@@ -592,7 +592,7 @@ public class FieldMapEditor : MonoBehaviour
 					customMarkerFieldIndices.Remove(field.Index);
 				}
 			}
-			if(useCustomMarker)
+			if(useCustomMarker && !customMarkerFieldIndices.Contains(field.Index))
 			{
 				customMarkerFieldIndices.Add(field.Index);
 			}

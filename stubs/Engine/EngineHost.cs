@@ -23,6 +23,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static bool BuildingAssets;
+        private static bool resetting;
 
         /// <summary>Every message Debug logged since the last Reset.</summary>
         public static readonly List<string> Log = new List<string>();
@@ -48,13 +49,16 @@ namespace UnityEngine
             finally { BuildingAssets = before; }
         }
 
-        /// <summary>Sets Application.persistentDataPath.</summary>
-        public static void SetPersistentDataPath(string path) => Application.persistentDataPath = path;
+        /// <summary>Sets Application.persistentDataPath; the folder exists, as on a device.</summary>
+        public static void SetPersistentDataPath(string path) => Application.persistentDataPath = System.IO.Directory.CreateDirectory(path).FullName;
 
         /// <summary>Destroys everything and starts from an empty world at time 0.</summary>
         public static void Reset()
         {
+            // The lists are cleared whole below, so destroying does not take each object out of them.
+            resetting = true;
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            resetting = false;
             objects.Clear(); awake.Clear(); behaviours.Clear(); started.Clear();
             coroutines.Clear(); destroyQueue.Clear(); Log.Clear();
             Resources.Clear();
@@ -189,7 +193,7 @@ namespace UnityEngine
                     {
                         foreach (var c in g.Components.Skip(1).ToArray()) DestroyComponent(c, false);
                         g.transform.destroyed = g.destroyed = true;
-                        objects.Remove(g);
+                        if (!resetting) objects.Remove(g);
                     }
                     break;
                 case Transform _:
@@ -213,7 +217,7 @@ namespace UnityEngine
                 StopCoroutines(co => co.Owner == mb);
                 SendMessage(mb, "OnDestroy");
                 awake.Remove(mb);
-                behaviours.Remove(mb);
+                if (!resetting) behaviours.Remove(mb);
             }
             c.destroyed = true;
             c.gameObject.Components.Remove(c);

@@ -22,6 +22,8 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
+        private const float Edge = 1e-5f;
+
         public Mesh sharedMesh { get; set; }
 
         public override bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -44,7 +46,8 @@ namespace UnityEngine
             return hit;
         }
 
-        // Moller-Trumbore: both faces count, as for a mesh collider seen from either side.
+        // Moller-Trumbore: both faces count, as for a mesh collider seen from either side; a hit on a shared edge or
+        // corner is kept despite rounding.
         private static bool Intersect(Ray ray, Vector3 a, Vector3 b, Vector3 c, out float distance)
         {
             distance = 0f;
@@ -54,10 +57,10 @@ namespace UnityEngine
             if (Mathf.Abs(det) < 1e-7f) return false;
             Vector3 s = ray.origin - a;
             float u = Vector3.Dot(s, p) / det;
-            if (u < 0f || u > 1f) return false;
+            if (u < -Edge || u > 1f + Edge) return false;
             Vector3 q = Vector3.Cross(s, e1);
             float w = Vector3.Dot(ray.direction, q) / det;
-            if (w < 0f || u + w > 1f) return false;
+            if (w < -Edge || u + w > 1f + Edge) return false;
             distance = Vector3.Dot(e2, q) / det;
             return distance >= 0f;
         }

@@ -1,0 +1,46 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The container of a field scene (the battle, and the map editor whose fields read it): the world
+/// data, the field, the main camera and the local player's army.
+/// </summary>
+public class DependenciesContainerMainGame : MonoBehaviour
+{
+    public static DependenciesContainerMainGame Instance { get; private set; }
+
+    [SerializeField]
+    private WorldData worldData;
+    [SerializeField]
+    private FieldGroup fieldGroup;
+    [SerializeField]
+    private Camera mainCamera;
+
+    private Army army;
+
+    /// <summary>
+    /// Raised when the local army is set, which happens after the scene has started.
+    /// </summary>
+    public event Action<Army> ArmyChanged;
+
+    public WorldData WorldData => worldData;
+
+    public FieldGroup FieldGroup => fieldGroup;
+
+    public Camera MainCamera => mainCamera;
+
+    public Army Army
+    {
+        get { return army; }
+        set
+        {
+            army = value;
+            ArmyChanged?.Invoke(army);
+        }
+    }
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+}
