@@ -295,4 +295,13 @@ public abstract class Army : ArmyStateMachine {
     }
 
     public override int XpPerUnit { get { return UnitController.EnemyXp; } }
+
+    #region UNet
+    // The host runs the command and the RPC in this process, so they are called directly.
+    public ArmyDataModel NetworkarmyDataModel { get { return armyDataModel; } set { armyDataModel = value; } }
+
+    public void CallRpcClearPath() { RpcClearPath(); }
+
+    public void CallCmdBoost(bool toggle) { CmdBoost(toggle); }
+    #endregion
 }

@@ -105,6 +105,7 @@ public class ArmyStructure : NetworkBehaviour
     }
     
     public int MyPlayerId => myPlayerId;
+    public int PlayerMatchId => playerMatchId;
     public int EnemyPlayerId => enemyPlayerId;
 
     [SyncVar] private int playerMatchId = -1;

@@ -20,6 +20,9 @@ public class ArmyUnitController : UnitController
 	private GameObject unitsRoot;
 
 	[SerializeField]
+	private Unit unitPrefab;
+
+	[SerializeField]
 	private float movementSpeed;
 
 	private ArmyStats armyStats;
@@ -148,6 +151,11 @@ public class ArmyUnitController : UnitController
 	}
 
 	public int TotalDefense { get; private set; }
+
+	public Unit UnitPrefab
+	{
+		get { return unitPrefab; }
+	}
 
 	public List<Unit> Units
 	{

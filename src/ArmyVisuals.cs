@@ -353,4 +353,11 @@ public class ArmyVisuals : NetworkBehaviour
             unit.UnitVisuals.RotateToPositionImmediate(toRotation);
         }
     }
+
+    #region UNet
+    // The host runs the RPCs in this process, so they are called directly.
+    public void CallRpcStartAttack(NetworkInstanceId enemyId) { RpcStartAttack(enemyId); }
+
+    public void CallRpcStopAttack() { RpcStopAttack(); }
+    #endregion
 }

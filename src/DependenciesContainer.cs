@@ -19,7 +19,10 @@ public class DependenciesContainer : MonoBehaviour
     [SerializeField] private FactionsData factionsData;
     [SerializeField] private UnitPartScriptebleObject unitPartScriptebleObject;
 
+    [SerializeField] private LODController lodController;
+
     private User user;
+    private UnitPartsInterpeter unitPartsInterpeter;
     private UserDataService userDataService;
     private PlayerDataService playerDataService;
     private ArmyDataService armyDataService;
@@ -67,6 +70,16 @@ public class DependenciesContainer : MonoBehaviour
     public PurchaseDataService PurchaseDataService => purchaseDataService;
     public UnitPartService UnitPartService => unitPartService;
     public LevelsDataService LevelsDataService => levelsDataService;
+    /// <summary>
+    /// Created on first use, which is after log-in: creating it requests the unit parts.
+    /// </summary>
+    public UnitPartsInterpeter UnitPartsInterpeter => unitPartsInterpeter ?? (unitPartsInterpeter = new UnitPartsInterpeter());
+    public LODController LODController => lodController;
+    /// <summary>
+    /// The arena the player picked; the match loads its map from it.
+    /// </summary>
+    public ArenaDataModel SelectedArena { get; private set; }
+    public bool ArenaIsSet { get; private set; }
     #endregion
 
     /// <summary>
@@ -90,7 +103,20 @@ public class DependenciesContainer : MonoBehaviour
         StartCoroutine(RaiseAfterInit());
     }
 
-    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    /// <summary>
+    /// Fetches the arena and keeps it as the selected one.
+    /// </summary>
+    public void GetArena(int arenaId, Action<ArenaDataModel> successHandler, Action<string> failureHandler)
+    {
+        arenaDataService.GetArena(arenaId, arena =>
+        {
+            SelectedArena = arena;
+            ArenaIsSet = true;
+            successHandler(arena);
+        }, failureHandler);
+    }
+
+        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         StartCoroutine(RaiseAfterInit());
     }

@@ -15,6 +15,18 @@ public class DependenciesContainerMainGame : MonoBehaviour
     private FieldGroup fieldGroup;
     [SerializeField]
     private Camera mainCamera;
+    [SerializeField]
+    private FieldMapCamera fieldMapCamera;
+    [SerializeField]
+    private FieldActionsGUI fieldActionsGUI;
+    [SerializeField]
+    private MainGameAudioController audioController;
+    [SerializeField]
+    private GameModeManager gameModeManager;
+    [SerializeField]
+    private OverlayHandler overlayHandler;
+    [SerializeField]
+    private SquadDock squadDock;
 
     private Army army;
 
@@ -28,6 +40,23 @@ public class DependenciesContainerMainGame : MonoBehaviour
     public FieldGroup FieldGroup => fieldGroup;
 
     public Camera MainCamera => mainCamera;
+
+    public FieldMapCamera FieldMapCamera => fieldMapCamera;
+
+    public FieldActionsGUI FieldActionsGUI => fieldActionsGUI;
+
+    public MainGameAudioController AudioController => audioController;
+
+    public GameModeManager GameModeManager => gameModeManager;
+
+    public OverlayHandler OverlayHandler => overlayHandler;
+
+    public SquadDock SquadDock => squadDock;
+
+    /// <summary>
+    /// The local player's army structure; it sets itself when the local player starts.
+    /// </summary>
+    public ArmyStructure LocalArmyStructure { get; set; }
 
     public Army Army
     {

@@ -52,6 +52,11 @@ public class FieldGroup : MonoBehaviour
 
     public bool FieldsLoaded { get; private set; }
 
+    /// <summary>
+    /// The map bytes of the arena the fields were loaded from.
+    /// </summary>
+    public byte[] CompressedData { get; set; }
+
     public FieldPropContainer FieldPropContainer => fieldPropContainer;
 
     private static FieldMetrics Metrics => SingletonScriptableObject<FieldMetrics>.Instance;
@@ -192,6 +197,52 @@ public class FieldGroup : MonoBehaviour
             }
         }
         return fields;
+    }
+
+    /// <summary>
+    /// The fields within range of center, center first. A field is hidden when a field on the line
+    /// between them stands higher than center.
+    /// </summary>
+    public AdjacentFields GetAdjacentFields(Field center, int range)
+    {
+        AdjacentFields adjacent = new AdjacentFields(Fields.Length);
+        List<Field> fields = GetFields(center, range);
+        fields.Remove(center);
+        fields.Insert(0, center);
+        foreach (Field field in fields)
+        {
+            int steps = center.Coordinates.DistanceTo(field.Coordinates);
+            bool blocked = false;
+            for (int i = 1; i < steps && !blocked; i++)
+            {
+                Field between = GetField(Vector3.Lerp(center.Position, field.Position, (float)i / steps));
+                blocked = between != null && between.ViewElevation > center.ViewElevation;
+            }
+            adjacent.Fields.Add(field);
+            adjacent.IsVisionBlockedPerFieldIndex[field.Index] = blocked;
+            if (!blocked)
+            {
+                adjacent.VisibleFields.Add(field);
+            }
+        }
+        return adjacent;
+    }
+
+    /// <summary>
+    /// The pool with the most resources on the map, null when there is none.
+    /// </summary>
+    public ResourcePool FindLargestResourcePool()
+    {
+        ResourcePool largest = null;
+        foreach (Field field in Fields)
+        {
+            ResourcePool pool = field.ResourcePool;
+            if (pool != null && (largest == null || pool.Resources > largest.Resources))
+            {
+                largest = pool;
+            }
+        }
+        return largest;
     }
 
     /// <summary>

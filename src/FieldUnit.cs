@@ -21,6 +21,7 @@ public partial class FieldUnit : NetworkBehaviour
     private Field currentTravelLocation;
 
     private float orientation;
+    private Quaternion lastTurnAngle;
 
     private List<Field> pathToTravel;
 

@@ -17,6 +17,8 @@ public partial class LootSpawner : MonoBehaviour
     private float BigLootPileSizeZ = 0.7f;
 
     private FieldLootSpawnOffset spawnPoints;
+    private List<Vector3> points = new List<Vector3>();
+    private Vector3 nextPoint;
 
     #endregion
 

@@ -62,6 +62,11 @@ namespace UnityEngine
         public T GetComponent<T>() => Components.OfType<T>().FirstOrDefault(c => (c as Object) != null);
         public Component GetComponent(Type type) => Components.FirstOrDefault(c => c != null && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
+        public void GetComponents<T>(System.Collections.Generic.List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponents<T>());
+        }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();

@@ -10,11 +10,34 @@ namespace UnityEngine
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
         public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
+
+        private readonly System.Collections.Generic.Dictionary<string, Vector2> offsets = new System.Collections.Generic.Dictionary<string, Vector2>();
+        public void SetTextureOffset(string name, Vector2 offset) => offsets[name] = offset;
+        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 offset) ? offset : default;
+    }
+
+    /// <summary>Per-renderer shader values that tint it without a material of its own.</summary>
+    public class MaterialPropertyBlock
+    {
+        private readonly System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
+        public void SetColor(string name, Color value) => colors[name] = value;
+        public Color GetColor(string name) => colors.TryGetValue(name, out Color value) ? value : default;
+        internal void CopyTo(MaterialPropertyBlock other)
+        {
+            other.colors.Clear();
+            foreach (var pair in colors) other.colors[pair.Key] = pair.Value;
+        }
     }
 
     public class Renderer : Component
     {
         private Material instance;
+        private readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
+
+        public bool enabled { get; set; } = true;
+
+        public void GetPropertyBlock(MaterialPropertyBlock properties) => block.CopyTo(properties);
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => properties.CopyTo(block);
 
         /// <summary>The renderer's own material, made on first use as Unity does.</summary>
         public Material material

@@ -1,0 +1,7 @@
+/// <summary>
+/// How the units of a squad stand.
+/// </summary>
+public enum ArmyFormation
+{
+    Square
+}

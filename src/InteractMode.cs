@@ -1,0 +1,8 @@
+/// <summary>
+/// How the player touched the field.
+/// </summary>
+public enum InteractMode
+{
+    Tap,
+    Hold
+}
