@@ -36,6 +36,7 @@ public static class LogInScene
         SceneBuilder.Set(container, "sceneAsyncChangerScriptebleObject", Resources.Load<SceneAsyncChangerScriptebleObject>("SceneAsyncChangerScriptebleObject"));
         SceneBuilder.Set(container, "sceneAsyncChanger", go.AddComponent<SceneAsyncChanger>());
         SceneBuilder.Set(container, "screenShake", go.AddComponent<ScreenShake>());
+        SceneBuilder.Set(container, "lodController", go.AddComponent<LODController>());
         return container;
     }
 

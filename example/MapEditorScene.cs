@@ -54,7 +54,7 @@ public static class MapEditorScene
     /// The field group with its prefabs: a field, its label (text, highlight, loot highlight), a
     /// chunk, a resource pile and two props.
     /// </summary>
-    private static FieldGroup Field(SceneBuilder scene)
+    internal static FieldGroup Field(SceneBuilder scene)
     {
         var fieldGroup = scene.Object<FieldGroup>("FieldGroup");
         SceneBuilder.Set(fieldGroup, "fieldPrefab", EngineHost.Asset(() =>
@@ -82,7 +82,7 @@ public static class MapEditorScene
     /// The battle's camera rig (swivel, stick, camera), shown instead of the editor camera on demand;
     /// zoomed out it looks straight down on the small map from 700 units up.
     /// </summary>
-    private static FieldMapCamera GameCamera(SceneBuilder scene, FieldGroup fieldGroup)
+    internal static FieldMapCamera GameCamera(SceneBuilder scene, FieldGroup fieldGroup)
     {
         var rig = scene.Object<FieldMapCamera>("GameCamera");
         rig.transform.position = new Vector3(180f, 0f, 105f);

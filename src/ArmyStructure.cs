@@ -151,10 +151,10 @@ public class ArmyStructure : NetworkBehaviour
         DependenciesContainer.Instance.ArmyDataService.GetPlayerArmies(GetArmyStructureSuccess, GetArmyStructureFailure);
         fieldActionsGUI = DependenciesContainerMainGame.Instance.FieldActionsGUI;
         StartCoroutine(StartConstructorAndHarvesterRoutine());
-        CmdCreateGameNetworkController(myFaction, myPlayerId);
         DependenciesContainerMainGame.Instance.LocalArmyStructure = this;
         myFaction = DependenciesContainer.Instance.PlayerDataModel.faction;
         myPlayerId = DependenciesContainer.Instance.PlayerDataModel.playerId;
+        CmdCreateGameNetworkController(myFaction, myPlayerId);
     }
 
     // Looks up the ArmyStructure of the other player.

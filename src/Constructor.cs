@@ -12,6 +12,11 @@ public class Constructor : Squat
     [SyncVar] private int constructorPartId;
 
     private UnitPartDataModel part;
+
+    /// <summary>
+    /// The unit part its stats come from, looked up on first use.
+    /// </summary>
+    private UnitPartDataModel Part => part ?? (part = DependenciesContainer.Instance.UnitPartsInterpeter.GetById(constructorPartId));
     private int health;
 
     public override event Action<int> OnHealthChanged;
@@ -24,28 +29,28 @@ public class Constructor : Squat
     public int FieldRadius => FieldContent.SpawnPoint.GetFieldRadius();
 
     #region Squad properties
-    public override int Vision => part.Vision;
+    public override int Vision => Part.Vision;
     public override int Health => health;
-    public override int MaxHealth => part.Health + part.Armor;
+    public override int MaxHealth => Part.Health + Part.Armor;
     public override int Id => constructorId;
     public override bool IsPlayable => false;
-    public override string Name => part.Name;
+    public override string Name => Part.Name;
     public override UnitType UnitType => UnitType.Constructor;
-    public override float BuildTime => part.BuildTime;
-    public override int RespawnTime => part.RespawnTime;
-    public override int AttackSpeed => part.AttackSpeed;
-    public override int DamagePerSecond => part.DamagePerSecond;
-    public override int Tier => part.Tier;
-    public override int PlayerXp => part.PlayerXp;
-    public override int EnemyXp => part.EnemyXp;
-    public override int Attack => part.Attack;
-    public override int Armor => part.Armor;
-    public override int Speed => part.Speed;
-    public override int Range => part.Range;
-    public override int ScrapDrop => part.ScrapDrop;
-    public override int FuelDrop => part.FuelDrop;
-    public override int UraniumDrop => part.UraniumDrop;
-    public override int XpPerUnit => part.EnemyXp;
+    public override float BuildTime => Part.BuildTime;
+    public override int RespawnTime => Part.RespawnTime;
+    public override int AttackSpeed => Part.AttackSpeed;
+    public override int DamagePerSecond => Part.DamagePerSecond;
+    public override int Tier => Part.Tier;
+    public override int PlayerXp => Part.PlayerXp;
+    public override int EnemyXp => Part.EnemyXp;
+    public override int Attack => Part.Attack;
+    public override int Armor => Part.Armor;
+    public override int Speed => Part.Speed;
+    public override int Range => Part.Range;
+    public override int ScrapDrop => Part.ScrapDrop;
+    public override int FuelDrop => Part.FuelDrop;
+    public override int UraniumDrop => Part.UraniumDrop;
+    public override int XpPerUnit => Part.EnemyXp;
     #endregion
 
     /// <summary>
@@ -64,8 +69,19 @@ public class Constructor : Squat
     public override void OnBeforeStartClient()
     {
         base.OnBeforeStartClient();
-        part = DependenciesContainer.Instance.UnitPartsInterpeter.GetById(constructorPartId);
         health = MaxHealth;
+    }
+
+    /// <summary>
+    /// The local player's constructor shows the fields within its vision.
+    /// </summary>
+    public override void OnAfterStartClient()
+    {
+        base.OnAfterStartClient();
+        if (IsLocalSquat())
+        {
+            RefreshFieldOfView();
+        }
     }
 
     public override void SubscribeToArmyStructure()

@@ -14,21 +14,24 @@ public class SquadPlacer : MonoBehaviour
 
     public void Interact(Field field, InteractMode interactMode, int slotIndex, Action<bool> placedHandler)
     {
-        // An invalid field reports failure at once so the caller can re-enable placing.
-        if (field.IsValidDestination(false) == false)
+        // A tap off the map or on an invalid field reports failure at once so the caller can re-enable placing.
+        if (field == null || field.IsValidDestination(false) == false)
         {
             placedHandler(false);
             return;
         }
 
-        // If scrap is short the handler is never called, so the caller's state stays where it was
-        // set before this call.
+        // If scrap is short it reports failure too, so the caller can re-enable placing.
         if (PayForArmy(slotIndex))
         {
             armyStructure.PlaceArmy(slotIndex, field.Position, (army) =>
             {
                 placedHandler(true);
             });
+        }
+        else
+        {
+            placedHandler(false);
         }
     }
 

@@ -38,11 +38,16 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
+        /// <summary>Types being added here; two components that require each other are each added once.</summary>
+        private readonly HashSet<Type> adding = new HashSet<Type>();
+
         public Component AddComponent(Type type)
         {
+            adding.Add(type);
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                    if (required != null && GetComponent(required) == null) AddComponent(required);
+                    if (required != null && GetComponent(required) == null && !adding.Any(required.IsAssignableFrom)) AddComponent(required);
+            adding.Remove(type);
             if (type.IsSubclassOf(typeof(Transform)) && transform.GetType() == typeof(Transform))
                 return Components[0] = transform.ReplaceWith((Transform)Activator.CreateInstance(type, true));
             Component component = AddComponentInternal(type);
@@ -53,7 +58,9 @@ namespace UnityEngine
         private Component AddComponentInternal(Type type)
         {
             if (type.IsAbstract) throw new ArgumentException("Cannot add an abstract component " + type.Name);
-            var component = (Component)Activator.CreateInstance(type, true);
+            // A script with only constructors taking arguments is made without one, as the engine does.
+            var component = (Component)(type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
             component.gameObject = this;
             Components.Add(component);
             return component;

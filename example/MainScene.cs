@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+/// <summary>
+/// The battle: the field and its camera rig, the battle's container, audio, field action menu,
+/// overlay and squad dock. The players' objects come from the network manager the lobby leaves
+/// running, which spawns PlayerPrefab for each connection.
+/// </summary>
+public static class MainScene
+{
+    public static void Build()
+    {
+        var scene = new SceneBuilder();
+        OverWorldScene.PlaytestContainer(scene);
+        scene.Object<EventSystem>("EventSystem");
+        var fieldGroup = MapEditorScene.Field(scene);
+        var rig = MapEditorScene.GameCamera(scene, fieldGroup);
+        var container = scene.Object<DependenciesContainerMainGame>("DependenciesContainerMainGame");
+        SceneBuilder.Set(container, "worldData", Resources.Load<WorldData>("WorldData"));
+        SceneBuilder.Set(container, "fieldGroup", fieldGroup);
+        SceneBuilder.Set(container, "mainCamera", rig.Camera);
+        SceneBuilder.Set(container, "fieldMapCamera", rig);
+        var audio = Emitters(scene.Object<MainGameAudioController>("MainGameAudio"));
+        SceneBuilder.Set(audio, "camera", rig);
+        SceneBuilder.Set(container, "audioController", audio);
+        SceneBuilder.Set(container, "gameModeManager", SceneBuilder.Set(scene.Object<GameModeManager>("GameModeManager"), "fieldGroup", fieldGroup));
+        var overlay = scene.Object<OverlayHandler>("Overlay");
+        SceneBuilder.Set(overlay.gameObject.AddComponent<CanvasManager>(), "startTranslations", Activator.CreateInstance(typeof(List<>).MakeGenericType(
+            typeof(CanvasManager).GetNestedType("Translation", BindingFlags.NonPublic))));
+        overlay.gameObject.AddComponent<InputUIDisabler>();
+        SceneBuilder.Set(container, "overlayHandler", overlay);
+        var actions = scene.Object<FieldActionsGUI>("FieldActions");
+        SceneBuilder.Set(actions, "fieldActionButtonPrefab", EngineHost.Asset(() =>
+        {
+            var button = new GameObject("FieldActionButton").AddComponent<FieldActionButton>();
+            button.gameObject.AddComponent<Button>();
+            new GameObject("Text").AddComponent<Text>().transform.SetParent(button.transform, false);
+            return button;
+        }));
+        SceneBuilder.Set(container, "fieldActionsGUI", actions);
+        SceneBuilder.Set(container, "squadDock", SquadDock(scene));
+        scene.Activate();
+    }
+
+    /// <summary>
+    /// The dock: six army buttons (the hero's is the first), then the constructor's and the
+    /// harvester's, each with its states in the order the first is entered.
+    /// </summary>
+    private static SquadDock SquadDock(SceneBuilder scene)
+    {
+        var dock = scene.Object<SquadDock>("SquadDock");
+        SceneBuilder.Set(dock, "squadDockAnimParams", ScriptableObject.CreateInstance<SquadDockAnimParams>());
+        for (int i = 0; i < 6; i++)
+        {
+            DockButton<ArmySquadButton>(scene, dock, "ArmyButton" + i, typeof(ArmySquadButtonStandbyState), typeof(ArmySquadButtonPlacingState),
+                typeof(ArmySquadButtonFocusedState), typeof(ArmySquadButtonInArenaState), typeof(ArmySquadButtonKilledState));
+        }
+        DockButton<ConstructorSquadButton>(scene, dock, "ConstructorButton", typeof(ConstructorSquadButtonFocusedState),
+            typeof(ConstructorSquadButtonInArenaState), typeof(ConstructorSquadButtonKilledState));
+        DockButton<HarvesterSquadButton>(scene, dock, "HarvesterButton", typeof(HarvesterSquadButtonInArenaState),
+            typeof(HarvesterSquadButtonFocusedState), typeof(HarvesterSquadButtonKilledState));
+        return dock;
+    }
+
+    private static void DockButton<T>(SceneBuilder scene, SquadDock dock, string name, params Type[] states) where T : SquadButton
+    {
+        var button = scene.Object<T>(name, dock.transform);
+        SceneBuilder.Set(button, "animator", button.gameObject.AddComponent<Animator>());
+        SceneBuilder.Set(button, "icon", scene.Object<Image>(name + "Icon", button.transform));
+        SceneBuilder.Set(button, "killedButton", scene.Object<Image>(name + "Killed", button.transform));
+        scene.Object<Button>(name + "Tap", button.transform);
+        scene.Object<HealthBar>(name + "Health", button.transform);
+        var statesRoot = scene.Object(name + "States", button.transform).transform;
+        foreach (Type state in states)
+        {
+            statesRoot.gameObject.AddComponent(state);
+        }
+        SceneBuilder.Set(button.GetComponent<SquadButtonStateMachine>(), "statesRoot", statesRoot);
+    }
+
+    /// <summary>
+    /// A player's object: its army structure with the prefabs it spawns, and the controllers and
+    /// input it requires.
+    /// </summary>
+    public static GameObject PlayerPrefab() => EngineHost.Asset(() =>
+    {
+        var player = new GameObject("Player");
+        var structure = player.AddComponent<ArmyStructure>();
+        SceneBuilder.Set(structure, "armyPrefab", ArmyPrefab());
+        SceneBuilder.Set(structure, "constructorPrefab", Squat<Constructor>("Constructor"));
+        var harvester = Squat<Harvester>("Harvester");
+        var move = harvester.gameObject.AddComponent<HarvesterMoveState>();
+        var stand = harvester.gameObject.AddComponent<HarvesterStandState>();
+        var unload = harvester.gameObject.AddComponent<HarvesterReturnHarvestState>();
+        var harvesterAudio = Emitters(harvester.gameObject.AddComponent<HarvesterAudioController>());
+        foreach (var state in new HarvesterState[] { move, stand, unload }) SceneBuilder.Set(state, "audioController", harvesterAudio);
+        SceneBuilder.Set(SceneBuilder.Set(move, "standState", stand), "returnHarvestState", unload);
+        SceneBuilder.Set(SceneBuilder.Set(unload, "moveState", move), "standState", stand);
+        var tracks = new GameObject("Tracks");
+        tracks.AddComponent<MeshRenderer>();
+        tracks.transform.SetParent(harvester.transform, false);
+        SceneBuilder.Set(move, "caterpillar", tracks.AddComponent(typeof(HarvesterMoveState).Assembly.GetType("HarvesterThreadsMovement")));
+        SceneBuilder.Set(SceneBuilder.Set(harvester, "statesObject", harvester.gameObject), "audioController", harvesterAudio);
+        SceneBuilder.Set(structure, "harvesterPrefab", harvester);
+        SceneBuilder.Set(structure, "gameNetworkControllerPrefab", new GameObject("GameNetworkController").AddComponent<GameNetworkController>());
+        return player;
+    });
+
+    /// <summary>
+    /// An army of units: its state machine with the attack and default states, its units' controller,
+    /// visuals and sounds, and the unit it is made of.
+    /// </summary>
+    private static Army ArmyPrefab()
+    {
+        var army = Squat<UnitArmy>("Army");
+        var go = army.gameObject;
+        var units = new GameObject("Units");
+        units.transform.SetParent(army.transform, false);
+        var sounds = Emitters(go.AddComponent<ArmyAudioController>());
+        Type soundsType = typeof(ArmyAudioController).GetNestedType("UnitSounds", BindingFlags.NonPublic);
+        Array unitSounds = Array.CreateInstance(soundsType, 1);
+        unitSounds.SetValue(SceneBuilder.Set(Emitters(Activator.CreateInstance(soundsType, true), go.transform), "type", UnitType.Infantry), 0);
+        SceneBuilder.Set(sounds, "unitSounds", unitSounds);
+        var controller = go.AddComponent<ArmyUnitController>();
+        SceneBuilder.Set(controller, "audioController", sounds);
+        SceneBuilder.Set(controller, "unitsRoot", units);
+        SceneBuilder.Set(controller, "unitPrefab", UnitPrefab());
+        SceneBuilder.Set(SceneBuilder.Set(go.AddComponent<ArmyVisuals>(), "unitsRoot", units), "audioController", sounds);
+        SceneBuilder.Set(go.GetComponent<FieldUnit>(), "unitController", controller);
+        go.AddComponent<ArmyInput>();
+        go.AddComponent<ArmyDefaultState>();
+        go.AddComponent<ArmyAttackState>();
+        return army;
+    }
+
+    private static Unit UnitPrefab()
+    {
+        var unit = new GameObject("Unit").AddComponent<Unit>();
+        var visuals = unit.gameObject.AddComponent<UnitVisuals>();
+        unit.gameObject.AddComponent<Animator>();
+        var bar = new GameObject("HealthBar").AddComponent<HealthBar>();
+        bar.transform.SetParent(unit.transform, false);
+        SceneBuilder.Set(visuals, "healthBar", bar);
+        SceneBuilder.Set(visuals, "bulletPrefab", new GameObject("Bullet").AddComponent<Bullet>());
+        SceneBuilder.Set(visuals, "muzzleFlashPrefab", new GameObject("MuzzleFlash"));
+        SceneBuilder.Set(visuals, "explosion", new GameObject("Explosion"));
+        new GameObject("Gun").AddComponent<Gun>().transform.SetParent(unit.transform, false);
+        return unit;
+    }
+
+    /// <summary>
+    /// A squat with the parts every squat has: its network identity, field, sight and loot.
+    /// </summary>
+    private static T Squat<T>(string name) where T : Squat
+    {
+        var squat = new GameObject(name).AddComponent<T>();
+        var loot = squat.gameObject.AddComponent<LootSpawner>();
+        SceneBuilder.Set(SceneBuilder.Set(loot, "lootPile", new GameObject("LootPile")), "uraniumPile", new GameObject("UraniumPile"));
+        squat.gameObject.AddComponent<LootStats>();
+        new GameObject("Body").AddComponent<MeshRenderer>().transform.SetParent(squat.transform, false);
+        return squat;
+    }
+
+    /// <summary>
+    /// Gives each sound field of the object an emitter of its own under the given object.
+    /// </summary>
+    private static T Emitters<T>(T target, Transform parent = null)
+    {
+        parent = parent ?? (target as Component).transform;
+        for (Type type = target.GetType(); type != null; type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (field.FieldType == typeof(StudioEventEmitter))
+                {
+                    var emitter = new GameObject(field.Name).AddComponent<StudioEventEmitter>();
+                    emitter.transform.SetParent(parent, false);
+                    field.SetValue(target, emitter);
+                }
+            }
+        }
+        return target;
+    }
+
+    /// <summary>
+    /// The network manager the lobby leaves running: it makes each connection's player from
+    /// PlayerPrefab once the battle scene is loaded.
+    /// </summary>
+    public static CustomNetworkManager NetworkManager()
+    {
+        var manager = new GameObject("NetworkManager").AddComponent<CustomNetworkManager>();
+        manager.gamePlayerPrefab = PlayerPrefab();
+        manager.lobbyPlayerPrefab = EngineHost.Asset(() => new GameObject("LobbyPlayer").AddComponent<LobbyPlayer>());
+        manager.playScene = "MainScene";
+        manager.minPlayers = 2;
+        return manager;
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>The battle's jobs, from a match the lobby has started with the other player joined.</summary>
+public class BattleTests : IDisposable
+{
+    private const int MapEditorScene = 1;
+    private static readonly (int x, int z)[] spawns = { (4, 7), (16, 7) };
+
+    public void Dispose() => EngineHost.Reset();
+
+    private static Field At(int x, int z) => FieldGroup.Instance.GetField(FieldCoordinates.FromOffsetCoordinates(x, z));
+
+    /// <summary>A finger taps the field where the battle camera shows its centre.</summary>
+    private static void Tap(Field field)
+    {
+        Camera camera = DependenciesContainerMainGame.Instance.MainCamera;
+        Vector3 v = Quaternion.Inverse(camera.transform.rotation) * (field.transform.position - camera.transform.position);
+        float tan = (float)Math.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
+        EngineHost.Tap(new Vector2((v.x / (v.z * tan * camera.aspect) + 1f) / 2f * Screen.width, (v.y / (v.z * tan) + 1f) / 2f * Screen.height));
+        EngineHost.Frames(3);
+    }
+
+    private static void TapDock(string button)
+    {
+        UIInput.Click(GameObject.Find(button + "Tap"));
+        EngineHost.Frames(3);
+    }
+
+    /// <summary>
+    /// Logs in; arena 1 gets a map saved by the map editor with two spawn points and is picked; then
+    /// the match starts as the lobby leaves it: a host and the other player, changing to the battle
+    /// together. Returns the local player's army structure once its squad dock is set up.
+    /// </summary>
+    private static ArmyStructure StartMatch()
+    {
+        GameWorld.Start();
+        GameWorld.LogIn();
+        GameWorld.ChangeScene(MapEditorScene);
+        foreach (var (x, z) in spawns) At(x, z).FieldContent = FieldContent.SpawnPoint;
+        var map = new MemoryStream();
+        FieldGroup.Instance.Save(new BinaryWriter(map));
+        GameServer.Backend.State.Arenas[0].Data = Convert.ToBase64String(map.ToArray());
+        DependenciesContainer.Instance.GetArena(1, _ => { }, Assert.Fail);
+        Assert.True(EngineHost.RunUntil(() => DependenciesContainer.Instance.ArenaIsSet && DependenciesContainer.Instance.UnitPartsInterpeter.Ready, 100));
+
+        EngineHost.RegisterScene("ArenaLobby", () => { });
+        SceneManager.LoadScene("ArenaLobby");
+        EngineHost.Frame();
+        var manager = MainScene.NetworkManager();
+        EngineHost.Frame();
+        manager.StartHost();
+        EngineHost.AddPeer();
+        manager.SceneNetworkChange("MainScene");
+        ArmyStructure local = null;
+        Assert.True(EngineHost.RunUntil(() => (local = DependenciesContainerMainGame.Instance?.LocalArmyStructure) != null && local.GetComponent<PlayerInput2>().enabled, 300));
+        return local;
+    }
+
+    [Fact]
+    public void TheMatchStartsWithTheMapTheConstructorAndHarvesterAndADockButtonPerSquad()
+    {
+        ArmyStructure local = StartMatch();
+
+        Assert.Equal(21 * 15, FieldGroup.Instance.Fields.Length);
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Length);
+        Assert.Same(At(spawns[0].x, spawns[0].z), local.Constructor.CurrentField);
+        Assert.Same(local.Constructor, local.Constructor.CurrentField.Squat);
+        Assert.Equal(1, local.Harvester.CurrentField.Coordinates.DistanceTo(local.Constructor.CurrentField.Coordinates));
+        var buttons = DependenciesContainerMainGame.Instance.SquadDock.GetComponentsInChildren<ArmySquadButton>();
+        Assert.Equal(new[] { false, true, true, false, false, false }, buttons.Select(b => b.IsActive));
+        Assert.Equal(0.2f, buttons[1].Icon.color.a, 3);
+        Assert.True(GameObject.Find("ConstructorButton").GetComponent<SquadButton>().IsActive);
+    }
+
+    [Fact]
+    public void PlacingASquadSpawnsItOnTheTappedFreeFieldForItsScrapAndRefusesOtherwise()
+    {
+        ArmyStructure local = StartMatch();
+        PlayerDataModel player = DependenciesContainer.Instance.PlayerDataModel;
+        int scrap = player.Scrap;
+        var input = local.GetComponent<PlayerInput2>();
+
+        TapDock("ArmyButton1");
+        Tap(local.Constructor.CurrentField);
+        Assert.Equal(PlayerInputState.PlaceSquad, input.PlayerInputState);
+        Assert.Null(local.Armies[1]);
+
+        Field target = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
+        Tap(target);
+        Army army = local.Armies[1];
+        Assert.Same(army, target.Squat);
+        Assert.Same(target, army.CurrentField);
+        Assert.Equal(5, army.GetComponent<ArmyUnitController>().Units.Count);
+        Assert.Equal(scrap - 100, player.Scrap);
+        Assert.Equal(1f, GameObject.Find("ArmyButton1Icon").GetComponent<UnityEngine.UI.Image>().color.a);
+
+        player.Scrap = 50;
+        TapDock("ArmyButton2");
+        Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
+        Assert.Null(local.Armies[2]);
+        Assert.Equal(50, player.Scrap);
+        Assert.Equal(PlayerInputState.PlaceSquad, input.PlayerInputState);
+    }
+}
