@@ -131,7 +131,7 @@ public static class MainScene
         SceneBuilder.Set(controller, "audioController", sounds);
         SceneBuilder.Set(controller, "unitsRoot", units);
         SceneBuilder.Set(controller, "unitPrefab", UnitPrefab());
-        SceneBuilder.Set(SceneBuilder.Set(go.AddComponent<ArmyVisuals>(), "unitsRoot", units), "audioController", sounds);
+        SceneBuilder.Set(SceneBuilder.Set(go.GetComponent<ArmyVisuals>(), "unitsRoot", units), "audioController", sounds);
         SceneBuilder.Set(go.GetComponent<FieldUnit>(), "unitController", controller);
         go.AddComponent<ArmyInput>();
         go.AddComponent<ArmyDefaultState>();

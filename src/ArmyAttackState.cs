@@ -45,7 +45,7 @@ public class ArmyAttackState : ArmyState
 		armyStats.Moving = true;
 		unitController.StopAttack();
 		StopAttack();
-		MoveAction(path, () => { }, () => { });
+		MoveAction(path, () => { }, () => armyStats.Moving = false);
 	}
 
 	public override void UpdateState()

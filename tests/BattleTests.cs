@@ -107,4 +107,31 @@ public class BattleTests : IDisposable
         Assert.Equal(50, player.Scrap);
         Assert.Equal(PlayerInputState.PlaceSquad, input.PlayerInputState);
     }
+
+    [Fact]
+    public void AFocusedSquadWalksFieldByFieldAlongThePathToATappedField()
+    {
+        ArmyStructure local = StartMatch();
+        TapDock("ArmyButton1");
+        Field start = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
+        Tap(start);
+        Army army = local.Armies[1];
+        TapDock("ConstructorButton");
+        Assert.False(army.GetComponent<ArmyInput>().enabled);
+        TapDock("ArmyButton1");
+        Assert.True(army.GetComponent<ArmyInput>().enabled);
+        Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad, 300));
+
+        Field target = FieldGroup.Instance.GetFields(start, 3).First(f => f.Coordinates.DistanceTo(start.Coordinates) == 3 && f.IsValidDestination(false));
+        var walked = new System.Collections.Generic.List<Field>();
+        army.FieldChanged += walked.Add;
+        Tap(target);
+        var path = army.GetPath();
+        Assert.Equal(4, path.Count);
+        Assert.True(EngineHost.RunUntil(() => army.CurrentField == target && !army.FieldUnit.Walking, 2000));
+        Assert.False(army.ArmyStats.Moving);
+        Assert.Equal(path.Skip(1), walked);
+        Assert.Same(army, target.Squat);
+        Assert.Null(start.Squat);
+    }
 }
