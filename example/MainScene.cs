@@ -45,6 +45,11 @@ public static class MainScene
         }));
         SceneBuilder.Set(container, "fieldActionsGUI", actions);
         SceneBuilder.Set(container, "squadDock", SquadDock(scene));
+        var stats = scene.Object<ArmyStatsGUI>("ArmyStats");
+        SceneBuilder.Set(stats, "healthText", scene.Object<Text>("ArmyHealth", stats.transform));
+        SceneBuilder.Set(stats, "healthBar", scene.Object<Image>("ArmyHealthBar", stats.transform));
+        SceneBuilder.Set(stats, "fuseImages", new[] { scene.Object<Image>("Fuse", stats.transform) });
+        scene.Object<Button>("Focus", stats.transform).onClick.AddListener(stats.FocusArmy);
         scene.Activate();
     }
 

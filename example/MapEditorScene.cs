@@ -92,8 +92,10 @@ public static class MapEditorScene
         SceneBuilder.Set(rig, "camera", scene.Object<Camera>("Camera", stick.transform));
         SceneBuilder.Set(rig, "zoomLevels", new[] { 1f, 0.5f, 0f });
         SceneBuilder.Set(rig, "useZoomLevels", true);
-        SceneBuilder.Set(rig, "rotationInput", SceneBuilder.Set(rig.gameObject.AddComponent<LineRotationInput>(), "CantRunWhile", new TouchInput[0]));
-        SceneBuilder.Set(rig, "zoomInput", SceneBuilder.Set(rig.gameObject.AddComponent<OppositeDirectionsInput>(), "CantRunWhile", new TouchInput[0]));
+        var rotation = SceneBuilder.Set(rig.gameObject.AddComponent<LineRotationInput>(), "CantRunWhile", new TouchInput[0]);
+        SceneBuilder.Set(SceneBuilder.Set(rotation, "maxMovementPerDegree", 20f), "maxProgressMovementPerDegree", 10f);
+        SceneBuilder.Set(rig, "rotationInput", rotation);
+        SceneBuilder.Set(rig, "zoomInput", SceneBuilder.Set(rig.gameObject.AddComponent<OppositeDirectionsInput>(), "CantRunWhile", new TouchInput[] { rotation }));
         SceneBuilder.Set(rig, "fieldGroup", fieldGroup);
         SceneBuilder.Set(rig, "healthBarRotation", scene.Object("HealthBarRotation", rig.transform).transform);
         return rig;

@@ -134,4 +134,55 @@ public class BattleTests : IDisposable
         Assert.Same(army, target.Squat);
         Assert.Null(start.Squat);
     }
+
+    /// <summary>Two fingers, each moved from where it was by its delta, for one frame.</summary>
+    private static void Fingers(Vector2 from1, Vector2 to1, Vector2 from2, Vector2 to2)
+    {
+        EngineHost.Touch(0, new Touch { fingerId = 0, position = to1, deltaPosition = to1 - from1, phase = TouchPhase.Moved },
+            new Touch { fingerId = 1, position = to2, deltaPosition = to2 - from2, phase = TouchPhase.Moved });
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void TheCameraPansWithinTheMapZoomsByLevelRotatesAndFocusesThePlayersSquad()
+    {
+        ArmyStructure local = StartMatch();
+        TapDock("ArmyButton1");
+        Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
+        FieldMapCamera camera = FieldMapCamera.instance;
+        Vector3 army = local.Armies[1].transform.position;
+        Func<bool> onArmy = () => Math.Abs(camera.transform.position.x - army.x) < 0.01f && Math.Abs(camera.transform.position.z - army.z) < 0.01f;
+        Assert.True(EngineHost.RunUntil(onArmy, 2000));
+        EngineHost.Frame();
+        Vector3 before = camera.transform.position;
+
+        for (int i = 0; i < 300; i++)
+        {
+            EngineHost.Touch(0, new Touch { position = new Vector2(400, 300), deltaPosition = new Vector2(-30, 0), phase = TouchPhase.Moved });
+            EngineHost.Frame();
+        }
+        float xMax = (FieldMetrics.Instance.FieldCountX - 0.5f) * 2f * FieldMetrics.Instance.InnerRadius;
+        Assert.Equal(xMax, camera.transform.position.x, 2);
+        Assert.Equal(before.z, camera.transform.position.z, 2);
+
+        int level = camera.ZoomLevel;
+        Fingers(new Vector2(300, 300), new Vector2(280, 300), new Vector2(500, 300), new Vector2(520, 300));
+        Assert.True(EngineHost.RunUntil(() => camera.ZoomLevel == level - 1, 200));
+        Fingers(new Vector2(280, 300), new Vector2(300, 300), new Vector2(520, 300), new Vector2(500, 300));
+        Assert.True(EngineHost.RunUntil(() => camera.ZoomLevel == level, 200));
+
+        Vector2 centre = new Vector2(400, 300), previous1 = centre - new Vector2(100, 0), previous2 = centre + new Vector2(100, 0);
+        for (int step = 1; step <= 4; step++)
+        {
+            float angle = step * 5f * Mathf.Deg2Rad;
+            Vector2 arm = new Vector2(100f * (float)Math.Cos(angle), 100f * (float)Math.Sin(angle));
+            Fingers(previous1, centre - arm, previous2, centre + arm);
+            (previous1, previous2) = (centre - arm, centre + arm);
+        }
+        Assert.NotEqual(0f, camera.transform.rotation.eulerAngles.y, 1);
+        Assert.Equal(level, camera.ZoomLevel);
+
+        UIInput.Click(GameObject.Find("Focus"));
+        Assert.True(EngineHost.RunUntil(onArmy, 2000));
+    }
 }
