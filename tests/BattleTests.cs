@@ -185,4 +185,49 @@ public class BattleTests : IDisposable
         UIInput.Click(GameObject.Find("Focus"));
         Assert.True(EngineHost.RunUntil(onArmy, 2000));
     }
+
+    private static bool Shown(Squat squat) => squat.GetComponentInChildren<MeshRenderer>(true).enabled;
+
+    /// <summary>The other player's program sends its squat's sight refresh every 0.6 s, twice.</summary>
+    private static void PeerRefresh(Squat squat)
+    {
+        for (int i = 0; i < 2; i++)
+        {
+            EngineHost.Frames(20);
+            squat.NetworkVisibility.CmdRefillCustomObservers();
+        }
+    }
+
+    [Fact]
+    public void AnEnemySquadIsHiddenOutsideThePlayersSightAndShownInside()
+    {
+        ArmyStructure local = StartMatch();
+        Field constructor = local.Constructor.CurrentField, near = At(spawns[0].x + 3, spawns[0].z), far = At(spawns[0].x + 6, spawns[0].z);
+        TapDock("ArmyButton1");
+        Field start = FieldGroup.Instance.GetFields(constructor, 2).First(f => f.IsValidDestination(false) && f.Coordinates.DistanceTo(far.Coordinates) > 4);
+        Tap(start);
+        Army army = local.Armies[1];
+        ArmyStructure peer = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+        peer.CmdCreateArmy(ArmyDataModel.Create(9, new[] { 1, 2 }, 1, 2, UnitType.Infantry), 1, far.Position);
+        Army enemy = peer.Armies[1];
+        enemy.CurrentField = far;
+        PeerRefresh(enemy);
+        Assert.False(Shown(enemy));
+        Assert.True(Shown(army));
+
+        Vector3 position = army.transform.position;
+        Assert.True(EngineHost.RunUntil(() => Math.Abs(FieldMapCamera.instance.transform.position.x - position.x) < 0.01f, 2000));
+        Tap(near);
+        Assert.True(EngineHost.RunUntil(() => army.CurrentField == near && !army.FieldUnit.Walking, 2000));
+        PeerRefresh(enemy);
+        Assert.True(Shown(enemy));
+
+        FieldGroup group = FieldGroup.Instance;
+        Field back = group.Fields.First(f => f.IsValidDestination(false) && f.Coordinates.DistanceTo(far.Coordinates) > 4 &&
+            group.SearchPath(near, f, (c, _) => c.IsValidDestination(true)).GetFields(group).Skip(1).All(p => p.Squat == null));
+        Tap(back);
+        Assert.True(EngineHost.RunUntil(() => army.CurrentField == back && !army.FieldUnit.Walking, 2000));
+        PeerRefresh(enemy);
+        Assert.False(Shown(enemy));
+    }
 }
