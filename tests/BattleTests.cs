@@ -88,6 +88,8 @@ public class BattleTests : IDisposable
 
         TapDock("ArmyButton1");
         Tap(local.Constructor.CurrentField);
+        Tap(At(spawns[1].x, spawns[1].z));
+        Assert.False(At(spawns[1].x, spawns[1].z).IsExplored);
         Assert.Equal(PlayerInputState.PlaceSquad, input.PlayerInputState);
         Assert.Null(local.Armies[1]);
 
@@ -96,7 +98,9 @@ public class BattleTests : IDisposable
         Army army = local.Armies[1];
         Assert.Same(army, target.Squat);
         Assert.Same(target, army.CurrentField);
-        Assert.Equal(5, army.GetComponent<ArmyUnitController>().Units.Count);
+        float d = DependenciesContainer.Instance.UnitPartScriptebleObject.DistanceBetweenUnits;
+        Assert.Equal(new[] { new Vector3(0, 0, d), new Vector3(-d / 2, 0, 0), new Vector3(d / 2, 0, 0), new Vector3(d / 2, 0, -d), new Vector3(-d / 2, 0, -d) },
+            army.GetComponent<ArmyUnitController>().Units.Select(u => u.UnitVisuals.DestinationPosition));
         Assert.Equal(scrap - 100, player.Scrap);
         Assert.Equal(1f, GameObject.Find("ArmyButton1Icon").GetComponent<UnityEngine.UI.Image>().color.a);
 
@@ -229,5 +233,42 @@ public class BattleTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => army.CurrentField == back && !army.FieldUnit.Walking, 2000));
         PeerRefresh(enemy);
         Assert.False(Shown(enemy));
+    }
+
+    /// <summary>Frames the squad takes from entering the second field of a straight walk to entering the third.</summary>
+    private static int FramesForOneField(Army army, Field to)
+    {
+        var entered = new System.Collections.Generic.List<int>();
+        int frames = 0;
+        Action<Field> count = _ => entered.Add(frames);
+        army.FieldChanged += count;
+        Tap(to);
+        EngineHost.RunUntil(() => { frames++; return army.CurrentField == to && !army.FieldUnit.Walking; }, 2000);
+        army.FieldChanged -= count;
+        return entered[1] - entered[0];
+    }
+
+    [Fact]
+    public void ASquadWalksSlowerOnHeavierFieldsTwiceAsFastBoostedAndAtHalfSpeedAttacking()
+    {
+        ArmyStructure local = StartMatch();
+        Field a = FieldGroup.Instance.Fields.First(f => new[] { f, f.GetNeighbor(FieldDirection.E), f.GetNeighbor(FieldDirection.E)?.GetNeighbor(FieldDirection.E) }
+            .All(n => n != null && n.IsValidDestination(false)));
+        Field b = a.GetNeighbor(FieldDirection.E), c = b.GetNeighbor(FieldDirection.E);
+        TapDock("ArmyButton1");
+        Tap(a);
+        Army army = local.Armies[1];
+        Vector3 position = army.transform.position;
+        Assert.True(EngineHost.RunUntil(() => Math.Abs(FieldMapCamera.instance.transform.position.x - position.x) < 0.01f, 2000));
+
+        int normal = FramesForOneField(army, c);
+        foreach (Field field in FieldGroup.Instance.Fields) field.TerrainWeight *= 2;
+        Assert.InRange(FramesForOneField(army, a), 2 * normal - 2, 2 * normal + 2);
+
+        ArmyStats stats = army.ArmyStats;
+        army.Boost(true);
+        Assert.Equal(2 * stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
+        army.LockedEnemy = local.Constructor;
+        Assert.Equal(stats.DefaultSpeedSeconds / 2, stats.CurrentSpeedSeconds);
     }
 }
