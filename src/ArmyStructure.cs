@@ -72,7 +72,7 @@ public class ArmyStructure : NetworkBehaviour
     
     // Returns true if selected squad is the one specified.
     public bool IsCurrentSquat(Squat squat) {
-        return squat.isLocalPlayer && currentSquat.SlotIndex == squat.SlotIndex;
+        return squat.IsLocalSquat() && currentSquat.SlotIndex == squat.SlotIndex;
     }
     
     // The currently slected squad. Needed as a hint as to when values in the footer should be updated.

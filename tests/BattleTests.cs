@@ -132,6 +132,9 @@ public class BattleTests : IDisposable
         Tap(target);
         var path = army.GetPath();
         Assert.Equal(4, path.Count);
+        Func<Field, bool> highlighted = f => f.UiRect.GetChild(0).GetComponent<UnityEngine.UI.Image>().enabled;
+        Assert.True(EngineHost.RunUntil(() => army.CurrentField == path[2], 2000));
+        Assert.Equal(new[] { false, false, true, true }, path.Select(highlighted));
         Assert.True(EngineHost.RunUntil(() => army.CurrentField == target && !army.FieldUnit.Walking, 2000));
         Assert.False(army.ArmyStats.Moving);
         Assert.Equal(path.Skip(1), walked);
