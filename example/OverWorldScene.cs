@@ -5,8 +5,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The overworld: its sounds, the settings panel, the social tab, the resource bar and the profile
-/// panel; played on its own, its play-test container logs in the mock user.
+/// The overworld: the globe with its regions and arenas, the continent selector, its sounds, the
+/// settings panel, the social tab, the resource bar and the profile panel; played on its own, its
+/// play-test container logs in the mock user.
 /// </summary>
 public static class OverWorldScene
 {
@@ -19,11 +20,59 @@ public static class OverWorldScene
         SceneBuilder.Set(audio, "music", scene.Object<StudioEventEmitter>("Music", audio.transform));
         SceneBuilder.Set(audio, "selectContinent", scene.Object<StudioEventEmitter>("SelectContinent", audio.transform));
         SceneBuilder.Set(audio, "back", scene.Object<StudioEventEmitter>("Back", audio.transform));
+        Globe(scene);
         SettingsPanel(scene);
         SocialTab(scene);
         ResourceBar(scene);
         ProfilePanel(scene);
         scene.Activate();
+    }
+
+    /// <summary>
+    /// The globe seen by an orthographic camera from -z: one region (North) in the middle; zoomed in,
+    /// the region's two arenas stand left and right of the middle. The continent button selects
+    /// region 0, whose arena is 1 on the server.
+    /// </summary>
+    private static void Globe(SceneBuilder scene)
+    {
+        var camera = scene.Object<Camera>("MainCamera");
+        camera.gameObject.tag = "MainCamera";
+        camera.orthographic = true;
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+
+        var world = scene.Object<OverWorldController>("OverWorld");
+        var arenaPicker = world.GetComponent<ArenaPicker>();
+        var gameController = scene.Object<GameController>("GameController");
+        SceneBuilder.Set(arenaPicker, "gameController", gameController);
+        SceneBuilder.Set(arenaPicker, "networkManager", world.gameObject.AddComponent<OverWorldNetworkManager>());
+
+        var earth = scene.Object<RegionController>("Earth", world.transform);
+        earth.gameObject.AddComponent<EarthInput>();
+        var rotator = earth.gameObject.AddComponent<ShowRotation>();
+        SceneBuilder.Set(earth, "regionsRoot", earth.gameObject);
+        var region = scene.Object<Region>("North", earth.transform);
+        region.gameObject.AddComponent<BoxCollider>();
+        SceneBuilder.Set(region, "regionName", "North");
+
+        var arenas = scene.Object<ArenaController>("Arenas", world.transform);
+        scene.Inactive(arenas.gameObject);
+        SceneBuilder.Set(arenas, "background", scene.Object<MeshRenderer>("Background", arenas.transform).gameObject);
+        SceneBuilder.Set(arenas.gameObject.AddComponent<RegionInput>(), "overWorldController", world);
+        for (int i = 0; i < 2; i++)
+        {
+            var arena = scene.Object<Arena>("Arena" + i, arenas.transform);
+            arena.transform.localPosition = new Vector3(i == 0 ? -2f : 2f, 0f, 0f);
+            arena.gameObject.AddComponent<BoxCollider>();
+        }
+        SceneBuilder.Set(world, "regionController", earth);
+        SceneBuilder.Set(world, "arenaController", arenas);
+        SceneBuilder.Set(world, "regionInvisiblePosition", new Vector3(0f, -100f, 0f));
+
+        var selector = scene.Object<RegionSelector>("RegionSelector");
+        SceneBuilder.Set(selector, "rotator", rotator);
+        SceneBuilder.Set(selector, "regionIds", new[] { 1 });
+        SceneBuilder.Set(selector, "regionRotations", new[] { new Vector3(0f, 90f, 0f) });
+        scene.Object<Button>("Continent0").onClick.AddListener(() => selector.SelectRegion(0));
     }
 
     /// <summary>

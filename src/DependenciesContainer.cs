@@ -20,6 +20,8 @@ public class DependenciesContainer : MonoBehaviour
     [SerializeField] private UnitPartScriptebleObject unitPartScriptebleObject;
 
     private User user;
+    private ArenaDataModel selectedArena;
+    private bool arenaIsSet;
     private UserDataService userDataService;
     private PlayerDataService playerDataService;
     private ArmyDataService armyDataService;
@@ -67,6 +69,11 @@ public class DependenciesContainer : MonoBehaviour
     public PurchaseDataService PurchaseDataService => purchaseDataService;
     public UnitPartService UnitPartService => unitPartService;
     public LevelsDataService LevelsDataService => levelsDataService;
+    /// <summary>
+    /// The arena fetched last; the lobby and the battle play on it.
+    /// </summary>
+    public ArenaDataModel SelectedArena => selectedArena;
+    public bool ArenaIsSet => arenaIsSet;
     #endregion
 
     /// <summary>
@@ -88,6 +95,24 @@ public class DependenciesContainer : MonoBehaviour
         factionsData.Init();
         SceneManager.sceneLoaded += OnSceneLoaded;
         StartCoroutine(RaiseAfterInit());
+    }
+
+    /// <summary>
+    /// Fetches the arena from the server and keeps it as the selected arena.
+    /// </summary>
+    public void GetArena(int arenaId)
+    {
+        GetArena(arenaId, arena => { }, message => Debug.LogError("Failed fetching arena " + arenaId + ": " + message));
+    }
+
+    public void GetArena(int arenaId, Action<ArenaDataModel> successHandler, Action<string> failureHandler)
+    {
+        arenaDataService.GetArena(arenaId, arena =>
+        {
+            selectedArena = arena;
+            arenaIsSet = true;
+            successHandler(arena);
+        }, failureHandler);
     }
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)

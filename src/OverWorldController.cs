@@ -13,6 +13,10 @@ public partial class OverWorldController : MonoBehaviour
 
 	OverWorldZoomLevel zoomLevel;
 
+	// Where the arena view stands while a region is shown, and where it waits out of sight.
+	Vector3 regionPosition;
+	[SerializeField] private Vector3 regionInvisiblePosition;
+
 	void Awake()
 	{
 		arenaPicker = GetComponent<ArenaPicker>();

@@ -6,6 +6,7 @@ public partial class RegionSelector : MonoBehaviour {
 
 	[SerializeField] private ShowRotation rotator;
 	[SerializeField] private int[] regionIds;
+	[SerializeField] private Vector3[] regionRotations;
 
 	public event Action<RegionName> onRegionSelected;
 

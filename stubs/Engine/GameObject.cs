@@ -74,6 +74,14 @@ namespace UnityEngine
             return result.ToArray();
         }
 
+        /// <summary>Fills the list given, after clearing it.</summary>
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            Collect(results, includeInactive);
+        }
+        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+
         private void Collect<T>(List<T> result, bool includeInactive)
         {
             if (!includeInactive && !activeSelf) return;

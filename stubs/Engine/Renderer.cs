@@ -10,6 +10,10 @@ namespace UnityEngine
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
         public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
+
+        private readonly System.Collections.Generic.Dictionary<string, Texture> textures = new System.Collections.Generic.Dictionary<string, Texture>();
+        public void SetTexture(string name, Texture texture) => textures[name] = texture;
+        public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
     }
 
     public class Renderer : Component
@@ -22,6 +26,15 @@ namespace UnityEngine
             get => instance ?? (instance = new Material { name = gameObject.name + " (Instance)" });
             set => instance = value;
         }
+
+        /// <summary>The renderer's own materials; here it has one.</summary>
+        public Material[] materials => new[] { material };
+    }
+
+    /// <summary>Scene-wide render settings; only their values are kept.</summary>
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
     }
 
     public class MeshRenderer : Renderer { }

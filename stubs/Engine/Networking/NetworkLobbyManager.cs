@@ -23,6 +23,12 @@ namespace UnityEngine.Networking
             GameObject lobbyPlayer = OnLobbyServerCreateLobbyPlayer(conn, playerControllerId);
             if (lobbyPlayer == null) lobbyPlayer = Instantiate(lobbyPlayerPrefab.gameObject, Vector3.zero, Quaternion.identity);
             DontDestroyOnLoad(lobbyPlayer);
+            // the first free slot, as the lobby numbers its players
+            var taken = NetworkServer.connections.Where(c => c.player != null && c.player.GetComponent<NetworkLobbyPlayer>() != null)
+                .Select(c => c.player.GetComponent<NetworkLobbyPlayer>().slot).ToList();
+            byte slot = 0;
+            while (taken.Contains(slot)) slot++;
+            lobbyPlayer.GetComponent<NetworkLobbyPlayer>().slot = slot;
             NetworkServer.AddPlayerForConnection(conn, lobbyPlayer, playerControllerId);
         }
 
@@ -71,6 +77,7 @@ namespace UnityEngine.Networking
     public class NetworkLobbyPlayer : NetworkBehaviour
     {
         public bool readyToBegin { get; set; }
+        public byte slot { get; set; }
 
         /// <summary>Tells the server this lobby player is ready. When this process hosts, the server marks it and
         /// checks whether the lobby can begin; a remote host has no program behind it.</summary>

@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The overworld's globe: regions, arenas and the continent selector.</summary>
+public class OverWorldTests : IDisposable
+{
+    public OverWorldTests()
+    {
+        GameWorld.Start();
+        GameWorld.LogIn();
+    }
+
+    public void Dispose() => EngineHost.Reset();
+
+    [Fact]
+    public void TappingARegionZoomsToItsArenasAndBackOut()
+    {
+        var world = GameWorld.Find<OverWorldController>("OverWorld");
+        EngineHost.Tap(new Vector2(540f, 960f));
+        EngineHost.Frames(3);
+
+        Assert.Equal(OverWorldZoomLevel.Region, world.ZoomLevel);
+        Assert.Equal("North1", GameWorld.Find<Arena>("Arena1").ArenaName);
+        Assert.Null(GameObject.Find("Earth"));
+
+        world.ZoomOut();
+        EngineHost.Frames(2);
+        Assert.Equal(OverWorldZoomLevel.Planet, world.ZoomLevel);
+        Assert.NotNull(GameObject.Find("Earth"));
+    }
+
+    [Fact]
+    public void TheContinentSelectorFetchesTheArenaAndTurnsTheGlobeToIt()
+    {
+        UIInput.Click(GameObject.Find("Continent0"));
+
+        Assert.True(DependenciesContainer.Instance.ArenaIsSet);
+        Assert.Equal(1, DependenciesContainer.Instance.SelectedArena.arenaId);
+        Assert.True(EngineHost.RunUntil(() => LoadScreenActivator.Instance.IsLoading, 2000));
+        Assert.Equal(90f, GameObject.Find("Earth").transform.rotation.eulerAngles.y, 1);
+    }
+}
