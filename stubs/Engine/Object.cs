@@ -14,6 +14,7 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get; set; }
+        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() => instanceId;
 
@@ -137,5 +138,13 @@ namespace UnityEngine
         }
 
         #endregion
+    }
+
+    /// <summary>Whether an object is saved with the scene; only kept here.</summary>
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        DontSave = 52,
     }
 }

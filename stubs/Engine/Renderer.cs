@@ -4,6 +4,15 @@ namespace UnityEngine
 {
     public class Material : Object
     {
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Shader shader { get; set; }
+
+        private readonly System.Collections.Generic.Dictionary<int, float> floats = new System.Collections.Generic.Dictionary<int, float>();
+        public void SetFloat(int nameID, float value) => floats[nameID] = value;
+        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float value) ? value : 0f;
+
         public Vector2 mainTextureOffset { get; set; }
 
         private readonly System.Collections.Generic.HashSet<string> keywords = new System.Collections.Generic.HashSet<string>();

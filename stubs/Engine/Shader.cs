@@ -11,5 +11,17 @@ namespace UnityEngine
         public static void EnableKeyword(string keyword) => keywords.Add(keyword);
         public static void DisableKeyword(string keyword) => keywords.Remove(keyword);
         public static bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
+
+        private static readonly Dictionary<string, int> propertyIds = new Dictionary<string, int>();
+
+        /// <summary>No shader is drawn here, so every shader name is found.</summary>
+        public static Shader Find(string name) => new Shader { name = name };
+
+        /// <summary>The same id for the same property name.</summary>
+        public static int PropertyToID(string name)
+        {
+            if (!propertyIds.TryGetValue(name, out int id)) propertyIds[name] = id = propertyIds.Count + 1;
+            return id;
+        }
     }
 }
