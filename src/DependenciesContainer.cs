@@ -19,9 +19,12 @@ public class DependenciesContainer : MonoBehaviour
     [SerializeField] private FactionsData factionsData;
     [SerializeField] private UnitPartScriptebleObject unitPartScriptebleObject;
 
+    [SerializeField] private LODController lodController;
+
     private User user;
     private ArenaDataModel selectedArena;
     private bool arenaIsSet;
+    private UnitPartsInterpeter unitPartsInterpeter;
     private UserDataService userDataService;
     private PlayerDataService playerDataService;
     private ArmyDataService armyDataService;
@@ -69,6 +72,11 @@ public class DependenciesContainer : MonoBehaviour
     public PurchaseDataService PurchaseDataService => purchaseDataService;
     public UnitPartService UnitPartService => unitPartService;
     public LevelsDataService LevelsDataService => levelsDataService;
+    /// <summary>
+    /// Created on first use, which is after log-in: creating it requests the unit parts.
+    /// </summary>
+    public UnitPartsInterpeter UnitPartsInterpeter => unitPartsInterpeter ?? (unitPartsInterpeter = new UnitPartsInterpeter());
+    public LODController LODController => lodController;
     /// <summary>
     /// The arena fetched last; the lobby and the battle play on it.
     /// </summary>

@@ -21,7 +21,14 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void GetComponentsInChildren<T>(System.Collections.Generic.List<T> results) => gameObject.GetComponentsInChildren(false, results);
-        public void GetComponentsInChildren<T>(bool includeInactive, System.Collections.Generic.List<T> results) => gameObject.GetComponentsInChildren(includeInactive, results);
+                public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            results.AddRange(gameObject.GetComponentsInChildren<T>(includeInactive));
+        }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+            => Array.FindAll(gameObject.GetComponentsInChildren<Component>(includeInactive), type.IsInstanceOfType);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
