@@ -237,12 +237,11 @@ public partial class BlueprintHangarState : EditHangarState
 
     private void GetPossibleUnitParts(ref List<UnitPartDataModel> unitParts, UnitPartType partType)
     {
-        // Queried with a fixed tier of 4, while the part list shown on selection uses the player's
-        // tier, so a button may be enabled with an empty list.
+        // Queried with the player's tier, as the part list shown on selection is.
         unitParts = DependenciesContainer.Instance.UnitPartsInterpeter.PosibleUnitParts(
             partType, 
             activeUnitType,
-            4, 
+            DependenciesContainer.Instance.User.PlayerDataModel.tier, 
             newUnit.GetActiveUnitPartNameByType(partType));
     }
 

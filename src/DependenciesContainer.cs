@@ -28,6 +28,8 @@ public class DependenciesContainer : MonoBehaviour
     private PurchaseDataService purchaseDataService;
     private UnitPartService unitPartService;
     private LevelsDataService levelsDataService;
+    private UnitPartsInterpeter unitPartsInterpeter;
+    private LODController lodController;
 
     /// <summary>
     /// Raised once the services are created and the user's profile is loaded, after the objects of
@@ -67,6 +69,11 @@ public class DependenciesContainer : MonoBehaviour
     public PurchaseDataService PurchaseDataService => purchaseDataService;
     public UnitPartService UnitPartService => unitPartService;
     public LevelsDataService LevelsDataService => levelsDataService;
+    /// <summary>
+    /// Created on first use, which is after log-in: creating it requests the unit parts.
+    /// </summary>
+    public UnitPartsInterpeter UnitPartsInterpeter => unitPartsInterpeter ?? (unitPartsInterpeter = new UnitPartsInterpeter());
+    public LODController LODController => lodController;
     #endregion
 
     /// <summary>
@@ -85,6 +92,7 @@ public class DependenciesContainer : MonoBehaviour
         purchaseDataService = gameObject.AddComponent<PurchaseDataService>();
         unitPartService = gameObject.AddComponent<UnitPartService>();
         levelsDataService = gameObject.AddComponent<LevelsDataService>();
+        lodController = gameObject.AddComponent<LODController>();
         factionsData.Init();
         SceneManager.sceneLoaded += OnSceneLoaded;
         StartCoroutine(RaiseAfterInit());

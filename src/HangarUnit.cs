@@ -85,7 +85,7 @@ public partial class HangarUnit : MonoBehaviour
         destinationRotation = toRotation;
 
         Vector3 oldPosition = transform.localPosition;
-        Quaternion oldRotation = transform.rotation;
+        Quaternion oldRotation = transform.localRotation;
 
         Quaternion tempRotation = Quaternion.LookRotation(tempDestenationPosition - transform.localPosition);
 
@@ -110,7 +110,7 @@ public partial class HangarUnit : MonoBehaviour
 
         startTime = Time.time;
         // The unit snaps to the exact end of each phase so frame timing leaves no leftover error.
-        transform.rotation = tempRotation;
+        transform.localRotation = tempRotation;
 
         while ((Time.time - startTime) / movementTime <= 1.0f)
         {

@@ -38,21 +38,22 @@ public abstract class MainHangarState : HangarState
     /// <summary>
     /// True only when the slot has an army, the level defines a squad size for it, the army is
     /// below the global unit cap, and one more unit of the first unit's weight still fits in the
-    /// squad size.
+    /// slot's squad size (SquadSize[slot - 1], as everywhere else), as the save path sizes squads
+    /// by capacity / weight.
     /// </summary>
     public bool RoomForExtraUnit(int index)
     {
 
         // Bounds check on SquadSize comes first in effect so the index lookup below cannot
         // overrun.
-        if (HangarStateMachine.Armies[index] == null || DependenciesContainer.Instance.User.GetCurrentLevel().SquadSize.Length <= index)
+        if (HangarStateMachine.Armies[index] == null || DependenciesContainer.Instance.User.GetCurrentLevel().SquadSize.Length < index)
         {
             return false;
         }
         else
         {
             return DependenciesContainer.Instance.UnitPartScriptebleObject.MaxUnitsInSquad > HangarStateMachine.Armies[index].Units.Count 
-                && !(DependenciesContainer.Instance.User.GetCurrentLevel().SquadSize[index] < HangarStateMachine.Armies[index].Units.Count + HangarStateMachine.Armies[index].Units[0].UnitPartContainer.Weight);
+                && !(DependenciesContainer.Instance.User.GetCurrentLevel().SquadSize[index - 1] < (HangarStateMachine.Armies[index].Units.Count + 1) * HangarStateMachine.Armies[index].Units[0].UnitPartContainer.Weight);
         }
 
     }

@@ -65,6 +65,8 @@ public class OverviewHangarState : MainHangarState
 
     private void Awake()
     {
+        // This Awake hides HangarState's, so the audio controller is taken here too.
+        audioController = DependenciesContainerHangar.Instance.HangarAudioController;
         // Six areas, one per unit position, each found under its position's parent; unitPositions
         // must hold at least six entries.
         areaTextures = new HangarArea[6];
@@ -285,7 +287,7 @@ public class OverviewHangarState : MainHangarState
 
                 unitsAdded++;
 
-                UnitType type = HangarStateMachine.Armies[HangarStateMachine.CurrentArmyIdx].Units[0].UnitName;
+                UnitType type = HangarStateMachine.Armies[index].Units[0].UnitName;
 
                 DependenciesContainerHangar.Instance.HangarAudioController.BuildUnit(type);
             }

@@ -45,6 +45,18 @@ public partial class TouchAnimationController : MonoBehaviour
 
         currentPosition = Mathf.Clamp(newPosition, 0, width);
 
+        // Positions are rebuilt from the cached starting positions rather than added to. This
+        // keeps repeated calls from drifting; at an end the row stands at that end.
+        foreach (var item in movableObjects)
+        {
+            var startingPosition = item.Value;
+
+            item.Key.transform.localPosition = new Vector3(
+                startingPosition.x + this.currentPosition,
+                startingPosition.y,
+                startingPosition.z);
+        }
+
         // Hitting either end stops movement and fires OnSideHit only once per contact. SideHit
         // stays true until a move lands inside the range.
         if (currentPosition == width && newPosition >= width ||
@@ -63,18 +75,6 @@ public partial class TouchAnimationController : MonoBehaviour
         }
 
         SideHit = false;
-
-        // Positions are rebuilt from the cached starting positions rather than added to. This
-        // keeps repeated calls from drifting.
-        foreach (var item in movableObjects)
-        {
-            var startingPosition = item.Value;
-
-            item.Key.transform.localPosition = new Vector3(
-                startingPosition.x + this.currentPosition,
-                startingPosition.y,
-                startingPosition.z);
-        }
 
         // The texture scrolls by the raw move, not by the clamped position, so it keeps in step
         // with the finger and not with the bar.

@@ -75,9 +75,9 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
 
             for (int i = 0; i < allUnitParts.Length; i++)
             {
-                // Empty slots have an Id of 0 or less and are left out, so the array can be
-                // shorter than the number of slots.
-                if (allUnitParts[i].UnitPart.Id > 0)
+                // Empty slots have an Id of 0 or less and are left out, and the mount shared by the
+                // side slots is listed once, so the array can be shorter than the number of slots.
+                if (allUnitParts[i].UnitPart.Id > 0 && !list.Contains(allUnitParts[i].UnitPart.Id))
                     list.Add(allUnitParts[i].UnitPart.Id);
             }
 
@@ -261,8 +261,17 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
         }
     }
 
+    /// <summary>
+    /// Puts the mount on the side places the torso has room for (L1, L2, R1, R2 in that order) and
+    /// empties the others.
+    /// </summary>
     public void SetAllMounts(UnitPartDataModel part)
     {
+        int mountCount = torso.UnitPart.MountCount;
+        SetMountL1 = mountCount >= 1 ? part : new UnitPartDataModel();
+        SetMountL2 = mountCount >= 2 ? part : new UnitPartDataModel();
+        SetMountR1 = mountCount >= 3 ? part : new UnitPartDataModel();
+        SetMountR2 = mountCount >= 4 ? part : new UnitPartDataModel();
     }
 
     public GameObject Unit

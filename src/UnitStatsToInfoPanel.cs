@@ -43,14 +43,14 @@ public class UnitStatsToInfoPanel : MonoBehaviour
 
 
     /// <summary>
-    /// Compares two units. Health is read from the old unit but HitPoints from the new one.
+    /// Compares two units.
     /// </summary>
     public void SetUnitStatsToInfoPanelUnit(UnitPartContainer oldUnit, UnitPartContainer newUnit) 
     {
         titel.text = newUnit.UnitName.ToString();
         // Whole-unit overloads use the Max...Unit limits, because a full unit outranks any single
         // part.
-        health.SetCircle(oldUnit.Health, newUnit.HitPoints, unitPartScriptebleObject.MaxHealthUnit);
+        health.SetCircle(oldUnit.Health, newUnit.Health, unitPartScriptebleObject.MaxHealthUnit);
         attack.SetCircle(oldUnit.Attack, newUnit.Attack, unitPartScriptebleObject.MaxAttackUnit);
         armor.SetCircle(oldUnit.Armor, newUnit.Armor, unitPartScriptebleObject.MaxDefendUnit);
         speed.SetCircle(oldUnit.Speed, newUnit.Speed, unitPartScriptebleObject.MaxSpeedUnit);

@@ -24,7 +24,8 @@ namespace UnityEngine
     {
         private const float Edge = 1e-5f;
 
-        public Mesh sharedMesh { get; set; }
+        [SerializeField] private Mesh m_Mesh; // serialized, so a copy made by Instantiate keeps its mesh
+        public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
 
         public override bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {

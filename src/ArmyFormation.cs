@@ -1,0 +1,7 @@
+/// <summary>
+/// The shapes a squad stands in.
+/// </summary>
+public enum ArmyFormation
+{
+    Square,
+}
