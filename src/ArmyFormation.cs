@@ -1,7 +1,7 @@
 /// <summary>
-/// How the units of a squad stand.
+/// The shapes a squad stands in.
 /// </summary>
 public enum ArmyFormation
 {
-    Square
+    Square,
 }

@@ -19,12 +19,9 @@ public class DependenciesContainer : MonoBehaviour
     [SerializeField] private FactionsData factionsData;
     [SerializeField] private UnitPartScriptebleObject unitPartScriptebleObject;
 
-    [SerializeField] private LODController lodController;
-
     private User user;
     private ArenaDataModel selectedArena;
     private bool arenaIsSet;
-    private UnitPartsInterpeter unitPartsInterpeter;
     private UserDataService userDataService;
     private PlayerDataService playerDataService;
     private ArmyDataService armyDataService;
@@ -33,6 +30,8 @@ public class DependenciesContainer : MonoBehaviour
     private PurchaseDataService purchaseDataService;
     private UnitPartService unitPartService;
     private LevelsDataService levelsDataService;
+    private UnitPartsInterpeter unitPartsInterpeter;
+    private LODController lodController;
 
     /// <summary>
     /// Raised once the services are created and the user's profile is loaded, after the objects of
@@ -100,6 +99,7 @@ public class DependenciesContainer : MonoBehaviour
         purchaseDataService = gameObject.AddComponent<PurchaseDataService>();
         unitPartService = gameObject.AddComponent<UnitPartService>();
         levelsDataService = gameObject.AddComponent<LevelsDataService>();
+        lodController = gameObject.AddComponent<LODController>();
         factionsData.Init();
         SceneManager.sceneLoaded += OnSceneLoaded;
         StartCoroutine(RaiseAfterInit());
