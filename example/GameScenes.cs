@@ -12,5 +12,6 @@ public static class GameScenes
         EngineHost.RegisterScene("LogIn", LogInScene.Build);
         EngineHost.RegisterScene("OverWorld", OverWorldScene.Build);
         EngineHost.RegisterScene("Hangar", HangarScene.Build);
+        EngineHost.RegisterScene("Store", StoreScene.Build);
     }
 }

@@ -15,7 +15,7 @@ using UnityEngine.UI;
 public static class HangarScene
 {
     /// <summary>The part models, named as the server names the parts.</summary>
-    public static readonly string[] PartNames = { "Crawler", "Plate", "Howitzer", "Strider", "Heavy Plate", "Bulwark", "Autocannon" };
+    public static readonly string[] PartNames = { "Crawler", "Plate", "Howitzer", "Strider", "Heavy Plate", "Bulwark", "Autocannon", "Sensor Head", "Siege Engine" };
 
     public static void Build()
     {
@@ -59,7 +59,7 @@ public static class HangarScene
     /// The unit models (a visualizer with ten part places, and an animator) and one model per part,
     /// put into the unit-part catalog; the hero model goes into the hangar's own factions asset.
     /// </summary>
-    private static void Models()
+    public static void Models()
     {
         var catalog = Resources.Load<UnitPartScriptebleObject>("UnitPartScriptebleObject");
         foreach (string unit in new[] { "hero", "constructor", "infantry", "enhancer", "artillery", "cavalry" })

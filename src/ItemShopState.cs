@@ -65,18 +65,20 @@ public class ItemShopState : ShopState
             OnChange?.Invoke();
         }
 
-        // While an animation runs, the request is deferred. Only the latest request made after the
-        // swap is kept in OnFinish and replayed when the run finishes.
+        // While an animation runs, a request made after the swap is deferred: only the latest is
+        // kept in OnFinish and replayed when the run finishes, as a new part so that it is not
+        // taken for the one shown. A request made before the swap has just become the part the
+        // run shows, so only its text and buy action are updated below.
         if(shopAnimations.Animating)
         {
             if(shopAnimations.CurrentObjectCreated)
             {
-                OnFinish = () => { ChangeAction(newObject, showAtStart, OnChange); };
+                OnFinish = () => { currentObject = null; ChangeAction(newObject, showAtStart, OnChange); };
+                return;
             }
-
-            return;
         }
-
+        else
+        {
         // The finish callback clears OnFinish after invoking it, so a deferred change runs only
         // once.
         StartCoroutine(shopAnimations.HandleReplaceItemAnimation(showAtStart, () =>
@@ -84,6 +86,7 @@ public class ItemShopState : ShopState
             OnFinish?.Invoke();
             OnFinish = null;
         }));
+        }
 
         // Only unlocked parts get a working buy action. Every other state gets a no-op, so the
         // shared buy button does nothing.

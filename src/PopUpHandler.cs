@@ -315,9 +315,9 @@ public class PopUpHandler : MonoBehaviour
         backDropAnimController.ResetTrigger("FadeIn");
         backDropAnimController.SetTrigger("FadeOut");
 
-        // Appended, so the caller's action runs before the popups are hidden. With a null
-        // argument, += leaves just this lambda.
-        AfterTimerAction += () => { DisAbleAllPopUps(); };
+        // Prepended, so the popups are hidden before the caller's action runs and a popup the
+        // action opens stays open. With a null argument, only the hiding runs.
+        AfterTimerAction = (Action)DisAbleAllPopUps + AfterTimerAction;
 
         StartCoroutine(AnimTimer(AfterTimerAction));
     }

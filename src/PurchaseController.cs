@@ -65,7 +65,7 @@ public class PurchaseController : MonoBehaviour, IStoreListener {
     }
 
     public bool IsInitialized() {
-        return storeExtensionProvider != null && storeExtensionProvider != null;
+        return storeController != null && storeExtensionProvider != null;
     }
 
     public void BuyProductEnum(ProductEnum product) {

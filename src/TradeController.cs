@@ -40,10 +40,9 @@ public class TradeController : MonoBehaviour {
     public void BuyResource(int fuel, int scrap, int insurances) {
         BuyResourceRequest buyResourceRequest = new BuyResourceRequest { fuel = fuel, scrap = scrap, insurances = insurances };
         PlayerDataModel player = DependenciesContainer.Instance.User.PlayerDataModel;
-        // This is only a local pre-check; the server request below performs the actual purchase.
-        if ((fuel * fuelCostInUranium) > player.uranium ||
-            (scrap * scrapCostInUranium) > player.uranium ||
-            (insurances * insuranceCostInUranium) > player.uranium) {
+        // This is only a local pre-check of the whole order; the server request below performs the
+        // actual purchase.
+        if ((fuel * fuelCostInUranium) + (scrap * scrapCostInUranium) + (insurances * insuranceCostInUranium) > player.uranium) {
             PopUpHandler.Instance.Message(() => { }, true, "You don't have the required Resources.");
         } else {
             DependenciesContainer.Instance.PlayerDataService.BuyResource(buyResourceRequest, OnBuyResourceSuccess, OnBuyResourceFailure);

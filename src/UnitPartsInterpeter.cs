@@ -65,6 +65,14 @@ public class UnitPartsInterpeter
     }
 
     /// <summary>
+    /// The parts of the type on sale at the player's tier, for every unit type.
+    /// </summary>
+    public List<UnitPartDataModel> ShopUnitParts(UnitPartType type)
+    {
+        return partTypeTree.ShopUnitPartsList(type, DependenciesContainer.Instance.PlayerDataModel.tier);
+    }
+
+    /// <summary>
     /// The parts of the type a unit may take up to the tier: basic or bought, and with a model.
     /// </summary>
     public List<UnitPartDataModel> PosibleUnitParts(UnitPartType type, UnitType unitType, int tier, string unitPartName)
