@@ -13,5 +13,6 @@ public static class GameScenes
         EngineHost.RegisterScene("OverWorld", OverWorldScene.Build);
         EngineHost.RegisterScene("MapEditor", MapEditorScene.Build);
         EngineHost.RegisterScene("Hangar", HangarScene.Build);
+        EngineHost.RegisterScene("Store", StoreScene.Build);
     }
 }
