@@ -90,6 +90,30 @@ public partial class ArenaNetworkManager : NetworkLobbyManager
 		NetworkServer.AddPlayerForConnection(connection, player, playerControllerId);
 	}
 
+	/// <summary>
+	/// Creates the match on the matchmaker; the base starts the host once it is made.
+	/// </summary>
+	private void StartAsServer()
+	{
+		StartMatchMaker();
+		matchMaker.CreateMatch(matchName, matchSize, true, "", "", "", 0, 0, OnMatchCreate);
+	}
+
+	/// <summary>
+	/// Joins the first match of this name; with none, the join fails.
+	/// </summary>
+	private void StartAsClient()
+	{
+		StartMatchMaker();
+		matchMaker.ListMatches(0, 10, matchName, true, 0, 0, (success, extendedInfo, matches) =>
+		{
+			if (success && matches.Count > 0)
+				matchMaker.JoinMatch(matches[0].networkId, "", "", "", 0, 0, OnMatchJoined);
+			else
+				OnMatchJoined(false, "No match named " + matchName, null);
+		});
+	}
+
 	public void ListMatches(Action<List<MatchInfoSnapshot>> callback)
 	{
 		matchMaker.ListMatches(0, 10, string.Empty, false, 0, 0, (success, extendedInfo, matches) =>
