@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The map editor: the field and its containers, the editor camera looking down on the map and the
-/// game camera rig, the brush controls, the new-map and save/load menus, and the controls' handle.
+/// game camera rig, the brush controls, the new-map and save/load menus, the controls' handle and the
+/// arena upload panel.
 /// </summary>
 public static class MapEditorScene
 {
@@ -47,6 +48,11 @@ public static class MapEditorScene
         Button("LoadDefaultButton", scene, ui, controller.LoadDefaultLevel);
         scene.Object<Toggle>("GameCameraToggle", ui).onValueChanged.AddListener(controller.SwitchCamera);
         scene.Object<Toggle>("VisibilityToggle", ui).onValueChanged.AddListener(controller.SwitchVisibility);
+
+        var upload = scene.Object<ArenaDataServer>("ArenaUpload", ui).gameObject.AddComponent<ArenaUploadGUI>();
+        SceneBuilder.Set(upload, "controller", upload.gameObject.AddComponent<ArenaUploadController>());
+        Button("UploadArenaButton", scene, upload.transform, upload.UploadDefaultArena);
+        Button("DeleteArenaButton", scene, upload.transform, upload.DeleteDefaultArena);
         scene.Activate();
     }
 

@@ -202,6 +202,17 @@ public class MapEditorTests : IDisposable
     }
 
     [Fact]
+    public void TheArenaUploadPanelReadsTheDefaultLevelAndReportsItCanNoLongerUpload()
+    {
+        Toggle("SaveDefaultButton");
+        Toggle("UploadArenaButton");
+        Toggle("DeleteArenaButton");
+
+        Assert.Contains("Error: no longer posible to create an arena", EngineHost.Log);
+        Assert.Contains("Error: You can no longer delete a arena", EngineHost.Log);
+    }
+
+    [Fact]
     public void AMapOfALaterVersionIsRefusedAndTheFieldStays()
     {
         byte[] bytes = MapBytes();
