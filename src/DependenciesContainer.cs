@@ -19,10 +19,9 @@ public class DependenciesContainer : MonoBehaviour
     [SerializeField] private FactionsData factionsData;
     [SerializeField] private UnitPartScriptebleObject unitPartScriptebleObject;
 
-    [SerializeField] private LODController lodController;
-
     private User user;
-    private UnitPartsInterpeter unitPartsInterpeter;
+    private ArenaDataModel selectedArena;
+    private bool arenaIsSet;
     private UserDataService userDataService;
     private PlayerDataService playerDataService;
     private ArmyDataService armyDataService;
@@ -31,6 +30,8 @@ public class DependenciesContainer : MonoBehaviour
     private PurchaseDataService purchaseDataService;
     private UnitPartService unitPartService;
     private LevelsDataService levelsDataService;
+    private UnitPartsInterpeter unitPartsInterpeter;
+    private LODController lodController;
 
     /// <summary>
     /// Raised once the services are created and the user's profile is loaded, after the objects of
@@ -76,10 +77,10 @@ public class DependenciesContainer : MonoBehaviour
     public UnitPartsInterpeter UnitPartsInterpeter => unitPartsInterpeter ?? (unitPartsInterpeter = new UnitPartsInterpeter());
     public LODController LODController => lodController;
     /// <summary>
-    /// The arena the player picked; the match loads its map from it.
+    /// The arena fetched last; the lobby and the battle play on it.
     /// </summary>
-    public ArenaDataModel SelectedArena { get; private set; }
-    public bool ArenaIsSet { get; private set; }
+    public ArenaDataModel SelectedArena => selectedArena;
+    public bool ArenaIsSet => arenaIsSet;
     #endregion
 
     /// <summary>
@@ -98,25 +99,31 @@ public class DependenciesContainer : MonoBehaviour
         purchaseDataService = gameObject.AddComponent<PurchaseDataService>();
         unitPartService = gameObject.AddComponent<UnitPartService>();
         levelsDataService = gameObject.AddComponent<LevelsDataService>();
+        lodController = gameObject.AddComponent<LODController>();
         factionsData.Init();
         SceneManager.sceneLoaded += OnSceneLoaded;
         StartCoroutine(RaiseAfterInit());
     }
 
     /// <summary>
-    /// Fetches the arena and keeps it as the selected one.
+    /// Fetches the arena from the server and keeps it as the selected arena.
     /// </summary>
+    public void GetArena(int arenaId)
+    {
+        GetArena(arenaId, arena => { }, message => Debug.LogError("Failed fetching arena " + arenaId + ": " + message));
+    }
+
     public void GetArena(int arenaId, Action<ArenaDataModel> successHandler, Action<string> failureHandler)
     {
         arenaDataService.GetArena(arenaId, arena =>
         {
-            SelectedArena = arena;
-            ArenaIsSet = true;
+            selectedArena = arena;
+            arenaIsSet = true;
             successHandler(arena);
         }, failureHandler);
     }
 
-        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         StartCoroutine(RaiseAfterInit());
     }

@@ -1,22 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Switches the level of detail of the models: objects named LOD0, LOD1, ... are shown only at their level.
+/// Chooses how much model detail the game draws: 0 for close views (build and blueprint), higher
+/// levels as the camera moves away.
 /// </summary>
 public class LODController : MonoBehaviour
 {
-    public int Level { get; private set; }
-
+    /// <summary>
+    /// Limits every LOD group to the given level and coarser ones.
+    /// </summary>
     public void SwitchLOD(int level)
     {
-        Level = level;
-        foreach (Renderer renderer in FindObjectsOfType<Renderer>())
-        {
-            string name = renderer.gameObject.name;
-            if (name.StartsWith("LOD"))
-            {
-                renderer.enabled = name == "LOD" + level;
-            }
-        }
+        QualitySettings.maximumLODLevel = level;
     }
 }

@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The container of the lobby scene: its audio.
+/// What the lobby scene hands on: its audio controller.
 /// </summary>
 public class LobbyDependencyContainer : MonoBehaviour
 {
-    public static LobbyDependencyContainer Instance { get; private set; }
-
     [SerializeField] private ArenaLobbyAudioController audioController;
+
+    public static LobbyDependencyContainer Instance { get; private set; }
 
     public ArenaLobbyAudioController AudioController => audioController;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The lobby's screen, which the network manager keeps a reference to.
+/// The lobby's screen, as the network manager holds it.
 /// </summary>
 public class LobbyGUI : MonoBehaviour
 {

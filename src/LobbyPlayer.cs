@@ -1,24 +1,15 @@
-using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// A player in the lobby: it carries the player's id in the match into the game and is ready as soon as it joins.
+/// A player in the lobby. There is no lobby screen to press ready on, so it readies itself; its
+/// match id is its slot in the lobby.
 /// </summary>
 public class LobbyPlayer : NetworkLobbyPlayer
 {
-    [SyncVar] private int playerMatchId;
+    public int PlayerMatchId => slot;
 
-    public int PlayerMatchId => playerMatchId;
-
-    public override void OnStartLocalPlayer()
+    private void Start()
     {
-        CmdSetPlayerMatchId(DependenciesContainer.Instance.PlayerDataModel.playerId);
         SendReadyToBeginMessage();
-    }
-
-    [Command]
-    public void CmdSetPlayerMatchId(int playerMatchId)
-    {
-        this.playerMatchId = playerMatchId;
     }
 }

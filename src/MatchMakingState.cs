@@ -1,5 +1,5 @@
 /// <summary>
-/// Where the lobby is in finding and starting a match.
+/// Where the lobby is in finding, holding or leaving a match.
 /// </summary>
 public enum MatchMakingState
 {
@@ -11,5 +11,5 @@ public enum MatchMakingState
     ClientReady,
     InMatch,
     StoppingHost,
-    StoppingClient
+    StoppingClient,
 }

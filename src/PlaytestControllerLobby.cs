@@ -1,13 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Play-testing the lobby on its own: no arena was picked, so the two-player mock arena is used.
+/// Play-tests the lobby without an arena picked in the overworld: the arena is ServerAPI's mock
+/// arena for two players.
 /// </summary>
 public class PlaytestControllerLobby : MonoBehaviour
 {
-    /// <summary>
-    /// The id of the arena to play.
-    /// </summary>
     public int Init()
     {
         return DependenciesContainer.Instance.ServerAPI.MockArena2P;

@@ -1,5 +1,5 @@
 /// <summary>
-/// Where a part sits on a unit's model.
+/// The ten places on a unit model where a part prefab is shown.
 /// </summary>
 public enum UnitPartLocation
 {
@@ -12,5 +12,5 @@ public enum UnitPartLocation
     MountCenter,
     MountR1,
     MountR2,
-    Head
+    Head,
 }

@@ -20,6 +20,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(System.Collections.Generic.List<T> results) => gameObject.GetComponentsInChildren(false, results);
         public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {

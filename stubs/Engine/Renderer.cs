@@ -4,12 +4,25 @@ namespace UnityEngine
 {
     public class Material : Object
     {
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Shader shader { get; set; }
+
+        private readonly System.Collections.Generic.Dictionary<int, float> floats = new System.Collections.Generic.Dictionary<int, float>();
+        public void SetFloat(int nameID, float value) => floats[nameID] = value;
+        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float value) ? value : 0f;
+
         public Vector2 mainTextureOffset { get; set; }
 
         private readonly System.Collections.Generic.HashSet<string> keywords = new System.Collections.Generic.HashSet<string>();
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
         public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
+
+        private readonly System.Collections.Generic.Dictionary<string, Texture> textures = new System.Collections.Generic.Dictionary<string, Texture>();
+        public void SetTexture(string name, Texture texture) => textures[name] = texture;
+        public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
 
         private readonly System.Collections.Generic.Dictionary<string, Vector2> offsets = new System.Collections.Generic.Dictionary<string, Vector2>();
         public void SetTextureOffset(string name, Vector2 offset) => offsets[name] = offset;
@@ -45,6 +58,15 @@ namespace UnityEngine
             get => instance ?? (instance = new Material { name = gameObject.name + " (Instance)" });
             set => instance = value;
         }
+
+        /// <summary>The renderer's own materials; here it has one.</summary>
+        public Material[] materials => new[] { material };
+    }
+
+    /// <summary>Scene-wide render settings; only their values are kept.</summary>
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
