@@ -11,6 +11,7 @@ public static class GameScenes
     {
         EngineHost.RegisterScene("LogIn", LogInScene.Build);
         EngineHost.RegisterScene("OverWorld", OverWorldScene.Build);
+        EngineHost.RegisterScene("ArenaLobby", ArenaLobbyScene.Build);
         EngineHost.RegisterScene("MapEditor", MapEditorScene.Build);
         EngineHost.RegisterScene("MainScene", MainScene.Build);
         EngineHost.RegisterScene("Hangar", HangarScene.Build);

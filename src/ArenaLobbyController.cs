@@ -582,9 +582,9 @@ public class ArenaLobbyController : MonoBehaviour
                     return;
                 }
                 
-                // Once connected, listing by name returns two entries, one per player; any other
-                // count restarts matchmaking.
-                if (matches == null || matches.Count != 2) // The client and host are already connected. The matches are in fact clients.
+                // Once connected, listing by name returns the one match, holding both players;
+                // anything else restarts matchmaking.
+                if (matches == null || matches.Count != 1 || matches[0].currentSize != 2)
                 {
                     print("The matches are wrong. Count : " + (matches == null ? "Empty" : matches.Count.ToString()));
                     ReStartMatchMaking();

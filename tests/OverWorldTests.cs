@@ -40,4 +40,12 @@ public class OverWorldTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => LoadScreenActivator.Instance.IsLoading, 2000));
         Assert.Equal(90f, GameObject.Find("Earth").transform.rotation.eulerAngles.y, 1);
     }
+
+    [Fact]
+    public void TappingAnArenaStoresItAsTheCurrentArenaAndLoadsTheLobby()
+    {
+        LobbyTests.PickArena();
+
+        Assert.Equal("North0", CurrentArena.Instance.ArenaName);
+    }
 }

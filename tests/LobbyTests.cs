@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>The arena lobby: hosting, joining, retrying and leaving, against the backend and UNet stand-ins.</summary>
+public class LobbyTests : IDisposable
+{
+    public LobbyTests()
+    {
+        GameWorld.Start();
+        GameWorld.LogIn();
+    }
+
+    public void Dispose() => EngineHost.Reset();
+
+    private static Match LastMatch => Backend.State.Matches.LastOrDefault();
+
+    private static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
+
+    /// <summary>In the overworld, taps the region and then its first arena.</summary>
+    public static void PickArena()
+    {
+        EngineHost.Tap(new Vector2(540f, 960f));
+        EngineHost.Frames(3);
+        EngineHost.Tap(new Vector2(156f, 960f));
+        Assert.True(EngineHost.RunUntil(() => InScene("ArenaLobby"), 100));
+    }
+
+    [Fact]
+    public void TheHostOpensANewMatchAndStartsItWhenThePeerIsReady()
+    {
+        PickArena();
+        Assert.True(EngineHost.RunUntil(() => LastMatch?.State == Match.Open, 100));
+        Assert.True(NetworkServer.active);
+
+        EngineHost.AddPeer();
+
+        Assert.True(EngineHost.RunUntil(() => InScene("MainScene"), 100));
+        Assert.Equal(Match.Started, LastMatch.State);
+    }
+
+    [Fact]
+    public void AnOpenMatchIsListedAndJoinedAsClientAndKept()
+    {
+        var opponent = Backend.State.Users[1];
+        var open = new Match { Id = 77, ArenaId = 1, State = Match.Open, MaxPlayers = 2 };
+        open.Players.Add(new IdAndName { Id = opponent.UserId, Name = opponent.UserName });
+        Backend.State.Matches.Add(open);
+        EngineHost.PeerCreatesMatch("77", 2);
+
+        PickArena();
+
+        Assert.True(EngineHost.RunUntil(() => NetworkClient.active, 100));
+        Assert.Equal(2, open.Players.Count);
+        EngineHost.Frames(300);
+        Assert.True(NetworkClient.active);
+        Assert.Contains(open, Backend.State.Matches);
+    }
+
+    [Fact]
+    public void TheRetryPopUpRestartsTheMatchOrReturnsToTheOverworld()
+    {
+        PickArena();
+        Assert.True(EngineHost.RunUntil(() => PopUpHandler.Instance.PopupActive, 2000));
+        Match first = LastMatch;
+
+        Backend.State.Arenas.Clear();
+        UIInput.Click(GameObject.Find("Proceed"));
+
+        Assert.True(EngineHost.RunUntil(() => !Backend.State.Matches.Contains(first) && PopUpHandler.Instance.PopupActive, 300));
+        UIInput.Click(GameObject.Find("Cancel"));
+        Assert.True(EngineHost.RunUntil(() => InScene("OverWorld"), 300));
+    }
+
+    [Fact]
+    public void TheExitButtonStopsTheNetworkAndLoadsTheOverworld()
+    {
+        PickArena();
+        Assert.True(EngineHost.RunUntil(() => LastMatch?.State == Match.Open, 100));
+
+        UIInput.Click(GameObject.Find("Exit"));
+        EngineHost.Frames(2);
+
+        Assert.True(InScene("OverWorld"));
+        Assert.False(NetworkServer.active);
+    }
+}
