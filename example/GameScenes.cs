@@ -14,6 +14,7 @@ public static class GameScenes
         EngineHost.RegisterScene("ArenaLobby", ArenaLobbyScene.Build);
         EngineHost.RegisterScene("MapEditor", MapEditorScene.Build);
         EngineHost.RegisterScene("MainScene", MainScene.Build);
+        EngineHost.RegisterScene("MatchEnd", MatchEndScene.Build);
         EngineHost.RegisterScene("Hangar", HangarScene.Build);
         EngineHost.RegisterScene("Store", StoreScene.Build);
     }

@@ -29,7 +29,9 @@ public static class MainScene
         var audio = Emitters(scene.Object<MainGameAudioController>("MainGameAudio"));
         SceneBuilder.Set(audio, "camera", rig);
         SceneBuilder.Set(container, "audioController", audio);
-        SceneBuilder.Set(container, "gameModeManager", SceneBuilder.Set(scene.Object<GameModeManager>("GameModeManager"), "fieldGroup", fieldGroup));
+        var gameModeManager = SceneBuilder.Set(scene.Object<GameModeManager>("GameModeManager"), "fieldGroup", fieldGroup);
+        SceneBuilder.Set(container, "gameModeManager", gameModeManager);
+        scene.Object<Button>("GiveUp").onClick.AddListener(gameModeManager.LeaveGamePopup);
         var overlay = scene.Object<OverlayHandler>("Overlay");
         SceneBuilder.Set(overlay.gameObject.AddComponent<CanvasManager>(), "startTranslations", Activator.CreateInstance(typeof(List<>).MakeGenericType(
             typeof(CanvasManager).GetNestedType("Translation", BindingFlags.NonPublic))));

@@ -157,7 +157,8 @@ public class ArmyStructure : NetworkBehaviour
         CmdCreateGameNetworkController(myFaction, myPlayerId);
     }
 
-    // Looks up the ArmyStructure of the other player.
+    // Looks up the ArmyStructure of the other player, and makes this one the other's enemy, as the
+    // other started before this one existed.
     public void SetEnmemyArmyStructure() {
         if (enemyArmyStructure != null) {
             print("Enemy already exists");
@@ -167,6 +168,7 @@ public class ArmyStructure : NetworkBehaviour
             if (armyStructure != this) {
                 print("other Structure found with count: " + armyStructures.Length);
                 enemyArmyStructure = armyStructure;
+                armyStructure.enemyArmyStructure = this;
             }
         }
     }

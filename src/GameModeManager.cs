@@ -65,13 +65,13 @@ public class GameModeManager : MonoBehaviour
                 },
                 OnUpdateResourcesfailure);
 
-        // Only slot 0 is filled here; slot 1 stays null when sent.
+        // Slot 0 is this player, slot 1 the enemy.
         FinishMatchPlayer[] finishPlayers = new FinishMatchPlayer[2];
 
         finishPlayers[0] = new FinishMatchPlayer { playerId = army.MyPlayerId, xpEarned = army.XpGained };
         if (army.EnemyArmyStructure != null)
         {
-            FinishMatchPlayer player = new FinishMatchPlayer { playerId = army.EnemyPlayerId, xpEarned = army.EnemyArmyStructure.XpGained };
+            finishPlayers[1] = new FinishMatchPlayer { playerId = army.EnemyArmyStructure.MyPlayerId, xpEarned = army.EnemyArmyStructure.XpGained };
         }
 
         FinishMatchRequest finishMatchRequest = new FinishMatchRequest { id = dependtenciesContainer.MatchDataService.ActiveMatchId, players = finishPlayers };

@@ -1,0 +1,94 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The end of a match and its report, from a match started through the lobby with the other player.</summary>
+public class MatchEndTests : IDisposable
+{
+    public void Dispose() => EngineHost.Reset();
+
+    private static Match ServerMatch => Backend.State.Matches.Last();
+
+    private static GameServer.Player ServerPlayer(int id) => Backend.State.Users.Single(u => u.UserId == id).Player;
+
+    private static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
+
+    /// <summary>
+    /// Logs in, picks arena 1 in the overworld, and lets the other player (user 2, whose commands
+    /// the test plays) join the lobby; returns the local army structure once the battle is ready.
+    /// </summary>
+    private static ArmyStructure StartMatch(out NetworkConnection peer)
+    {
+        GameWorld.Start();
+        GameWorld.LogIn();
+        LobbyTests.PickArena();
+        Assert.True(EngineHost.RunUntil(() => ServerMatch.State == Match.Open, 100));
+        peer = EngineHost.AddPeer();
+        ArmyStructure local = null;
+        Assert.True(EngineHost.RunUntil(() => (local = DependenciesContainerMainGame.Instance?.LocalArmyStructure) != null
+            && local.GetComponent<PlayerInput2>().enabled, 300));
+        ArmyStructure other = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+        other.CmdCreateGameNetworkController(Faction.IronCrusade, 2);
+        return local;
+    }
+
+    private static void AssertReported(int matchesPlayedBefore)
+    {
+        Assert.True(EngineHost.RunUntil(() => InScene("MatchEnd") && !LoadScreenActivator.Instance.IsLoading, 300));
+        Assert.Equal(Match.Finished, ServerMatch.State);
+        Assert.Equal(matchesPlayedBefore + 1, ServerPlayer(1).MatchesPlayed);
+        Assert.Equal(1, ServerPlayer(2).MatchesPlayed);
+        Assert.Equal(matchesPlayedBefore + 1, DependenciesContainer.Instance.PlayerDataModel.MatchesPlayed);
+        Assert.False(NetworkServer.active);
+    }
+
+    [Fact]
+    public void GivingUpSendsTheResourcesFinishesTheMatchForBothAndLoadsTheEndScreen()
+    {
+        StartMatch(out _);
+        DependenciesContainer.Instance.PlayerDataModel.Scrap = 123;
+
+        UIInput.Click(GameObject.Find("GiveUp"));
+        Assert.Equal("Give Up?", GameWorld.Find<Text>("PopUpTitle").text);
+        UIInput.Click(GameObject.Find("Proceed"));
+
+        AssertReported(4);
+        Assert.False(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
+        Assert.Equal(123, ServerPlayer(1).Scrap);
+    }
+
+    [Fact]
+    public void WhenTheOtherPlayerLeavesTheMatchIsWonAndThePrestigePanelShowsIt()
+    {
+        StartMatch(out NetworkConnection peer);
+
+        EngineHost.DisconnectPeer(peer);
+
+        AssertReported(4);
+        Assert.True(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
+
+        UIInput.Click(GameObject.Find("Continue"));
+        Assert.True(EngineHost.RunUntil(() => InScene("OverWorld") && !LoadScreenActivator.Instance.IsLoading, 300));
+        UIInput.Click(GameObject.Find("Profile"));
+        EngineHost.Frames(2);
+        Assert.Equal("5/15", GameWorld.Find<Text>("arenaPlayedText").text);
+        Assert.Equal("3/200", GameWorld.Find<Text>("SquadsDestroyedText").text);
+    }
+
+    [Fact]
+    public void LosingTheLastSquadWithTooLittleScrapToPlaceAnotherEndsTheMatch()
+    {
+        ArmyStructure local = StartMatch(out _);
+        DependenciesContainer.Instance.PlayerDataModel.Scrap = 0;
+
+        local.Harvester.Die();
+
+        AssertReported(4);
+        Assert.False(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
+    }
+}
