@@ -31,7 +31,7 @@ public static class OverWorldScene
     /// <summary>
     /// The globe seen by an orthographic camera from -z: one region (North) in the middle; zoomed in,
     /// the region's two arenas stand left and right of the middle. The continent button selects
-    /// region 0, whose arena is 1 on the server.
+    /// region 0, whose arena is 1 on the server; the scene buttons open the hangar, store and editor.
     /// </summary>
     private static void Globe(SceneBuilder scene)
     {
@@ -73,6 +73,13 @@ public static class OverWorldScene
         SceneBuilder.Set(selector, "regionIds", new[] { 1 });
         SceneBuilder.Set(selector, "regionRotations", new[] { new Vector3(0f, 90f, 0f) });
         scene.Object<Button>("Continent0").onClick.AddListener(() => selector.SelectRegion(0));
+
+        var changer = scene.Object<ChangeSceneOverworld>("SceneButtons");
+        foreach (string sceneName in new[] { "Hangar", "Store", "MapEditor" })
+        {
+            var adapter = Resources.Load<SceneAdapter>("Scenes/" + sceneName);
+            scene.Object<Button>(sceneName, changer.transform).onClick.AddListener(() => changer.ChangeAndLoadSceneObject(adapter));
+        }
     }
 
     /// <summary>

@@ -43,6 +43,9 @@ public static class Program
                     case "scene":
                         Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
                         break;
+                    case "peer":
+                        EngineHost.AddPeer();
+                        break;
                     case "frames":
                         EngineHost.Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
                         break;
