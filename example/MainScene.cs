@@ -18,6 +18,7 @@ public static class MainScene
     {
         var scene = new SceneBuilder();
         OverWorldScene.PlaytestContainer(scene);
+        HangarScene.Models();
         scene.Object<EventSystem>("EventSystem");
         var fieldGroup = MapEditorScene.Field(scene);
         var rig = MapEditorScene.GameCamera(scene, fieldGroup);
@@ -147,6 +148,7 @@ public static class MainScene
     private static Unit UnitPrefab()
     {
         var unit = new GameObject("Unit").AddComponent<Unit>();
+        unit.gameObject.AddComponent<UnitPartContainer>();
         var visuals = unit.gameObject.AddComponent<UnitVisuals>();
         unit.gameObject.AddComponent<Animator>();
         var bar = new GameObject("HealthBar").AddComponent<HealthBar>();

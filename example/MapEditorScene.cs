@@ -58,7 +58,7 @@ public static class MapEditorScene
 
     /// <summary>
     /// The field group with its prefabs: a field, its label (text, highlight, loot highlight), a
-    /// chunk, a resource pile and two props.
+    /// chunk, a resource pile and two props. Loot piles go on four spots around a field's centre.
     /// </summary>
     internal static FieldGroup Field(SceneBuilder scene)
     {
@@ -67,6 +67,8 @@ public static class MapEditorScene
         {
             var field = new GameObject("Field").AddComponent<Field>();
             field.maxAmountOfNeededClicks = 3;
+            SceneBuilder.Set(field, "spawnPoints", SceneBuilder.Set(new FieldLootSpawnOffset(), "spawnPoints",
+                new[] { new Vector3(0.5f, 0, 0), new Vector3(-0.5f, 0, 0), new Vector3(0, 0, 0.5f), new Vector3(0, 0, -0.5f) }));
             return SceneBuilder.Set(field, "roads", new bool[6]);
         }));
         SceneBuilder.Set(fieldGroup, "fieldLabelPrefab", EngineHost.Asset(() =>

@@ -42,6 +42,7 @@ public class Unit : MonoBehaviour, IUnit
         unit.unitController = unitController;
         unit.unitType = dataModel.unitType;
         unit.UnitVisuals.ArmyStats = armyStats;
+        unit.UnitPartContainer.InitFromUnitPartDataModels(dataModel.unitPartIds, dataModel.unitType, 0);
         UnitPartsInterpeter parts = DependenciesContainer.Instance.UnitPartsInterpeter;
         foreach (int partId in dataModel.unitPartIds)
         {

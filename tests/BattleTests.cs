@@ -10,14 +10,14 @@ using Xunit;
 public class BattleTests : IDisposable
 {
     private const int MapEditorScene = 1;
-    private static readonly (int x, int z)[] spawns = { (4, 7), (16, 7) };
+    internal static readonly (int x, int z)[] spawns = { (4, 7), (16, 7) };
 
     public void Dispose() => EngineHost.Reset();
 
-    private static Field At(int x, int z) => FieldGroup.Instance.GetField(FieldCoordinates.FromOffsetCoordinates(x, z));
+    internal static Field At(int x, int z) => FieldGroup.Instance.GetField(FieldCoordinates.FromOffsetCoordinates(x, z));
 
     /// <summary>A finger taps the field where the battle camera shows its centre.</summary>
-    private static void Tap(Field field)
+    internal static void Tap(Field field)
     {
         Camera camera = DependenciesContainerMainGame.Instance.MainCamera;
         Vector3 v = Quaternion.Inverse(camera.transform.rotation) * (field.transform.position - camera.transform.position);
@@ -26,7 +26,7 @@ public class BattleTests : IDisposable
         EngineHost.Frames(3);
     }
 
-    private static void TapDock(string button)
+    internal static void TapDock(string button)
     {
         UIInput.Click(GameObject.Find(button + "Tap"));
         EngineHost.Frames(3);
@@ -37,7 +37,7 @@ public class BattleTests : IDisposable
     /// the match starts as the lobby leaves it: a host and the other player, changing to the battle
     /// together. Returns the local player's army structure once its squad dock is set up.
     /// </summary>
-    private static ArmyStructure StartMatch()
+    internal static ArmyStructure StartMatch()
     {
         GameWorld.Start();
         GameWorld.LogIn();

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The battle's fights, loot, hero, harvester and constructor, from a match the lobby has started.</summary>
+public class BattleTwoTests : IDisposable
+{
+    public void Dispose() => EngineHost.Reset();
+
+    private static ArmyStructure Peer(ArmyStructure local) => UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+
+    /// <summary>Places the player's first squad next to the constructor and waits until the player controls it.</summary>
+    private static Army PlaceSquad(ArmyStructure local)
+    {
+        BattleTests.TapDock("ArmyButton1");
+        BattleTests.Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
+        Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad, 300));
+        return local.Armies[1];
+    }
+
+    /// <summary>The other player places a squad of two on a free field at the given distance from the field.</summary>
+    private static Army EnemySquad(ArmyStructure local, Field near, int distance)
+    {
+        Field field = FieldGroup.Instance.GetFields(near, distance).First(f => f.Coordinates.DistanceTo(near.Coordinates) == distance && f.IsValidDestination(false));
+        ArmyStructure peer = Peer(local);
+        peer.CmdCreateArmy(ArmyDataModel.Create(9, new[] { 1, 2 }, 1, 2, UnitType.Infantry), 1, field.Position);
+        Army enemy = peer.Armies[1];
+        enemy.CurrentField = field;
+        return enemy;
+    }
+
+    [Fact]
+    public void TappingAnEnemyInSightMakesTheSquadShootItEveryAttackSpeedSecondsUnitByUnitUntilItDiesAndLeavesLoot()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        Army enemy = EnemySquad(local, army.CurrentField, 2);
+        Field field = enemy.CurrentField;
+        var units = enemy.GetComponent<ArmyUnitController>().Units;
+        int unitHealth = units[0].MaxHealth;
+        var hits = new List<(float time, int unit, int health)>();
+        for (int i = 0; i < units.Count; i++)
+        {
+            int unit = i;
+            units[i].OnChangeHealth += health => hits.Add((Time.time, unit, health));
+        }
+
+        var deaths = new List<int>();
+        enemy.OnBeforeUnitDies += deaths.Add;
+
+        BattleTests.Tap(field);
+        Assert.True(army.IsAttacking);
+        Assert.True(EngineHost.RunUntil(() => enemy == null, 2000));
+
+        Assert.Equal(2, deaths.Count);
+        var volleys = hits.GroupBy(h => h.time).ToList();
+        Assert.All(volleys.Take(volleys.Count - 1), volley => Assert.Equal(army.GetComponent<ArmyUnitController>().Units.Count, volley.Count()));
+        Assert.All(volleys.Zip(volleys.Skip(1)), pair => Assert.Equal(army.AttackSpeed, pair.Second.Key - pair.First.Key, 1));
+        Assert.All(hits.GroupBy(h => h.unit), unit => Assert.Equal(Enumerable.Range(0, unit.Count()).Select(n => unitHealth - army.Attack * (n + 1)), unit.Select(h => h.health)));
+        Assert.Null(field.Squat);
+        Assert.True(field.FieldWithLoot && field.LootSpawned && field.YourLoot);
+        Assert.NotNull(field.bigLootPile);
+    }
+}
