@@ -20,12 +20,12 @@ public class BattleTwoTests : IDisposable
         return local.Armies[1];
     }
 
-    /// <summary>The other player places a squad of two on a free field at the given distance from the field.</summary>
-    private static Army EnemySquad(ArmyStructure local, Field near, int distance)
+    /// <summary>The other player places a squad of two units of the given parts on a free field at the given distance from the field.</summary>
+    private static Army EnemySquad(ArmyStructure local, Field near, int distance, params int[] parts)
     {
         Field field = FieldGroup.Instance.GetFields(near, distance).First(f => f.Coordinates.DistanceTo(near.Coordinates) == distance && f.IsValidDestination(false));
         ArmyStructure peer = Peer(local);
-        peer.CmdCreateArmy(ArmyDataModel.Create(9, new[] { 1, 2 }, 1, 2, UnitType.Infantry), 1, field.Position);
+        peer.CmdCreateArmy(ArmyDataModel.Create(9, parts, 1, 2, UnitType.Infantry), 1, field.Position);
         Army enemy = peer.Armies[1];
         enemy.CurrentField = field;
         return enemy;
@@ -36,7 +36,7 @@ public class BattleTwoTests : IDisposable
     {
         ArmyStructure local = BattleTests.StartMatch();
         Army army = PlaceSquad(local);
-        Army enemy = EnemySquad(local, army.CurrentField, 2);
+        Army enemy = EnemySquad(local, army.CurrentField, 2, 1, 2);
         Field field = enemy.CurrentField;
         var units = enemy.GetComponent<ArmyUnitController>().Units;
         int unitHealth = units[0].MaxHealth;
@@ -62,5 +62,27 @@ public class BattleTwoTests : IDisposable
         Assert.Null(field.Squat);
         Assert.True(field.FieldWithLoot && field.LootSpawned && field.YourLoot);
         Assert.NotNull(field.bigLootPile);
+    }
+
+    [Fact]
+    public void TappingThePlayersLootPileTakesItInStagesIntoFuelUraniumAndScrap()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        Army enemy = EnemySquad(local, army.CurrentField, 2, 1, 5);
+        Field field = enemy.CurrentField;
+        BattleTests.Tap(field);
+        Assert.True(EngineHost.RunUntil(() => enemy == null, 2000));
+        PlayerDataModel player = DependenciesContainer.Instance.PlayerDataModel;
+        var before = (player.Fuel, player.Uranium, player.Scrap);
+        Assert.Equal((6, 2, 12), (field.Fuel, field.Uranium, field.Scrap));
+
+        BattleTests.Tap(field);
+        Assert.Equal((before.Fuel + 3, before.Uranium + 1, before.Scrap + 6), (player.Fuel, player.Uranium, player.Scrap));
+        Assert.True(field.FieldWithLoot);
+        BattleTests.Tap(field);
+        Assert.Equal((before.Fuel + 6, before.Uranium + 2, before.Scrap + 12), (player.Fuel, player.Uranium, player.Scrap));
+        Assert.False(field.FieldWithLoot);
+        Assert.True(field.bigLootPile == null);
     }
 }
