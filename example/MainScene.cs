@@ -104,9 +104,11 @@ public static class MainScene
         var move = harvester.gameObject.AddComponent<HarvesterMoveState>();
         var stand = harvester.gameObject.AddComponent<HarvesterStandState>();
         var unload = harvester.gameObject.AddComponent<HarvesterReturnHarvestState>();
+        var harvest = harvester.gameObject.AddComponent<HarvesterHarvestState>();
         var harvesterAudio = Emitters(harvester.gameObject.AddComponent<HarvesterAudioController>());
-        foreach (var state in new HarvesterState[] { move, stand, unload }) SceneBuilder.Set(state, "audioController", harvesterAudio);
-        SceneBuilder.Set(SceneBuilder.Set(move, "standState", stand), "returnHarvestState", unload);
+        foreach (var state in new HarvesterState[] { move, stand, unload, harvest }) SceneBuilder.Set(state, "audioController", harvesterAudio);
+        SceneBuilder.Set(SceneBuilder.Set(SceneBuilder.Set(move, "standState", stand), "returnHarvestState", unload), "harvestState", harvest);
+        SceneBuilder.Set(SceneBuilder.Set(harvest, "moveState", move), "standState", stand);
         SceneBuilder.Set(SceneBuilder.Set(unload, "moveState", move), "standState", stand);
         var tracks = new GameObject("Tracks");
         tracks.AddComponent<MeshRenderer>();

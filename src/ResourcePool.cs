@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The resource pile on a field. A field with resource index N starts with N times
-/// resourcesPerIndex; mining takes from it until it is empty.
+/// resourcesPerIndex; harvesters take from it until it is empty.
 /// </summary>
 public class ResourcePool : MonoBehaviour
 {
@@ -19,27 +19,49 @@ public class ResourcePool : MonoBehaviour
 
     public Field Field { get; private set; }
 
+    private int resources;
+
     /// <summary>
-    /// Set directly with the total the server sends; setting it raises no event.
+    /// Set on every client with the total the server sends; a pile set to nothing reports that it
+    /// is empty.
     /// </summary>
-    public int Resources { get; set; }
+    public int Resources
+    {
+        get { return resources; }
+        set
+        {
+            resources = value;
+            if (resources == 0)
+            {
+                OnResourcesEmpty?.Invoke();
+            }
+        }
+    }
 
     public void Init(Field field)
     {
         Field = field;
-        Resources = field.ResourceIndex * resourcesPerIndex;
+        resources = field.ResourceIndex * resourcesPerIndex;
     }
 
     /// <summary>
-    /// Takes up to amount and returns what is left; an emptied pile reports it.
+    /// Server: takes up to amount and returns what is left, which the server then sends to every
+    /// client.
     /// </summary>
     public int Mine(int amount)
     {
-        Resources -= Mathf.Min(amount, Resources);
-        if (Resources == 0)
-        {
-            OnResourcesEmpty?.Invoke();
-        }
-        return Resources;
+        resources -= Mathf.Min(amount, resources);
+        return resources;
+    }
+
+    /// <summary>
+    /// A harvester takes up to amount: the amount taken is reported, for the server to mine it, and
+    /// returned.
+    /// </summary>
+    public int Harvest(int amount)
+    {
+        int mined = Mathf.Min(amount, resources);
+        OnResourcesChanged?.Invoke(mined);
+        return mined;
     }
 }

@@ -34,15 +34,16 @@ public class BattleTests : IDisposable
 
     /// <summary>
     /// Logs in; arena 1 gets a map saved by the map editor with two spawn points and is picked; then
-    /// the match starts as the lobby leaves it: a host and the other player, changing to the battle
+    /// the map is edited further if asked; the match starts as the lobby leaves it: a host and the other player, changing to the battle
     /// together. Returns the local player's army structure once its squad dock is set up.
     /// </summary>
-    internal static ArmyStructure StartMatch()
+    internal static ArmyStructure StartMatch(Action editMap = null)
     {
         GameWorld.Start();
         GameWorld.LogIn();
         GameWorld.ChangeScene(MapEditorScene);
         foreach (var (x, z) in spawns) At(x, z).FieldContent = FieldContent.SpawnPoint;
+        editMap?.Invoke();
         var map = new MemoryStream();
         FieldGroup.Instance.Save(new BinaryWriter(map));
         GameServer.Backend.State.Arenas[0].Data = Convert.ToBase64String(map.ToArray());

@@ -85,4 +85,31 @@ public class BattleTwoTests : IDisposable
         Assert.False(field.FieldWithLoot);
         Assert.True(field.bigLootPile == null);
     }
+
+    [Fact]
+    public void TheHarvesterMinesTheLargestPoolAndUnloadsTheScrapAtTheConstructorAgainAndAgain()
+    {
+        ArmyStructure local = BattleTests.StartMatch(() =>
+        {
+            BattleTests.At(4, 10).SetResource(ResourceType.Scrap, 1);
+            BattleTests.At(8, 7).SetResource(ResourceType.Scrap, 2);
+        });
+        ResourcePool pool = BattleTests.At(8, 7).ResourcePool;
+        Harvester harvester = local.Harvester;
+        PlayerDataModel player = DependenciesContainer.Instance.PlayerDataModel;
+        int scrap = player.Scrap;
+
+        Assert.True(EngineHost.RunUntil(() => harvester.Resources.Scrap > 0, 1000));
+        Assert.True(harvester.CurrentField.IsNeighbor(pool.Field));
+        Assert.True(EngineHost.RunUntil(() => harvester.CurrentTargetType == HarvesterTarget.ReturnResources, 1000));
+        Assert.Equal(200 - 20, pool.Resources);
+        Assert.Equal(20, harvester.Resources.Scrap);
+        Assert.Equal(100, BattleTests.At(4, 10).ResourcePool.Resources);
+
+        Assert.True(EngineHost.RunUntil(() => player.Scrap > scrap, 1000));
+        Assert.True(harvester.CurrentField.Coordinates.DistanceTo(local.Constructor.CurrentField.Coordinates) <= local.Constructor.FieldRadius);
+        Assert.True(EngineHost.RunUntil(() => harvester.CurrentTargetType == HarvesterTarget.Resources, 1000));
+        Assert.Equal(scrap + 20, player.Scrap);
+        Assert.True(EngineHost.RunUntil(() => pool.Resources == 200 - 40, 1000));
+    }
 }
