@@ -30,7 +30,7 @@ public static class LogInScene
     {
         var container = go.AddComponent<DependenciesContainer>();
         SceneBuilder.Set(container, "serverAPI", Resources.Load<ServerAPI>("ServerAPI"));
-        SceneBuilder.Set(container, "factionsData", Resources.Load<FactionsData>("FactionsData"));
+        SceneBuilder.Set(container, "factionsData", MainScene.HeroModels(Resources.Load<FactionsData>("FactionsData")));
         SceneBuilder.Set(container, "unitPartScriptebleObject", Resources.Load<UnitPartScriptebleObject>("UnitPartScriptebleObject"));
         SceneBuilder.Set(container, "settings", Resources.Load<ApplicationSettings>("ApplicationSettings"));
         SceneBuilder.Set(container, "sceneAsyncChangerScriptebleObject", Resources.Load<SceneAsyncChangerScriptebleObject>("SceneAsyncChangerScriptebleObject"));

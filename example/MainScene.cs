@@ -99,6 +99,7 @@ public static class MainScene
         var player = new GameObject("Player");
         var structure = player.AddComponent<ArmyStructure>();
         SceneBuilder.Set(structure, "armyPrefab", ArmyPrefab());
+        SceneBuilder.Set(structure, "heroPrefab", HeroPrefab());
         SceneBuilder.Set(structure, "constructorPrefab", Squat<Constructor>("Constructor"));
         var harvester = Squat<Harvester>("Harvester");
         var move = harvester.gameObject.AddComponent<HarvesterMoveState>();
@@ -161,6 +162,57 @@ public static class MainScene
         SceneBuilder.Set(visuals, "explosion", new GameObject("Explosion"));
         new GameObject("Gun").AddComponent<Gun>().transform.SetParent(unit.transform, false);
         return unit;
+    }
+
+    /// <summary>
+    /// A hero: its state machine with the attack and default states, its controller with its
+    /// faction's sounds, and the unit that carries its faction's model.
+    /// </summary>
+    private static Hero HeroPrefab()
+    {
+        var hero = Squat<Hero>("Hero");
+        var go = hero.gameObject;
+        var sounds = Emitters(go.AddComponent<HeroAudioController>());
+        Type soundsType = typeof(HeroAudioController).GetNestedType("HeroSounds", BindingFlags.NonPublic);
+        Array heroSounds = Array.CreateInstance(soundsType, 1);
+        heroSounds.SetValue(SceneBuilder.Set(Emitters(Activator.CreateInstance(soundsType, true), go.transform), "faction", Faction.IronCrusade), 0);
+        SceneBuilder.Set(sounds, "unitSounds", heroSounds);
+        var controller = go.AddComponent<HeroUnitController>();
+        SceneBuilder.Set(controller, "audioController", sounds);
+        var unit = new GameObject("HeroUnit").AddComponent<HeroUnit>();
+        var bar = new GameObject("HealthBar").AddComponent<HealthBar>();
+        bar.transform.SetParent(unit.transform, false);
+        SceneBuilder.Set(unit, "healthBar", bar);
+        SceneBuilder.Set(unit, "bulletPrefab", new GameObject("Bullet").AddComponent<Bullet>());
+        SceneBuilder.Set(unit, "muzzleFlashPrefab", new GameObject("MuzzleFlash"));
+        SceneBuilder.Set(unit, "animParams", ScriptableObject.CreateInstance<HeroAnimParams>());
+        SceneBuilder.Set(controller, "heroUnitPrefab", unit);
+        SceneBuilder.Set(go.GetComponent<FieldUnit>(), "unitController", controller);
+        SceneBuilder.Set(hero, "explosionPrefab", new GameObject("HeroExplosion"));
+        go.AddComponent<ArmyInput>();
+        go.AddComponent<ArmyDefaultState>();
+        go.AddComponent<ArmyAttackState>();
+        return hero;
+    }
+
+    /// <summary>
+    /// The factions asset with each faction's hero model: its animator, the handler of its
+    /// animation's sound events, its body and its gun.
+    /// </summary>
+    public static FactionsData HeroModels(FactionsData factions)
+    {
+        var model = EngineHost.Asset(() =>
+        {
+            var go = new GameObject("HeroModel");
+            go.AddComponent<Animator>();
+            go.AddComponent<HeroInGameAnimationAudioHandler>();
+            new GameObject("HeroBody").AddComponent<MeshRenderer>().transform.SetParent(go.transform, false);
+            new GameObject("Gun").AddComponent<Gun>().transform.SetParent(go.transform, false);
+            return go;
+        });
+        foreach (object pair in (Array)typeof(FactionsData).GetField("pairs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(factions))
+            SceneBuilder.Set(pair, "prefab", model);
+        return factions;
     }
 
     /// <summary>

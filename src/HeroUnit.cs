@@ -190,8 +190,9 @@ public class HeroUnit : MonoBehaviour, IUnit, IHealth
     }
 
     /// <summary>
-    /// Nests a faction model at the origin of a new HeroUnit. Outside the local-player branch, the
-    /// enemy faction is used, falling back to the user's faction when it is None.
+    /// Nests a faction model at the origin of a new HeroUnit. The local player's hero takes the
+    /// user's faction; the other player's takes the enemy faction, falling back to the user's
+    /// faction when it is None.
     /// </summary>
     public static HeroUnit Create(ArmyDataModel dataModel, HeroUnitController unitController, HeroUnit heroUnitPrefab, HeroAudioController audioController)
     {
@@ -199,7 +200,7 @@ public class HeroUnit : MonoBehaviour, IUnit, IHealth
         Faction faction = DependenciesContainer.Instance.User.PlayerDataModel.faction;
         GameObject prefab;
 
-        if (DependenciesContainerMainGame.Instance.LocalArmyStructure.isLocalPlayer) {
+        if (unitController.Squad.IsLocalSquat()) {
             prefab = factionsData.GetHeroPrefab(faction);
         }
         else {

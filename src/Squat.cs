@@ -376,7 +376,7 @@ public abstract class Squat : NetworkBehaviour, IHealth
 
         armyStructureNetworkController.KillSquat(squatIndex, true);
 
-        OnKillSquatClient();
+        DestroySquad();
     }
 
     public void LootSpawn(Field Dfield)

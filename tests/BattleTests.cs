@@ -74,7 +74,7 @@ public class BattleTests : IDisposable
         Assert.Same(local.Constructor, local.Constructor.CurrentField.Squat);
         Assert.Equal(1, local.Harvester.CurrentField.Coordinates.DistanceTo(local.Constructor.CurrentField.Coordinates));
         var buttons = DependenciesContainerMainGame.Instance.SquadDock.GetComponentsInChildren<ArmySquadButton>();
-        Assert.Equal(new[] { false, true, true, false, false, false }, buttons.Select(b => b.IsActive));
+        Assert.Equal(new[] { true, true, true, false, false, false }, buttons.Select(b => b.IsActive));
         Assert.Equal(0.2f, buttons[1].Icon.color.a, 3);
         Assert.True(GameObject.Find("ConstructorButton").GetComponent<SquadButton>().IsActive);
     }

@@ -112,4 +112,36 @@ public class BattleTwoTests : IDisposable
         Assert.Equal(scrap + 20, player.Scrap);
         Assert.True(EngineHost.RunUntil(() => pool.Resources == 200 - 40, 1000));
     }
+
+    [Fact]
+    public void TheHeroSpawnsWithThePlayersFactionWalksShootsTakesHitsAndDiesWithItsExplosion()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        BattleTests.TapDock("ArmyButton0");
+        Field start = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
+        BattleTests.Tap(start);
+        Hero hero = (Hero)local.Armies[0];
+        HeroUnit unit = hero.GetComponentInChildren<HeroUnit>();
+        Assert.Equal(DependenciesContainer.Instance.PlayerDataModel.faction, unit.Faction);
+        Assert.NotNull(unit.GetComponentInChildren<HeroInGameAnimationAudioHandler>());
+        Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad, 300));
+
+        Field target = FieldGroup.Instance.GetFields(start, 2).First(f => f.Coordinates.DistanceTo(start.Coordinates) == 2 && f.IsValidDestination(false));
+        BattleTests.Tap(target);
+        Assert.True(EngineHost.RunUntil(() => hero.CurrentField == target && !hero.FieldUnit.Walking, 2000));
+        Assert.Equal(target.Position.x, hero.transform.position.x, 2);
+
+        Army enemy = EnemySquad(local, target, 2, 1, 5);
+        BattleTests.Tap(enemy.CurrentField);
+        Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Bullet>().Length > 0, 100));
+        var healths = new List<int>();
+        unit.OnHealthChanged += healths.Add;
+        enemy.AttackSquat(hero);
+        Assert.True(EngineHost.RunUntil(() => hero == null, 2000));
+
+        Assert.Equal(Enumerable.Range(1, healths.Count).Select(n => Math.Max(0, 40 - 6 * n)), healths);
+        Assert.NotNull(enemy);
+        Assert.True(enemy.GetComponent<ArmyUnitController>().Units.Sum(u => u.Health) < 2 * 60);
+        Assert.NotNull(GameObject.Find("HeroExplosion(Clone)"));
+    }
 }
