@@ -144,4 +144,24 @@ public class BattleTwoTests : IDisposable
         Assert.True(enemy.GetComponent<ArmyUnitController>().Units.Sum(u => u.Health) < 2 * 60);
         Assert.NotNull(GameObject.Find("HeroExplosion(Clone)"));
     }
+
+    [Fact]
+    public void TheConstructorAndHarvesterDockButtonsFocusThemAndStoppingTheBoostSlowsTheSquadAgain()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        Transform camera = FieldMapCamera.instance.transform;
+        foreach (var (button, squat) in new (string, Squat)[] { ("HarvesterButton", local.Harvester), ("ConstructorButton", local.Constructor) })
+        {
+            BattleTests.TapDock(button);
+            Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad &&
+                Math.Abs(camera.position.x - squat.transform.position.x) < 0.01f && Math.Abs(camera.position.z - squat.transform.position.z) < 0.01f, 2000));
+        }
+
+        ArmyStats stats = army.ArmyStats;
+        army.Boost(true);
+        Assert.Equal(2 * stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
+        UIInput.Click(GameObject.Find("StopBoost"));
+        Assert.Equal(stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
+    }
 }
