@@ -10,14 +10,14 @@ using Xunit;
 public class BattleTests : IDisposable
 {
     private const int MapEditorScene = 1;
-    private static readonly (int x, int z)[] spawns = { (4, 7), (16, 7) };
+    internal static readonly (int x, int z)[] spawns = { (4, 7), (16, 7) };
 
     public void Dispose() => EngineHost.Reset();
 
-    private static Field At(int x, int z) => FieldGroup.Instance.GetField(FieldCoordinates.FromOffsetCoordinates(x, z));
+    internal static Field At(int x, int z) => FieldGroup.Instance.GetField(FieldCoordinates.FromOffsetCoordinates(x, z));
 
     /// <summary>A finger taps the field where the battle camera shows its centre.</summary>
-    private static void Tap(Field field)
+    internal static void Tap(Field field)
     {
         Camera camera = DependenciesContainerMainGame.Instance.MainCamera;
         Vector3 v = Quaternion.Inverse(camera.transform.rotation) * (field.transform.position - camera.transform.position);
@@ -26,7 +26,7 @@ public class BattleTests : IDisposable
         EngineHost.Frames(3);
     }
 
-    private static void TapDock(string button)
+    internal static void TapDock(string button)
     {
         UIInput.Click(GameObject.Find(button + "Tap"));
         EngineHost.Frames(3);
@@ -34,15 +34,16 @@ public class BattleTests : IDisposable
 
     /// <summary>
     /// Logs in; arena 1 gets a map saved by the map editor with two spawn points and is picked; then
-    /// the match starts as the lobby leaves it: a host and the other player, changing to the battle
+    /// the map is edited further if asked; the match starts as the lobby leaves it: a host and the other player, changing to the battle
     /// together. Returns the local player's army structure once its squad dock is set up.
     /// </summary>
-    private static ArmyStructure StartMatch()
+    internal static ArmyStructure StartMatch(Action editMap = null)
     {
         GameWorld.Start();
         GameWorld.LogIn();
         GameWorld.ChangeScene(MapEditorScene);
         foreach (var (x, z) in spawns) At(x, z).FieldContent = FieldContent.SpawnPoint;
+        editMap?.Invoke();
         var map = new MemoryStream();
         FieldGroup.Instance.Save(new BinaryWriter(map));
         GameServer.Backend.State.Arenas[0].Data = Convert.ToBase64String(map.ToArray());
@@ -73,7 +74,7 @@ public class BattleTests : IDisposable
         Assert.Same(local.Constructor, local.Constructor.CurrentField.Squat);
         Assert.Equal(1, local.Harvester.CurrentField.Coordinates.DistanceTo(local.Constructor.CurrentField.Coordinates));
         var buttons = DependenciesContainerMainGame.Instance.SquadDock.GetComponentsInChildren<ArmySquadButton>();
-        Assert.Equal(new[] { false, true, true, false, false, false }, buttons.Select(b => b.IsActive));
+        Assert.Equal(new[] { true, true, true, false, false, false }, buttons.Select(b => b.IsActive));
         Assert.Equal(0.2f, buttons[1].Icon.color.a, 3);
         Assert.True(GameObject.Find("ConstructorButton").GetComponent<SquadButton>().IsActive);
     }

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The battle's fights, loot, hero, harvester and constructor, from a match the lobby has started.</summary>
+public class BattleTwoTests : IDisposable
+{
+    public void Dispose() => EngineHost.Reset();
+
+    private static ArmyStructure Peer(ArmyStructure local) => UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+
+    /// <summary>Places the player's first squad next to the constructor and waits until the player controls it.</summary>
+    private static Army PlaceSquad(ArmyStructure local)
+    {
+        BattleTests.TapDock("ArmyButton1");
+        BattleTests.Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
+        Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad, 300));
+        return local.Armies[1];
+    }
+
+    /// <summary>The other player places a squad of two units of the given parts on a free field at the given distance from the field.</summary>
+    private static Army EnemySquad(ArmyStructure local, Field near, int distance, params int[] parts)
+    {
+        Field field = FieldGroup.Instance.GetFields(near, distance).First(f => f.Coordinates.DistanceTo(near.Coordinates) == distance && f.IsValidDestination(false));
+        ArmyStructure peer = Peer(local);
+        peer.CmdCreateArmy(ArmyDataModel.Create(9, parts, 1, 2, UnitType.Infantry), 1, field.Position);
+        Army enemy = peer.Armies[1];
+        enemy.CurrentField = field;
+        return enemy;
+    }
+
+    [Fact]
+    public void TappingAnEnemyInSightMakesTheSquadShootItEveryAttackSpeedSecondsUnitByUnitUntilItDiesAndLeavesLoot()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        Army enemy = EnemySquad(local, army.CurrentField, 2, 1, 2);
+        Field field = enemy.CurrentField;
+        var units = enemy.GetComponent<ArmyUnitController>().Units;
+        int unitHealth = units[0].MaxHealth;
+        var hits = new List<(float time, int unit, int health)>();
+        for (int i = 0; i < units.Count; i++)
+        {
+            int unit = i;
+            units[i].OnChangeHealth += health => hits.Add((Time.time, unit, health));
+        }
+
+        var deaths = new List<int>();
+        enemy.OnBeforeUnitDies += deaths.Add;
+
+        BattleTests.Tap(field);
+        Assert.True(army.IsAttacking);
+        Assert.True(EngineHost.RunUntil(() => enemy == null, 2000));
+
+        Assert.Equal(2, deaths.Count);
+        var volleys = hits.GroupBy(h => h.time).ToList();
+        Assert.All(volleys.Take(volleys.Count - 1), volley => Assert.Equal(army.GetComponent<ArmyUnitController>().Units.Count, volley.Count()));
+        Assert.All(volleys.Zip(volleys.Skip(1)), pair => Assert.Equal(army.AttackSpeed, pair.Second.Key - pair.First.Key, 1));
+        Assert.All(hits.GroupBy(h => h.unit), unit => Assert.Equal(Enumerable.Range(0, unit.Count()).Select(n => unitHealth - army.Attack * (n + 1)), unit.Select(h => h.health)));
+        Assert.Null(field.Squat);
+        Assert.True(field.FieldWithLoot && field.LootSpawned && field.YourLoot);
+        Assert.NotNull(field.bigLootPile);
+    }
+
+    [Fact]
+    public void TappingThePlayersLootPileTakesItInStagesIntoFuelUraniumAndScrap()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        Army enemy = EnemySquad(local, army.CurrentField, 2, 1, 5);
+        Field field = enemy.CurrentField;
+        BattleTests.Tap(field);
+        Assert.True(EngineHost.RunUntil(() => enemy == null, 2000));
+        PlayerDataModel player = DependenciesContainer.Instance.PlayerDataModel;
+        var before = (player.Fuel, player.Uranium, player.Scrap);
+        Assert.Equal((6, 2, 12), (field.Fuel, field.Uranium, field.Scrap));
+
+        BattleTests.Tap(field);
+        Assert.Equal((before.Fuel + 3, before.Uranium + 1, before.Scrap + 6), (player.Fuel, player.Uranium, player.Scrap));
+        Assert.True(field.FieldWithLoot);
+        BattleTests.Tap(field);
+        Assert.Equal((before.Fuel + 6, before.Uranium + 2, before.Scrap + 12), (player.Fuel, player.Uranium, player.Scrap));
+        Assert.False(field.FieldWithLoot);
+        Assert.True(field.bigLootPile == null);
+    }
+
+    [Fact]
+    public void TheHarvesterMinesTheLargestPoolAndUnloadsTheScrapAtTheConstructorAgainAndAgain()
+    {
+        ArmyStructure local = BattleTests.StartMatch(() =>
+        {
+            BattleTests.At(4, 10).SetResource(ResourceType.Scrap, 1);
+            BattleTests.At(8, 7).SetResource(ResourceType.Scrap, 2);
+        });
+        ResourcePool pool = BattleTests.At(8, 7).ResourcePool;
+        Harvester harvester = local.Harvester;
+        PlayerDataModel player = DependenciesContainer.Instance.PlayerDataModel;
+        int scrap = player.Scrap;
+
+        Assert.True(EngineHost.RunUntil(() => harvester.Resources.Scrap > 0, 1000));
+        Assert.True(harvester.CurrentField.IsNeighbor(pool.Field));
+        Assert.True(EngineHost.RunUntil(() => harvester.CurrentTargetType == HarvesterTarget.ReturnResources, 1000));
+        Assert.Equal(200 - 20, pool.Resources);
+        Assert.Equal(20, harvester.Resources.Scrap);
+        Assert.Equal(100, BattleTests.At(4, 10).ResourcePool.Resources);
+
+        Assert.True(EngineHost.RunUntil(() => player.Scrap > scrap, 1000));
+        Assert.True(harvester.CurrentField.Coordinates.DistanceTo(local.Constructor.CurrentField.Coordinates) <= local.Constructor.FieldRadius);
+        Assert.True(EngineHost.RunUntil(() => harvester.CurrentTargetType == HarvesterTarget.Resources, 1000));
+        Assert.Equal(scrap + 20, player.Scrap);
+        Assert.True(EngineHost.RunUntil(() => pool.Resources == 200 - 40, 1000));
+    }
+
+    [Fact]
+    public void TheHeroSpawnsWithThePlayersFactionWalksShootsTakesHitsAndDiesWithItsExplosion()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        BattleTests.TapDock("ArmyButton0");
+        Field start = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
+        BattleTests.Tap(start);
+        Hero hero = (Hero)local.Armies[0];
+        HeroUnit unit = hero.GetComponentInChildren<HeroUnit>();
+        Assert.Equal(DependenciesContainer.Instance.PlayerDataModel.faction, unit.Faction);
+        Assert.NotNull(unit.GetComponentInChildren<HeroInGameAnimationAudioHandler>());
+        Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad, 300));
+
+        Field target = FieldGroup.Instance.GetFields(start, 2).First(f => f.Coordinates.DistanceTo(start.Coordinates) == 2 && f.IsValidDestination(false));
+        BattleTests.Tap(target);
+        Assert.True(EngineHost.RunUntil(() => hero.CurrentField == target && !hero.FieldUnit.Walking, 2000));
+        Assert.Equal(target.Position.x, hero.transform.position.x, 2);
+
+        Army enemy = EnemySquad(local, target, 2, 1, 5);
+        BattleTests.Tap(enemy.CurrentField);
+        Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Bullet>().Length > 0, 100));
+        var healths = new List<int>();
+        unit.OnHealthChanged += healths.Add;
+        enemy.AttackSquat(hero);
+        Assert.True(EngineHost.RunUntil(() => hero == null, 2000));
+
+        Assert.Equal(Enumerable.Range(1, healths.Count).Select(n => Math.Max(0, 40 - 6 * n)), healths);
+        Assert.NotNull(enemy);
+        Assert.True(enemy.GetComponent<ArmyUnitController>().Units.Sum(u => u.Health) < 2 * 60);
+        Assert.NotNull(GameObject.Find("HeroExplosion(Clone)"));
+    }
+
+    [Fact]
+    public void TheConstructorAndHarvesterDockButtonsFocusThemAndStoppingTheBoostSlowsTheSquadAgain()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        Transform camera = FieldMapCamera.instance.transform;
+        foreach (var (button, squat) in new (string, Squat)[] { ("HarvesterButton", local.Harvester), ("ConstructorButton", local.Constructor) })
+        {
+            BattleTests.TapDock(button);
+            Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad &&
+                Math.Abs(camera.position.x - squat.transform.position.x) < 0.01f && Math.Abs(camera.position.z - squat.transform.position.z) < 0.01f, 2000));
+        }
+
+        ArmyStats stats = army.ArmyStats;
+        army.Boost(true);
+        Assert.Equal(2 * stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
+        UIInput.Click(GameObject.Find("StopBoost"));
+        Assert.Equal(stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
+    }
+}
