@@ -20,7 +20,8 @@ public class MatchEndTests : IDisposable
 
     /// <summary>
     /// Logs in, picks arena 1 in the overworld, and lets the other player (user 2, whose commands
-    /// the test plays) join the lobby; returns the local army structure once the battle is ready.
+    /// the test plays) join the lobby; returns the local army structure once the battle is ready and
+    /// the loading screen has opened on it.
     /// </summary>
     private static ArmyStructure StartMatch(out NetworkConnection peer)
     {
@@ -32,6 +33,7 @@ public class MatchEndTests : IDisposable
         ArmyStructure local = null;
         Assert.True(EngineHost.RunUntil(() => (local = DependenciesContainerMainGame.Instance?.LocalArmyStructure) != null
             && local.GetComponent<PlayerInput2>().enabled, 300));
+        Assert.True(EngineHost.RunUntil(() => !LoadScreenActivator.Instance.gameObject.activeSelf, 300));
         ArmyStructure other = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
         other.CmdCreateGameNetworkController(Faction.IronCrusade, 2);
         return local;
@@ -84,9 +86,11 @@ public class MatchEndTests : IDisposable
     public void LosingTheLastSquadWithTooLittleScrapToPlaceAnotherEndsTheMatch()
     {
         ArmyStructure local = StartMatch(out _);
+        BattleTests.TapDock("ArmyButton0");
+        BattleTests.Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
         DependenciesContainer.Instance.PlayerDataModel.Scrap = 0;
 
-        local.Harvester.Die();
+        local.Hero.Die();
 
         AssertReported(4);
         Assert.False(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
