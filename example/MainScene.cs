@@ -38,6 +38,7 @@ public static class MainScene
             typeof(CanvasManager).GetNestedType("Translation", BindingFlags.NonPublic))));
         overlay.gameObject.AddComponent<InputUIDisabler>();
         SceneBuilder.Set(container, "overlayHandler", overlay);
+        scene.Object<Button>("StartBoost", overlay.transform).onClick.AddListener(overlay.StartBoosting);
         scene.Object<Button>("StopBoost", overlay.transform).onClick.AddListener(overlay.StopBoosting);
         var actions = scene.Object<FieldActionsGUI>("FieldActions");
         SceneBuilder.Set(actions, "fieldActionButtonPrefab", EngineHost.Asset(() =>

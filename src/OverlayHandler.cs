@@ -83,6 +83,7 @@ public class OverlayHandler : MonoBehaviour
         canvasManager.SetActiveCanvas(Canvases.Boosting, true);
         canvasManager.SetActiveCanvas(Canvases.Building, false);
         PhoneVibrate.Vibrate(10000000000);
+        army.Boost(true);
     }
 
     public void StopBoosting()

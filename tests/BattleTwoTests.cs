@@ -146,7 +146,7 @@ public class BattleTwoTests : IDisposable
     }
 
     [Fact]
-    public void TheConstructorAndHarvesterDockButtonsFocusThemAndStoppingTheBoostSlowsTheSquadAgain()
+    public void TheConstructorAndHarvesterDockButtonsFocusThemAndBoostSpeedsTheSquadUpUntilStopped()
     {
         ArmyStructure local = BattleTests.StartMatch();
         Army army = PlaceSquad(local);
@@ -159,8 +159,9 @@ public class BattleTwoTests : IDisposable
         }
 
         ArmyStats stats = army.ArmyStats;
-        army.Boost(true);
+        UIInput.Click(GameObject.Find("StartBoost"));
         Assert.Equal(2 * stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
+        Assert.True(PhoneVibrate.VibratingUntil > Time.time);
         UIInput.Click(GameObject.Find("StopBoost"));
         Assert.Equal(stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
     }

@@ -65,6 +65,7 @@ namespace UnityEngine
             SceneManager.Clear();
             Input.Clear();
             Time.Reset();
+            Random.Reset();
             ResetNetwork();
         }
 

@@ -1,9 +1,12 @@
-// Stand-in for UnityEngine's Random, written for this project: plain maths, no rendering.
+// Stand-in for UnityEngine's Random, written for this project: plain maths, no rendering. The host's
+// Reset starts it again from the same seed, so a run of frames goes the same way every time.
 namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random rng = new System.Random();
+        private static System.Random rng = new System.Random(0);
+
+        internal static void Reset() => rng = new System.Random(0);
 
         // Like Unity: a float in [0, 1], both ends included.
         public static float value
