@@ -17,7 +17,7 @@ public class ArenaLobbyController : MonoBehaviour
     [SerializeField] private float pollMatchesInterval = 2.5f;
     /// <summary>
     /// Number of stop-and-restart cycles allowed before the retry popup is shown; copied into
-    /// matchRetries on Awake and not reset afterwards.
+    /// matchRetries on Awake and again when the popup is shown.
     /// </summary>
     [SerializeField] private int matchRetryCount = 20;
     [SerializeField] private CustomNetworkManager networkManager = null;
@@ -226,6 +226,9 @@ public class ArenaLobbyController : MonoBehaviour
         if (matchRetries <= 0)
         {
             print("Done trying. The counter is: " + matchRetries);
+            // The stop is over, so the popup's retry starts a fresh budget.
+            matchRetries = matchRetryCount;
+            matchMakingState = MatchMakingState.Offline;
             ShowRetryPopup("No match found");
         }
         else

@@ -62,16 +62,19 @@ public class LobbyTests : IDisposable
     }
 
     [Fact]
-    public void TheRetryPopUpRestartsTheMatchOrReturnsToTheOverworld()
+    public void TheRetryPopUpRestartsTheMatchEvenWithTheRetriesSpentOrReturnsToTheOverworld()
     {
         PickArena();
+        SceneBuilder.Set(GameWorld.Find<ArenaLobbyController>("ArenaLobby"), "matchRetries", 1);
         Assert.True(EngineHost.RunUntil(() => PopUpHandler.Instance.PopupActive, 2000));
         Match first = LastMatch;
 
+        UIInput.Click(GameObject.Find("Proceed"));
+        Assert.True(EngineHost.RunUntil(() => !Backend.State.Matches.Contains(first) && PopUpHandler.Instance.PopupActive, 300));
         Backend.State.Arenas.Clear();
         UIInput.Click(GameObject.Find("Proceed"));
 
-        Assert.True(EngineHost.RunUntil(() => !Backend.State.Matches.Contains(first) && PopUpHandler.Instance.PopupActive, 300));
+        Assert.True(EngineHost.RunUntil(() => PopUpHandler.Instance.PopupActive, 300));
         UIInput.Click(GameObject.Find("Cancel"));
         Assert.True(EngineHost.RunUntil(() => InScene("OverWorld"), 300));
     }
