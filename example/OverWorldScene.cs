@@ -143,23 +143,32 @@ public static class OverWorldScene
     }
 
     /// <summary>
-    /// The switches for music, ambient sound, sound effects and vibration.
+    /// The switches for music, ambient sound, sound effects and vibration (on, as the settings start),
+    /// each clicking on or off; the vibration switch shows its state with its own images.
     /// </summary>
     public static void SettingsPanel(SceneBuilder scene)
     {
         var panel = scene.Object("SettingsPanel");
+        var sounds = panel.AddComponent<SettingsAudioController>();
+        SceneBuilder.Set(sounds, "switchOn", scene.Object<StudioEventEmitter>("SwitchOn", panel.transform));
+        SceneBuilder.Set(sounds, "switchOff", scene.Object<StudioEventEmitter>("SwitchOff", panel.transform));
         string[] audioSettings = { "MusicToggle", "SoundFXToggle", "AmbientToggle" };
         for (int i = 0; i < audioSettings.Length; i++)
         {
-            var toggle = scene.Object<Toggle>(audioSettings[i], panel.transform);
+            var toggle = SceneBuilder.Set(scene.Object<Toggle>(audioSettings[i], panel.transform), "m_IsOn", true);
             var button = toggle.gameObject.AddComponent<AudioSettingsButton>();
             SceneBuilder.Set(button, "toggle", toggle);
             SceneBuilder.Set(button, "whileOn", scene.Object<Image>("On", toggle.transform));
             SceneBuilder.Set(button, "whileOff", scene.Object<Image>("Off", toggle.transform));
             var settingType = typeof(AudioSettingsButton).GetNestedType("AudioSettings", System.Reflection.BindingFlags.NonPublic);
             SceneBuilder.Set(button, "settingType", System.Enum.ToObject(settingType, i));
+            toggle.onValueChanged.AddListener(sounds.Switch);
         }
-        var vibration = scene.Object<Toggle>("VibrationToggle", panel.transform);
+        var vibration = SceneBuilder.Set(scene.Object<Toggle>("VibrationToggle", panel.transform), "m_IsOn", true);
         SceneBuilder.Set(vibration.gameObject.AddComponent<VibrationToggle>(), "toggle", vibration);
+        vibration.onValueChanged.AddListener(sounds.Switch);
+        var images = SceneBuilder.Set(vibration.gameObject.AddComponent<SwitchImageHandler>(), "toggle", vibration);
+        SceneBuilder.Set(images, "on", scene.Object<Image>("On", vibration.transform));
+        SceneBuilder.Set(images, "off", scene.Object<Image>("Off", vibration.transform));
     }
 }

@@ -1,0 +1,37 @@
+using System;
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The small UI parts of the scenes: switch sounds and images, the battle's social tab and screens.</summary>
+public class SceneUITests : IDisposable
+{
+    public void Dispose() => EngineHost.Reset();
+
+    private static int Plays(string emitter) => GameWorld.Find<StudioEventEmitter>(emitter).PlayCount;
+
+    [Fact]
+    public void SettingsSwitchesClickOnAndOff()
+    {
+        GameWorld.Start();
+        GameWorld.ChangeScene(5);
+
+        UIInput.Click(GameObject.Find("SoundFXToggle"));
+        Assert.Equal((0, 1), (Plays("SwitchOn"), Plays("SwitchOff")));
+        UIInput.Click(GameObject.Find("SoundFXToggle"));
+        Assert.Equal((1, 1), (Plays("SwitchOn"), Plays("SwitchOff")));
+    }
+
+    [Fact]
+    public void TheVibrationSwitchShowsItsState()
+    {
+        GameWorld.Start();
+        GameWorld.ChangeScene(5);
+        Transform vibration = GameObject.Find("VibrationToggle").transform;
+        Assert.Equal((true, false), (vibration.Find("On").GetComponent<Image>().enabled, vibration.Find("Off").GetComponent<Image>().enabled));
+
+        UIInput.Click(vibration.gameObject);
+        Assert.Equal((false, true), (vibration.Find("On").GetComponent<Image>().enabled, vibration.Find("Off").GetComponent<Image>().enabled));
+    }
+}
