@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The battle: the field and its camera rig, the battle's container, audio, field action menu,
-/// overlay and squad dock. The players' objects come from the network manager the lobby leaves
+/// overlay, squad dock and social tab. The players' objects come from the network manager the lobby leaves
 /// running, which spawns PlayerPrefab for each connection.
 /// </summary>
 public static class MainScene
@@ -55,6 +55,7 @@ public static class MainScene
         SceneBuilder.Set(stats, "healthBar", scene.Object<Image>("ArmyHealthBar", stats.transform));
         SceneBuilder.Set(stats, "fuseImages", new[] { scene.Object<Image>("Fuse", stats.transform) });
         scene.Object<Button>("Focus", stats.transform).onClick.AddListener(stats.FocusArmy);
+        OverWorldScene.SocialTab(scene).gameObject.AddComponent<SocialTabDrag>();
         scene.Activate();
     }
 

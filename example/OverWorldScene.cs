@@ -126,7 +126,7 @@ public static class OverWorldScene
     /// <summary>
     /// The social tab, dragged sideways between its closed and open borders.
     /// </summary>
-    private static void SocialTab(SceneBuilder scene)
+    internal static RectTransform SocialTab(SceneBuilder scene)
     {
         var closed = scene.Object<RectTransform>("SocialTabClosed");
         closed.position = new Vector3(0f, 300f, 0f);
@@ -140,6 +140,7 @@ public static class OverWorldScene
         var mover = tab.gameObject.AddComponent<SocialTabMover>();
         SceneBuilder.Set(mover, "minSpeed", 300f);
         SceneBuilder.Set(mover, "speedDuration", 1000f);
+        return tab;
     }
 
     /// <summary>

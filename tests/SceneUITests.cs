@@ -35,3 +35,24 @@ public class SceneUITests : IDisposable
         Assert.Equal((false, true), (vibration.Find("On").GetComponent<Image>().enabled, vibration.Find("Off").GetComponent<Image>().enabled));
     }
 }
+
+/// <summary>The battle's screens.</summary>
+public class BattleUITests : IDisposable
+{
+    public void Dispose() => EngineHost.Reset();
+
+    [Fact]
+    public void DraggingTheSocialTabDoesNotPanTheMap()
+    {
+        BattleTests.StartMatch();
+        Vector3 camera = Vector3.zero;
+        Assert.True(EngineHost.RunUntil(() => camera == (camera = FieldMapCamera.instance.transform.position), 2000));
+
+        UIInput.Drag(GameObject.Find("SocialTab"), new Vector2(0, 300), new Vector2(300, 300), 3);
+        EngineHost.Frames(30);
+
+        Assert.Equal(400f, GameObject.Find("SocialTab").transform.position.x);
+        Assert.Equal(camera, FieldMapCamera.instance.transform.position);
+        Assert.True(FieldMapCamera.instance.enabled);
+    }
+}
