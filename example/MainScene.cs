@@ -4,6 +4,7 @@ using System.Reflection;
 using FMODUnity;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
@@ -34,9 +35,7 @@ public static class MainScene
         SceneBuilder.Set(container, "gameModeManager", gameModeManager);
         scene.Object<Button>("GiveUp").onClick.AddListener(gameModeManager.LeaveGamePopup);
         var overlay = scene.Object<OverlayHandler>("Overlay");
-        SceneBuilder.Set(overlay.gameObject.AddComponent<CanvasManager>(), "startTranslations", Activator.CreateInstance(typeof(List<>).MakeGenericType(
-            typeof(CanvasManager).GetNestedType("Translation", BindingFlags.NonPublic))));
-        overlay.gameObject.AddComponent<InputUIDisabler>();
+        UIScreens(scene, overlay.gameObject, rig);
         SceneBuilder.Set(container, "overlayHandler", overlay);
         scene.Object<Button>("StartBoost", overlay.transform).onClick.AddListener(overlay.StartBoosting);
         scene.Object<Button>("StopBoost", overlay.transform).onClick.AddListener(overlay.StopBoosting);
@@ -57,6 +56,28 @@ public static class MainScene
         scene.Object<Button>("Focus", stats.transform).onClick.AddListener(stats.FocusArmy);
         OverWorldScene.SocialTab(scene).gameObject.AddComponent<SocialTabDrag>();
         scene.Activate();
+    }
+
+    /// <summary>
+    /// The overlay's screens: the main screen's canvases (its Build button opens the build screen)
+    /// and the build screen's menus, with Switch and Back on its troop canvas; the map camera holds
+    /// still while building.
+    /// </summary>
+    private static void UIScreens(SceneBuilder scene, GameObject overlay, FieldMapCamera rig)
+    {
+        Type translation = typeof(CanvasManager).GetNestedType("Translation", BindingFlags.NonPublic);
+        var canvases = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(translation));
+        foreach (Canvases canvas in new[] { Canvases.Main, Canvases.Map, Canvases.PlayerHealth, Canvases.NotificationsButton, Canvases.BuildMenu, Canvases.InspectMenu, Canvases.Troop })
+            canvases.Add(SceneBuilder.Set(Activator.CreateInstance(translation, canvas), "canvasGameObject", scene.Object(canvas + "Canvas", overlay.transform)));
+        SceneBuilder.Set(overlay.AddComponent<CanvasManager>(), "startTranslations", canvases);
+        SceneBuilder.Set(overlay.AddComponent<InputUIDisabler>(), "Input", rig);
+        var main = SceneBuilder.Set(overlay.AddComponent<MainUIState>(), "stateEnter", new UnityEvent());
+        var build = SceneBuilder.Set(overlay.AddComponent<BuildUIState>(), "stateEnter", new UnityEvent());
+        SceneBuilder.Set(build, "cams", new[] { scene.Object("BuildCamera", overlay.transform) });
+        SceneBuilder.Set(overlay.AddComponent<UIStateMachine>(), "StartingStates", new UIState[] { main, build });
+        scene.Object<Button>("Build", overlay.transform.Find("MainCanvas")).onClick.AddListener(main.ActivateBuildCanvas);
+        scene.Object<Button>("SwitchMenu", overlay.transform.Find("TroopCanvas")).onClick.AddListener(build.SwitchMenu);
+        scene.Object<Button>("BuildBack", overlay.transform.Find("TroopCanvas")).onClick.AddListener(build.DisableBuildCanvas);
     }
 
     /// <summary>

@@ -55,4 +55,23 @@ public class BattleUITests : IDisposable
         Assert.Equal(camera, FieldMapCamera.instance.transform.position);
         Assert.True(FieldMapCamera.instance.enabled);
     }
+
+    private static bool Shown(string canvas) => GameObject.Find("Overlay").transform.Find(canvas + "Canvas").gameObject.activeSelf;
+
+    [Fact]
+    public void TheBuildScreenReplacesTheMapAndHoldsTheCameraUntilBack()
+    {
+        BattleTests.StartMatch();
+        Assert.Equal((true, true, true, true, false), (Shown("Main"), Shown("Map"), Shown("PlayerHealth"), Shown("NotificationsButton"), Shown("BuildMenu")));
+
+        UIInput.Click(GameObject.Find("Build"));
+        Assert.Equal((false, true, false, true), (Shown("Map"), Shown("BuildMenu"), Shown("InspectMenu"), Shown("Troop")));
+        Assert.False(FieldMapCamera.instance.enabled);
+        UIInput.Click(GameObject.Find("SwitchMenu"));
+        Assert.Equal((false, true), (Shown("BuildMenu"), Shown("InspectMenu")));
+
+        UIInput.Click(GameObject.Find("BuildBack"));
+        Assert.Equal((true, false, false), (Shown("Map"), Shown("InspectMenu"), Shown("Troop")));
+        Assert.True(FieldMapCamera.instance.enabled);
+    }
 }
