@@ -45,7 +45,7 @@ public class BattleUITests : IDisposable
     public void DraggingTheSocialTabDoesNotPanTheMap()
     {
         BattleTests.StartMatch();
-        Vector3 camera = Vector3.zero;
+        Vector3 camera = Vector3.zero; // the camera first glides to the army; wait until it rests
         Assert.True(EngineHost.RunUntil(() => camera == (camera = FieldMapCamera.instance.transform.position), 2000));
 
         UIInput.Drag(GameObject.Find("SocialTab"), new Vector2(0, 300), new Vector2(300, 300), 3);
