@@ -273,8 +273,8 @@ public class CustomNetworkManager : NetworkLobbyManager
     {
         // try to start the match on the dataserver
         statusUI.SetCreatingMatchText();
-        // The scene switch waits for the data server callback. On failure the error is only logged
-        // and the lobby stays where it is, with no scene change.
+        // The scene switch waits for the data server callback. On failure the error is logged and
+        // the lobby is told, which starts matchmaking again.
         DependenciesContainer.Instance.MatchDataService.StartMatch(arenaLobbyController.MatchId, (MatchDataModel dataModel) =>
         {
             print("Match started on dataserver");
@@ -286,12 +286,14 @@ public class CustomNetworkManager : NetworkLobbyManager
             {
                 OnUnetMatchReady();
             }
+            OnMatchStart?.Invoke();
             // This call relies on allowSceneChange having been set above, in the same callback.
             ServerChangeScene("MainScene");
         },
         (string message) =>
         {
             Debug.LogError("Failed starting lobby on data server: " + message);
+            OnDataserverFailure?.Invoke();
         });
         
     }
@@ -410,6 +412,10 @@ public class CustomNetworkManager : NetworkLobbyManager
         {
             LeaveGameScene(true);
         }
+        else
+        {
+            OnUnetClientDroppedConnection?.Invoke(conn);
+        }
         if (OnUnetClientDisconnect != null)
         {
             OnUnetClientDisconnect();
@@ -421,6 +427,10 @@ public class CustomNetworkManager : NetworkLobbyManager
         if (IsInMainScene)
         {
             LeaveGameScene(true);
+        }
+        else
+        {
+            OnUnetClientDroppedConnection?.Invoke(conn);
         }
     }
 

@@ -44,6 +44,24 @@ public class LobbyTests : IDisposable
     }
 
     [Fact]
+    public void TheHostMatchmakesAgainWhenThePeerDropsOrTheServerWillNotStartTheMatch()
+    {
+        PickArena();
+        Assert.True(EngineHost.RunUntil(() => LastMatch?.State == Match.Open, 100));
+        Match first = LastMatch;
+
+        EngineHost.DisconnectPeer(EngineHost.AddPeer());
+        Assert.True(EngineHost.RunUntil(() => LastMatch != first && LastMatch.State == Match.Open, 300));
+        Assert.DoesNotContain(first, Backend.State.Matches);
+
+        Match second = LastMatch;
+        Backend.State.Matches.Remove(second);
+        EngineHost.AddPeer();
+        Assert.True(EngineHost.RunUntil(() => LastMatch != second && LastMatch?.State == Match.Open, 300));
+        Assert.True(InScene("ArenaLobby"));
+    }
+
+    [Fact]
     public void AnOpenMatchIsListedAndJoinedAsClientAndKept()
     {
         var opponent = Backend.State.Users[1];
