@@ -40,12 +40,4 @@ public class ArenaLobbyAudioController : AudioController
     {
         PlaySoundFX(cancelError);
     }
-
-    private void PlaySoundFX(StudioEventEmitter sound)
-    {
-        if (playSoundFX)
-        {
-            sound.Play();
-        }
-    }
 }

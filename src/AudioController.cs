@@ -1,3 +1,4 @@
+using FMODUnity;
 using UnityEngine;
 
 /// <summary>
@@ -69,5 +70,16 @@ public class AudioController : MonoBehaviour
     /// </summary>
     protected virtual void PlayAmbient(bool play)
     {
+    }
+
+    /// <summary>
+    /// Plays a sound effect while sound effects are switched on.
+    /// </summary>
+    protected void PlaySoundFX(StudioEventEmitter sound)
+    {
+        if (playSoundFX)
+        {
+            sound.Play();
+        }
     }
 }

@@ -30,17 +30,9 @@ public class StoreAudioController : AudioController
         motor.EventInstance.setVolume(0);
     }
 
-    public void Buy() => PlayEffect(buy);
-    public void BuyNoItemSelected() => PlayEffect(buyNoItemSelected);
-    public void BuyCancel() => PlayEffect(buyCancel);
-    public void BuyProceed() => PlayEffect(buyProceed);
-    public void SelectItem() => PlayEffect(selectItem);
-
-    private void PlayEffect(StudioEventEmitter effect)
-    {
-        if (playSoundFX)
-        {
-            effect.Play();
-        }
-    }
+    public void Buy() => PlaySoundFX(buy);
+    public void BuyNoItemSelected() => PlaySoundFX(buyNoItemSelected);
+    public void BuyCancel() => PlaySoundFX(buyCancel);
+    public void BuyProceed() => PlaySoundFX(buyProceed);
+    public void SelectItem() => PlaySoundFX(selectItem);
 }
