@@ -286,6 +286,7 @@ public class OverviewHangarState : MainHangarState
                 HangarStateMachine.HangarArmyStructure.AddUnitToArmy(index, () => { if(unitAddQueue[index].Count > 0) unitAddQueue[index].Dequeue().Invoke(); });
 
                 unitsAdded++;
+                DependenciesContainer.Instance.ArmyDataService.AddUnits(HangarStateMachine.Armies[index].ArmyDataModel.id, 1, UnitsDataServerAddSuccess, UnitsDataServerAddFailure);
 
                 UnitType type = HangarStateMachine.Armies[index].Units[0].UnitName;
 

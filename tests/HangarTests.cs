@@ -103,18 +103,25 @@ public class HangarTests : IDisposable
     }
 
     [Fact]
-    public void UnitsAreAddedToASquadWhileItsCapacityAllowsThenRefused()
+    public void UnitsAreAddedToASquadWhileItsCapacityAllowsThenRefusedAndTheBackendKeepsThem()
     {
         HangarArmy artillery = Hsm.Armies[2];
         Click("AddUnit2");
         Click("AddUnit2");
         Click("AddUnit2");
-        Assert.True(EngineHost.RunUntil(() => artillery.InPosition && artillery.Units.All(u => u.InPosition), 300));
+        Assert.True(EngineHost.RunUntil(() => artillery.InPosition && artillery.Units.All(u => u.InPosition) && ServerArmy(2).UnitCount == 5, 300));
 
         Assert.Equal(5, artillery.Units.Count);
         Assert.Equal(2, GameWorld.Find<FMODUnity.StudioEventEmitter>("createUnit").PlayCount);
         Click("AddUnit1");
+        EngineHost.Frames(30);
         Assert.Equal(5, Hsm.Armies[1].Units.Count);
+        Assert.Equal(5, ServerArmy(1).UnitCount);
+        Assert.Equal(5, ServerArmy(2).UnitCount);
+
+        GameWorld.ChangeScene(Hangar);
+        Assert.True(EngineHost.RunUntil(() => Hsm.Armies != null && Hsm.Armies[2] != null, 100));
+        Assert.Equal(5, Hsm.Armies[2].Units.Count);
     }
 
     [Fact]
