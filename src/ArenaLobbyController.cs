@@ -63,7 +63,7 @@ public class ArenaLobbyController : MonoBehaviour
     #region main
     private void Awake()
     {
-        // Retry budget is taken from the serialized value once per lobby instance.
+        // Retry budget is taken from the serialized value here and again when the retry popup shows.
         matchRetries = matchRetryCount;
         dependenciesContainer = DependenciesContainer.Instance;
         matchMakingState = MatchMakingState.Offline;

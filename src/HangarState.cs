@@ -44,7 +44,7 @@ public abstract class HangarState : State<HangarStateType>
     {
         base.EnterState(oldState);
         // Audio controller may be missing when the container had none at Awake; music is then left
-        // unchanged. A state with its own Awake must take it there as well.
+        // unchanged.
         if (audioController != null)
         {
             audioController.SetMusicLocation(musicLocation);

@@ -37,9 +37,8 @@ public abstract class MainHangarState : HangarState
 
     /// <summary>
     /// True only when the slot has an army, the level defines a squad size for it, the army is
-    /// below the global unit cap, and one more unit of the first unit's weight still fits in the
-    /// slot's squad size (SquadSize[slot - 1], as everywhere else), as the save path sizes squads
-    /// by capacity / weight.
+    /// below the global unit cap, and the army with one more unit of the first unit's weight still
+    /// fits in the slot's squad size, SquadSize[slot - 1].
     /// </summary>
     public bool RoomForExtraUnit(int index)
     {

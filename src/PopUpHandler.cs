@@ -301,7 +301,7 @@ public class PopUpHandler : MonoBehaviour
 
     /// <summary>
     /// Plays the close and fade-out animations. After the current animation length, it runs
-    /// AfterTimerAction and then DisAbleAllPopUps.
+    /// DisAbleAllPopUps and then AfterTimerAction.
     /// </summary>
     public void ClosePopUp(Action AfterTimerAction = null)
     {

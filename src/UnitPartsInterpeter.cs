@@ -9,7 +9,7 @@ using UnityEngine;
 public class UnitPartsInterpeter
 {
     /// <summary>
-    /// Tiers the catalog holds; the blueprint screen asks for parts up to tier 4.
+    /// Tiers the catalog holds; the blueprint screen asks for parts up to the player's tier.
     /// </summary>
     private const int nrOfTiers = 4;
 
