@@ -77,16 +77,14 @@ public class ItemShopState : ShopState
                 return;
             }
         }
-        else
-        {
+
         // The finish callback clears OnFinish after invoking it, so a deferred change runs only
         // once.
-        StartCoroutine(shopAnimations.HandleReplaceItemAnimation(showAtStart, () =>
+        if (!shopAnimations.Animating) StartCoroutine(shopAnimations.HandleReplaceItemAnimation(showAtStart, () =>
         {
             OnFinish?.Invoke();
             OnFinish = null;
         }));
-        }
 
         // Only unlocked parts get a working buy action. Every other state gets a no-op, so the
         // shared buy button does nothing.
