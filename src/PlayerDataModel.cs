@@ -208,9 +208,9 @@ public class PlayerDataModel
 		get { return armiesKilled; }
 		set
 		{
-			armiesKilled = value;
 			if (OnChangeArmiesKilled != null)
 				OnChangeArmiesKilled();
+			armiesKilled = value;
 		}
 	}
 	public int Heroeskilled
@@ -218,9 +218,9 @@ public class PlayerDataModel
 		get { return heroeskilled; }
 		set
 		{
-			heroeskilled = value;
 			if (OnChangeHeroesKilled != null)
 				OnChangeHeroesKilled();
+			heroeskilled = value;
 		}
 	}
 	public int MatchesPlayed
@@ -228,9 +228,9 @@ public class PlayerDataModel
 		get { return matchesPlayed; }
 		set
 		{
-			matchesPlayed = value;
 			if (OnChangeMatchesPlayed != null)
 				OnChangeMatchesPlayed();
+			matchesPlayed = value;
 		}
 	}
 	public int[] PurchasedUnitPartIds

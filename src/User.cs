@@ -73,16 +73,13 @@ public class User
     }
 
     /// <summary>
-    /// After a match, leveling data, gained experience and the prestige stats are copied into the
-    /// existing PlayerDataModel, so other player data and any subscribers to it are kept.
+    /// After a match, only leveling data and gained experience are copied into the existing
+    /// PlayerDataModel, so other player data and any subscribers to it are kept.
     /// </summary>
     public void GetMeFinishMatchSucces(UserDataModel userDataModel)
     {
         PlayerDataModel.levelingDataModel = userDataModel.PlayerDataModel.levelingDataModel;
         PlayerDataModel.ExpGained = userDataModel.PlayerDataModel.ExpGained;
-        PlayerDataModel.ArmiesKilled = userDataModel.PlayerDataModel.ArmiesKilled;
-        PlayerDataModel.Heroeskilled = userDataModel.PlayerDataModel.Heroeskilled;
-        PlayerDataModel.MatchesPlayed = userDataModel.PlayerDataModel.MatchesPlayed;
     }
 
     /// <summary>

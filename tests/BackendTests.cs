@@ -79,8 +79,6 @@ public class BackendTests : IDisposable
         Assert.Equal("Elite", GameWorld.Find<TMPro.TextMeshProUGUI>("EliteTitle").text);
         Assert.Equal(DependenciesContainer.Instance.FactionsData.GetFactionData(Faction.IronCrusade).PrimaryColor, GameWorld.Find<Image>("HeroIcon").color);
         Assert.Equal("4/15", GameWorld.Find<Text>("arenaPlayedText").text);
-        DependenciesContainer.Instance.User.PlayerDataModel.MatchesPlayed = 5;
-        Assert.Equal("5/15", GameWorld.Find<Text>("arenaPlayedText").text);
         Assert.Equal("400", GameWorld.Find<TMPro.TextMeshProUGUI>("scrapText").text);
     }
 

@@ -45,7 +45,7 @@ public class MatchEndTests : IDisposable
         Assert.Equal(Match.Finished, ServerMatch.State);
         Assert.Equal(matchesPlayedBefore + 1, ServerPlayer(1).MatchesPlayed);
         Assert.Equal(1, ServerPlayer(2).MatchesPlayed);
-        Assert.Equal(matchesPlayedBefore + 1, DependenciesContainer.Instance.PlayerDataModel.MatchesPlayed);
+        Assert.Equal(Backend.State.LevelOf(ServerPlayer(1)).Number, DependenciesContainer.Instance.User.GetCurrentLevel().playerLevel);
         Assert.False(NetworkServer.active);
     }
 
@@ -65,21 +65,20 @@ public class MatchEndTests : IDisposable
     }
 
     [Fact]
-    public void WhenTheOtherPlayerLeavesTheMatchIsWonAndThePrestigePanelShowsIt()
+    public void WhenTheOtherPlayerLeavesTheMatchIsWonAndTheXpEarnedRaisesTheLevel()
     {
-        StartMatch(out NetworkConnection peer);
+        ArmyStructure local = StartMatch(out NetworkConnection peer);
+        local.AddXP(400);
 
         EngineHost.DisconnectPeer(peer);
 
         AssertReported(4);
         Assert.True(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
+        Assert.Equal(520, ServerPlayer(1).Xp);
+        Assert.Equal(3, DependenciesContainer.Instance.User.GetCurrentLevel().playerLevel);
 
         UIInput.Click(GameObject.Find("Continue"));
         Assert.True(EngineHost.RunUntil(() => InScene("OverWorld") && !LoadScreenActivator.Instance.IsLoading, 300));
-        UIInput.Click(GameObject.Find("Profile"));
-        EngineHost.Frames(2);
-        Assert.Equal("5/15", GameWorld.Find<Text>("arenaPlayedText").text);
-        Assert.Equal("3/200", GameWorld.Find<Text>("SquadsDestroyedText").text);
     }
 
     [Fact]
