@@ -66,6 +66,7 @@ namespace UnityEngine
             Input.Clear();
             Time.Reset();
             Random.Reset();
+            Purchasing.UnityPurchasing.Clear();
             ResetNetwork();
         }
 

@@ -127,6 +127,8 @@ namespace UnityEngine.Purchasing
         /// <summary>Host (tests only): the next purchase is paid instead of declined.</summary>
         public static void PayNextPurchase() => payNext = true;
 
+        internal static void Clear() => payNext = false;
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             if (builder.products.all.Count == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
