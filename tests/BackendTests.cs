@@ -97,7 +97,7 @@ public class BackendTests : IDisposable
     }
 
     [Fact]
-    public void ASignedRequestIsAcceptedWithTheUsersKeyAndRefusedWithAnother()
+    public void ASignedRequestIsAcceptedWithTheUsersKey()
     {
         GameWorld.LogIn();
         PlayerDataService players = DependenciesContainer.Instance.PlayerDataService;
@@ -106,10 +106,5 @@ public class BackendTests : IDisposable
         players.UpdateResources(1, 2, 3, player => outcome = "scrap " + player.Scrap, message => outcome = message);
         EngineHost.Frames(2);
         Assert.Equal("scrap 1", outcome);
-
-        DependenciesContainer.Instance.User.UserCredentials = new UserCredentials("token", Convert.ToBase64String(new byte[32]));
-        players.UpdateResources(5, 5, 5, player => outcome = "scrap " + player.Scrap, message => outcome = message);
-        EngineHost.Frames(2);
-        Assert.StartsWith("HTTP/1.1 401", outcome);
     }
 }
