@@ -37,6 +37,10 @@ public class NewMapMenu : MonoBehaviour
 
 	void CreateMap (int x, int z) 
 	{
+		// The new map starts without the old map's custom markers and mock units.
+		FieldMapEditor fieldMapEditor = FindObjectOfType<FieldMapEditor>();
+		fieldMapEditor.CustomMarkerFieldIndices.Clear();
+		fieldMapEditor.ClearMockUnits();
 		fieldGroup.CreateMap(x, z);
 		// The camera position is rechecked after the map size changes.
 		FieldMapCamera.ValidatePosition();

@@ -140,6 +140,30 @@ public class MapEditorTests : IDisposable
         Assert.Null(GameObject.Find("NewMapMenu"));
     }
 
+    [Fact]
+    public void ANewSmallMapAfterALargeOneHasNoneOfItsMarkersOrMockUnits()
+    {
+        Toggle("NewMapButton");
+        Toggle("LargeMapButton");
+        Toggle("MarkerToggle");
+        Toggle("PlaceUnitToggle");
+        Paint(At(10, 7));
+        Assert.Equal(7 * 81 + 10, At(10, 7).Index);
+
+        Toggle("NewMapButton");
+        Toggle("SmallMapButton");
+        Toggle("SaveMapButton");
+        GameWorld.Find<InputField>("MapName").text = "small";
+        Toggle("ActionButton");
+        Toggle("LoadMapButton");
+        Toggle("MapItem(Clone)");
+        Toggle("ActionButton");
+
+        Toggle("VisibilityToggle");
+        Assert.DoesNotContain(Group.Fields, f => f.IsVisible);
+        Assert.DoesNotContain(EngineHost.Log, line => line.Contains("Exception"));
+    }
+
     private static byte[] MapBytes()
     {
         var stream = new MemoryStream();
