@@ -1,6 +1,7 @@
-// The start: does the engine's part for the game's scripts. It builds the first scene, then runs frames,
-// reading the host's input as lines from standard input, and prints what the game logs.
+// The start: does the engine's part for the game's scripts. It builds the first scene (or the one named by the first
+// argument), then runs frames, reading the host's input as lines from standard input, and prints what the game logs.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,34 +12,40 @@ public static class Program
     {
         EngineHost.SetPersistentDataPath(System.IO.Path.Combine(AppContext.BaseDirectory, "save"));
         GameScenes.Register();
-        SceneManager.LoadScene(GameScenes.First);
+        SceneManager.LoadScene(args.Length > 0 ? args[0] : GameScenes.First);
         EngineHost.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
+            // The line after its first n words, as typed.
+            string Rest(int n) => line.Trim().Split(' ', n + 1, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(n) ?? "";
+            float At(int i) => float.Parse(words[i]);
             try
             {
                 switch (words[0])
                 {
                     case "click":
-                        UIInput.Click(Find(words[1]));
+                        UIInput.Click(Find(Rest(1)));
                         break;
                     case "type":
-                        Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : "";
+                        Find(words[1]).GetComponent<InputField>().text = Rest(2);
+                        break;
+                    case "set":
+                        Set(Find(words[1]), Rest(2));
                         break;
                     case "tap":
-                        EngineHost.Tap(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
+                        EngineHost.Tap(new Vector2(At(1), At(2)));
                         EngineHost.Frames(2);
                         break;
                     case "key":
-                        EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                        foreach (string key in words.Skip(1)) EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), key));
                         EngineHost.Frame();
                         break;
                     case "read":
-                        var go = Find(words[1]);
-                        Console.WriteLine(words[1] + ": " + (go.GetComponent<Text>()?.text ?? go.GetComponent<TMPro.TMP_Text>()?.text));
+                        var go = Find(Rest(1));
+                        Console.WriteLine(go.name + ": " + (go.GetComponent<Text>()?.text ?? go.GetComponent<TMPro.TMP_Text>()?.text));
                         break;
                     case "scene":
                         Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
@@ -56,7 +63,8 @@ public static class Program
                         break;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException
+                || e is InvalidOperationException)
             {
                 Console.WriteLine(e.Message);
             }
@@ -66,4 +74,16 @@ public static class Program
 
     private static GameObject Find(string name)
         => GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
+
+    /// <summary>Sets a Slider's value, or a Dropdown's choice by its option's text or index; each raises its onValueChanged.</summary>
+    private static void Set(GameObject go, string value)
+    {
+        if (go.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value);
+        else if (go.GetComponent<Dropdown>() is Dropdown dropdown)
+        {
+            int option = dropdown.options.FindIndex(o => o.text == value);
+            dropdown.value = option >= 0 ? option : int.Parse(value);
+        }
+        else throw new ArgumentException(go.name + " is no Slider or Dropdown");
+    }
 }
