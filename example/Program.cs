@@ -22,6 +22,7 @@ public static class Program
             // The line after its first n words, as typed.
             string Rest(int n) => line.Trim().Split(' ', n + 1, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(n) ?? "";
             float At(int i) => float.Parse(words[i]);
+            int Steps(int i) => words.Length > i ? int.Parse(words[i]) : 10;
             try
             {
                 switch (words[0])
@@ -38,6 +39,18 @@ public static class Program
                     case "tap":
                         EngineHost.Tap(new Vector2(At(1), At(2)));
                         EngineHost.Frames(2);
+                        break;
+                    case "drag" when words.Length > 6:
+                        UIInput.Drag(Find(Rest(6)), new Vector2(At(1), At(2)), new Vector2(At(3), At(4)), Steps(5));
+                        break;
+                    case "drag":
+                        Fingers(Steps(5), t => new[] { Vector2.Lerp(new Vector2(At(1), At(2)), new Vector2(At(3), At(4)), t) });
+                        break;
+                    case "pinch":
+                        Fingers(Steps(5), t => Apart(new Vector2(At(1), At(2)), new Vector2(Mathf.Lerp(At(3), At(4), t) / 2f, 0f)));
+                        break;
+                    case "turn":
+                        Fingers(Steps(5), t => Apart(new Vector2(At(1), At(2)), Quaternion.Euler(0f, 0f, At(4) * t) * new Vector3(At(3) / 2f, 0f, 0f)));
                         break;
                     case "key":
                         foreach (string key in words.Skip(1)) EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), key));
@@ -85,5 +98,24 @@ public static class Program
             dropdown.value = option >= 0 ? option : int.Parse(value);
         }
         else throw new ArgumentException(go.name + " is no Slider or Dropdown");
+    }
+
+    /// <summary>Two fingers on either side of the centre, the first at centre - arm.</summary>
+    private static Vector2[] Apart(Vector2 centre, Vector2 arm) => new[] { centre - arm, centre + arm };
+
+    /// <summary>Fingers touch at where(0) in one frame, move over the given frames to where(1) and lift in the frame after.
+    /// One finger also holds mouse button 0, as a touch does on a phone.</summary>
+    private static void Fingers(int frames, Func<float, Vector2[]> where)
+    {
+        Vector2[] last = where(0f);
+        for (int i = 0; i <= frames + 1; i++)
+        {
+            Vector2[] now = where(Math.Min(i, frames) / (float)frames);
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i > frames ? TouchPhase.Ended : TouchPhase.Moved;
+            EngineHost.Touch(0, now.Select((p, f) => new Touch { fingerId = f, position = p, deltaPosition = p - last[f], phase = phase }).ToArray());
+            if (now.Length == 1 && i <= frames) EngineHost.Mouse(now[0], 0);
+            last = now;
+            EngineHost.Frame();
+        }
     }
 }
