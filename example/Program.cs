@@ -2,7 +2,12 @@
 // argument), then runs frames, reading the host's input as lines from standard input, and prints what the game logs.
 using System;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Text.Json;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -14,6 +19,7 @@ public static class Program
         GameScenes.Register();
         SceneManager.LoadScene(args.Length > 0 ? args[0] : GameScenes.First);
         EngineHost.Frame();
+        NetworkConnection peer = null;
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -63,8 +69,14 @@ public static class Program
                     case "scene":
                         Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
                         break;
-                    case "peer":
-                        EngineHost.AddPeer();
+                    case "peer" when words.Length == 1:
+                        peer = EngineHost.AddPeer();
+                        break;
+                    case "peer" when words[1] == "leave":
+                        EngineHost.DisconnectPeer(NetworkServer.active ? peer : NetworkManager.singleton?.client?.connection);
+                        break;
+                    case "peer" when words[1] == "open":
+                        PeerOpensMatch(words[2]);
                         break;
                     case "frames":
                         EngineHost.Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
@@ -77,7 +89,7 @@ public static class Program
                 }
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException
-                || e is InvalidOperationException)
+                || e is InvalidOperationException || e is HttpRequestException)
             {
                 Console.WriteLine(e.Message);
             }
@@ -117,5 +129,21 @@ public static class Program
             last = now;
             EngineHost.Frame();
         }
+    }
+
+    /// <summary>The other player (the seed's second user) joins a match of the arena on the backend, opens it and
+    /// hosts it on the matchmaker, so the game, looking for a match there, joins it as client.</summary>
+    private static void PeerOpensMatch(string arena)
+    {
+        ServerAPI api = ServerAPI.Instance;
+        using var http = new HttpClient();
+        JsonElement Post(string url, string body) => JsonDocument.Parse(http.PostAsync(url, new StringContent(body, Encoding.UTF8, "application/json"))
+            .GetAwaiter().GetResult().EnsureSuccessStatusCode().Content.ReadAsStringAsync().GetAwaiter().GetResult()).RootElement;
+        string token = Post(api.GetToken, "{\"userName\":\"opponent\",\"password\":\"opponent\"}").GetProperty("token").GetString();
+        http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        string id = Post(api.JoinMatch + arena, "").GetProperty("id").ToString();
+        Post(api.OpenMatch + id, "");
+        EngineHost.PeerCreatesMatch(id, 2);
+        Console.WriteLine("the other player opened match " + id);
     }
 }
