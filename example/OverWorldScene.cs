@@ -31,7 +31,8 @@ public static class OverWorldScene
     /// <summary>
     /// The globe seen by an orthographic camera from -z: one region (North) in the middle; zoomed in,
     /// the region's two arenas stand left and right of the middle. The continent button selects
-    /// region 0, whose arena is 1 on the server; the scene buttons open the hangar, store and editor.
+    /// region 0, whose arena is 1 on the server, and names the lobby as the next scene; ZoomOut leaves an
+    /// arena or region; the scene buttons open the hangar, store and editor.
     /// </summary>
     private static void Globe(SceneBuilder scene)
     {
@@ -72,7 +73,12 @@ public static class OverWorldScene
         SceneBuilder.Set(selector, "rotator", rotator);
         SceneBuilder.Set(selector, "regionIds", new[] { 1 });
         SceneBuilder.Set(selector, "regionRotations", new[] { new Vector3(0f, 90f, 0f) });
-        scene.Object<Button>("Continent0").onClick.AddListener(() => selector.SelectRegion(0));
+        var sceneList = Resources.Load<SceneAsyncChangerScriptebleObject>("SceneAsyncChangerScriptebleObject");
+        var lobby = Resources.Load<SceneAdapter>("Scenes/ArenaLobby");
+        var continent = scene.Object<Button>("Continent0");
+        continent.onClick.AddListener(() => sceneList.ChangeNextSceneObject(lobby));
+        continent.onClick.AddListener(() => selector.SelectRegion(0));
+        scene.Object<Button>("ZoomOut").onClick.AddListener(world.ZoomOut);
 
         var changer = scene.Object<ChangeSceneOverworld>("SceneButtons");
         foreach (string sceneName in new[] { "Hangar", "Store", "MapEditor" })

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,21 +25,24 @@ public class OverWorldTests : IDisposable
         Assert.Equal("North1", GameWorld.Find<Arena>("Arena1").ArenaName);
         Assert.Null(GameObject.Find("Earth"));
 
-        world.ZoomOut();
+        UIInput.Click(GameObject.Find("ZoomOut"));
         EngineHost.Frames(2);
         Assert.Equal(OverWorldZoomLevel.Planet, world.ZoomLevel);
         Assert.NotNull(GameObject.Find("Earth"));
     }
 
     [Fact]
-    public void TheContinentSelectorFetchesTheArenaAndTurnsTheGlobeToIt()
+    public void TheContinentSelectorFetchesTheArenaTurnsTheGlobeToItAndOpensItsLobby()
     {
+        SceneBuilder.Set(DependenciesContainer.Instance.ServerAPI, "mockArena2P", 0); // the play-test arena is none on the server
         UIInput.Click(GameObject.Find("Continent0"));
 
         Assert.True(DependenciesContainer.Instance.ArenaIsSet);
         Assert.Equal(1, DependenciesContainer.Instance.SelectedArena.arenaId);
         Assert.True(EngineHost.RunUntil(() => LoadScreenActivator.Instance.IsLoading, 2000));
         Assert.Equal(90f, GameObject.Find("Earth").transform.rotation.eulerAngles.y, 1);
+        Assert.True(EngineHost.RunUntil(() => GameServer.Backend.State.Matches.LastOrDefault()?.State == GameServer.Match.Open, 600));
+        Assert.Equal(1, GameServer.Backend.State.Matches.Last().ArenaId);
     }
 
     [Fact]
