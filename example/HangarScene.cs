@@ -106,7 +106,10 @@ public static class HangarScene
         return button.gameObject;
     }
 
-    /// <summary>The stat panel: a title and, per stat, its value with the old and the new bar.</summary>
+    /// <summary>
+    /// The stat panel: a title and, per stat, its value (named after the panel and the stat, as
+    /// CloseUpInfoAttack) with the old and the new bar.
+    /// </summary>
     private static UnitStatsToInfoPanel InfoPanel(SceneBuilder scene, string name, Transform parent)
     {
         var panel = scene.Object<UnitStatsToInfoPanel>(name, parent);
@@ -117,7 +120,7 @@ public static class HangarScene
             "buildCost", "scrapCost", "uraniumCost", "fuelCost" })
         {
             var stats = scene.Object<StatsInfoPanel>(stat, panel.transform);
-            SceneBuilder.Set(stats, "valueField", scene.Object<TextMeshProUGUI>("Value", stats.transform));
+            SceneBuilder.Set(stats, "valueField", scene.Object<TextMeshProUGUI>(name + char.ToUpper(stat[0]) + stat.Substring(1), stats.transform));
             SceneBuilder.Set(stats, "oldValueBar", scene.Object<Image>("OldBar", stats.transform));
             SceneBuilder.Set(stats, "newValueBar", scene.Object<Image>("NewBar", stats.transform));
             SceneBuilder.Set(panel, stat, stats);
@@ -127,7 +130,8 @@ public static class HangarScene
 
     /// <summary>
     /// Six areas, the hero's first: each with its platform (locked and open looks), the army's place
-    /// and its indicators; a button zooms into each area and one adds a unit to each slot.
+    /// and its indicators; a button zooms into each area and one adds a unit to each slot. Play leads to
+    /// the overworld and the store button to the store.
     /// </summary>
     private static void Overview(SceneBuilder scene, OverviewHangarState overview, Transform hangar, Transform ui)
     {
@@ -160,8 +164,12 @@ public static class HangarScene
             Button(scene, "ZoomArea" + area, ui, () => overview.ZoomInOnArea(area));
             if (area <= 5) Button(scene, "AddUnit" + area, ui, () => overview.AddUnitButton(area));
         }
-        foreach (string button in new[] { "playButton", "profileButton", "storeButton" })
-            SceneBuilder.Set(overview, button, Button(scene, button, ui));
+        var changer = scene.Object<ChangeSceneOverworld>("SceneButtons", ui);
+        var overWorld = Resources.Load<SceneAdapter>("Scenes/OverWorld");
+        var store = Resources.Load<SceneAdapter>("Scenes/Store");
+        SceneBuilder.Set(overview, "playButton", Button(scene, "playButton", ui, () => changer.ChangeAndLoadSceneObject(overWorld)));
+        SceneBuilder.Set(overview, "storeButton", Button(scene, "storeButton", ui, () => changer.ChangeAndLoadSceneObject(store)));
+        SceneBuilder.Set(overview, "profileButton", Button(scene, "profileButton", ui));
         SceneBuilder.Set(overview, "bruutText", scene.Object<Text>("BruutText", ui));
 
         var heroes = UnityEngine.Object.Instantiate(Resources.Load<FactionsData>("FactionsData"));

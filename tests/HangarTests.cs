@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -29,8 +30,7 @@ public class HangarTests : IDisposable
     private static void Reach(HangarStateType state) =>
         Assert.True(EngineHost.RunUntil(() => Hsm.CurrentStateName == state, 300), "reached " + state + ", is " + Hsm.CurrentStateName);
 
-    private static string Stat(string panel, string stat) =>
-        GameObject.Find(panel).transform.Find(stat + "/Value").GetComponent<TextMeshProUGUI>().text;
+    private static string Stat(string panel, string stat) => GameWorld.Find<TextMeshProUGUI>(panel + stat).text;
 
     private static GameServer.Army ServerArmy(int slot) => Backend.State.Armies.Single(a => a.PlayerId == 1 && a.Slot == slot);
 
@@ -79,7 +79,7 @@ public class HangarTests : IDisposable
         Click("ZoomArea1");
         Assert.Equal(HangarStateType.CloseUp, Hsm.CurrentStateName);
         Assert.Equal(1, Hsm.CurrentArmyIdx);
-        Assert.Equal("30", Stat("CloseUpInfo", "health"));
+        Assert.Equal("30", Stat("CloseUpInfo", "Health"));
         Click("CloseUpBack");
         Assert.Equal(HangarStateType.Overview, Hsm.CurrentStateName);
 
@@ -100,6 +100,16 @@ public class HangarTests : IDisposable
 
         Click("BuildBack");
         Reach(HangarStateType.CloseUp);
+    }
+
+    [Fact]
+    public void PlayLeadsToTheOverworldAndTheStoreButtonToTheStore()
+    {
+        Click("storeButton");
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Store", 600));
+        GameWorld.ChangeScene(Hangar);
+        Click("playButton");
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "OverWorld", 600));
     }
 
     [Fact]
@@ -167,13 +177,13 @@ public class HangarTests : IDisposable
         Image oldBar = GameObject.Find("BlueprintInfo").transform.Find("health/OldBar").GetComponent<Image>();
         var blueprint = GameWorld.Find<BlueprintHangarState>("Blueprint");
         Assert.True(EngineHost.RunUntil(() => !blueprint.Blocked && oldBar.fillAmount == 0.3f, 200));
-        Assert.Equal("40", Stat("BlueprintInfo", "health"));
+        Assert.Equal("40", Stat("BlueprintInfo", "Health"));
         Assert.Equal(0.4f, oldBar.transform.parent.Find("NewBar").GetComponent<Image>().fillAmount);
 
         Click("mountsType");
         EngineHost.Frame();
         EngineHost.Tap(OnScreen(choices.GetChild(0).position));
-        Assert.True(EngineHost.RunUntil(() => !blueprint.Blocked && Stat("BlueprintInfo", "attack") == "9", 200));
+        Assert.True(EngineHost.RunUntil(() => !blueprint.Blocked && Stat("BlueprintInfo", "Attack") == "9", 200));
         Click("Save");
         Reach(HangarStateType.CloseUp);
 
