@@ -37,6 +37,7 @@ public static class MapEditorScene
         Button("SmallMapButton", scene, newMap.transform, newMap.CreateSmallMap);
         Button("MediumMapButton", scene, newMap.transform, newMap.CreateMediumMap);
         Button("LargeMapButton", scene, newMap.transform, newMap.CreateLargeMap);
+        Button("NewMapCloseButton", scene, newMap.transform, newMap.Close);
 
         var controller = scene.Object<EditorController>("EditorController");
         SceneBuilder.Set(controller, "fieldMapEditor", editor);

@@ -140,6 +140,19 @@ public class MapEditorTests : IDisposable
         Assert.Null(GameObject.Find("NewMapMenu"));
     }
 
+    [Fact]
+    public void TheNewMapMenuClosesWithoutMakingAMap()
+    {
+        Field field = At(0, 0);
+        Toggle("NewMapButton");
+        Assert.False(FieldMapCamera.instance.enabled);
+        Toggle("NewMapCloseButton");
+
+        Assert.Null(GameObject.Find("NewMapMenu"));
+        Assert.True(FieldMapCamera.instance.enabled);
+        Assert.Same(field, At(0, 0));
+    }
+
     private static byte[] MapBytes()
     {
         var stream = new MemoryStream();
