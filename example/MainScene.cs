@@ -23,6 +23,7 @@ public static class MainScene
         scene.Object<EventSystem>("EventSystem");
         var fieldGroup = MapEditorScene.Field(scene);
         var rig = MapEditorScene.GameCamera(scene, fieldGroup);
+        rig.Camera.gameObject.tag = "MainCamera";
         var container = scene.Object<DependenciesContainerMainGame>("DependenciesContainerMainGame");
         SceneBuilder.Set(container, "worldData", Resources.Load<WorldData>("WorldData"));
         SceneBuilder.Set(container, "fieldGroup", fieldGroup);
@@ -149,7 +150,7 @@ public static class MainScene
 
     /// <summary>
     /// An army of units: its state machine with the attack and default states, its units' controller,
-    /// visuals and sounds, and the unit it is made of.
+    /// visuals and sounds (a set per combat unit type), and the unit it is made of.
     /// </summary>
     private static Army ArmyPrefab()
     {
@@ -159,8 +160,10 @@ public static class MainScene
         units.transform.SetParent(army.transform, false);
         var sounds = Emitters(go.AddComponent<ArmyAudioController>());
         Type soundsType = typeof(ArmyAudioController).GetNestedType("UnitSounds", BindingFlags.NonPublic);
-        Array unitSounds = Array.CreateInstance(soundsType, 1);
-        unitSounds.SetValue(SceneBuilder.Set(Emitters(Activator.CreateInstance(soundsType, true), go.transform), "type", UnitType.Infantry), 0);
+        UnitType[] types = { UnitType.Infantry, UnitType.Artillery, UnitType.Cavalry };
+        Array unitSounds = Array.CreateInstance(soundsType, types.Length);
+        for (int i = 0; i < types.Length; i++)
+            unitSounds.SetValue(SceneBuilder.Set(Emitters(Activator.CreateInstance(soundsType, true), go.transform), "type", types[i]), i);
         SceneBuilder.Set(sounds, "unitSounds", unitSounds);
         var controller = go.AddComponent<ArmyUnitController>();
         SceneBuilder.Set(controller, "audioController", sounds);

@@ -95,8 +95,7 @@ public static class MapEditorScene
     {
         var rig = scene.Object<FieldMapCamera>("GameCamera");
         rig.transform.position = new Vector3(180f, 0f, 105f);
-        SceneBuilder.Set(rig, "stickMaxZoom", -700f);
-        SceneBuilder.Set(rig, "swivelMaxZoom", 90f);
+        SceneBuilder.Set(rig, "stickMinZoom", -700f);
         var stick = scene.Object("Stick", scene.Object("Swivel", rig.transform).transform);
         SceneBuilder.Set(rig, "camera", scene.Object<Camera>("Camera", stick.transform));
         SceneBuilder.Set(rig, "zoomLevels", new[] { 1f, 0.5f, 0f });

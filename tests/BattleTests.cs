@@ -35,7 +35,7 @@ public class BattleTests : IDisposable
     /// <summary>
     /// Logs in; arena 1 gets a map saved by the map editor with two spawn points and is picked; then
     /// the map is edited further if asked; the match starts as the lobby leaves it: a host and the other player, changing to the battle
-    /// together. Returns the local player's army structure once its squad dock is set up.
+    /// together. Returns the local player's army structure once its squad dock is set up and the camera has zoomed to its start level.
     /// </summary>
     internal static ArmyStructure StartMatch(Action editMap = null)
     {
@@ -59,7 +59,8 @@ public class BattleTests : IDisposable
         EngineHost.AddPeer();
         manager.SceneNetworkChange("MainScene");
         ArmyStructure local = null;
-        Assert.True(EngineHost.RunUntil(() => (local = DependenciesContainerMainGame.Instance?.LocalArmyStructure) != null && local.GetComponent<PlayerInput2>().enabled, 300));
+        Assert.True(EngineHost.RunUntil(() => (local = DependenciesContainerMainGame.Instance?.LocalArmyStructure) != null && local.GetComponent<PlayerInput2>().enabled
+            && FieldMapCamera.instance.ZoomLevel == 1, 300));
         return local;
     }
 
@@ -174,8 +175,10 @@ public class BattleTests : IDisposable
         Assert.Equal(before.z, camera.transform.position.z, 2);
 
         int level = camera.ZoomLevel;
+        float height = camera.Camera.transform.position.y;
         Fingers(new Vector2(300, 300), new Vector2(280, 300), new Vector2(500, 300), new Vector2(520, 300));
         Assert.True(EngineHost.RunUntil(() => camera.ZoomLevel == level - 1, 200));
+        Assert.True(camera.Camera.transform.position.y < height);
         Fingers(new Vector2(280, 300), new Vector2(300, 300), new Vector2(520, 300), new Vector2(500, 300));
         Assert.True(EngineHost.RunUntil(() => camera.ZoomLevel == level, 200));
 

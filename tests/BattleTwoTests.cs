@@ -78,6 +78,7 @@ public class BattleTwoTests : IDisposable
         Assert.Equal((6, 2, 12), (field.Fuel, field.Uranium, field.Scrap));
 
         BattleTests.Tap(field);
+        Assert.NotEqual(0f, Camera.main.transform.localPosition.x);
         Assert.Equal((before.Fuel + 3, before.Uranium + 1, before.Scrap + 6), (player.Fuel, player.Uranium, player.Scrap));
         Assert.True(field.FieldWithLoot);
         BattleTests.Tap(field);
