@@ -115,6 +115,18 @@ public class BattleTwoTests : IDisposable
     }
 
     [Fact]
+    public void OnTheSeedArenaTheHarvesterSetsOffForTheLargestScrapPool()
+    {
+        GameWorld.Start();
+        GameWorld.LogIn();
+        LobbyTests.PickArena();
+        Assert.True(EngineHost.RunUntil(() => GameServer.Backend.State.Matches.LastOrDefault()?.State == GameServer.Match.Open, 100));
+        EngineHost.AddPeer();
+
+        Assert.True(EngineHost.RunUntil(() => DependenciesContainerMainGame.Instance?.LocalArmyStructure?.Harvester?.CurrentField?.IsNeighbor(BattleTests.At(10, 7)) == true, 2000));
+    }
+
+    [Fact]
     public void TheHeroSpawnsWithThePlayersFactionWalksShootsTakesHitsAndDiesWithItsExplosion()
     {
         ArmyStructure local = BattleTests.StartMatch();
