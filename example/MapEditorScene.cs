@@ -33,10 +33,12 @@ public static class MapEditorScene
         var newMap = scene.Object<NewMapMenu>("NewMapMenu", ui);
         scene.Inactive(newMap.gameObject);
         SceneBuilder.Set(newMap, "fieldGroup", fieldGroup);
+        SceneBuilder.Set(newMap, "fieldMapEditor", editor);
         Button("NewMapButton", scene, ui, newMap.Open);
         Button("SmallMapButton", scene, newMap.transform, newMap.CreateSmallMap);
         Button("MediumMapButton", scene, newMap.transform, newMap.CreateMediumMap);
         Button("LargeMapButton", scene, newMap.transform, newMap.CreateLargeMap);
+        Button("NewMapCloseButton", scene, newMap.transform, newMap.Close);
 
         var controller = scene.Object<EditorController>("EditorController");
         SceneBuilder.Set(controller, "fieldMapEditor", editor);
@@ -94,8 +96,7 @@ public static class MapEditorScene
     {
         var rig = scene.Object<FieldMapCamera>("GameCamera");
         rig.transform.position = new Vector3(180f, 0f, 105f);
-        SceneBuilder.Set(rig, "stickMaxZoom", -700f);
-        SceneBuilder.Set(rig, "swivelMaxZoom", 90f);
+        SceneBuilder.Set(rig, "stickMinZoom", -700f);
         var stick = scene.Object("Stick", scene.Object("Swivel", rig.transform).transform);
         SceneBuilder.Set(rig, "camera", scene.Object<Camera>("Camera", stick.transform));
         SceneBuilder.Set(rig, "zoomLevels", new[] { 1f, 0.5f, 0f });

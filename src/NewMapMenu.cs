@@ -6,6 +6,9 @@ public class NewMapMenu : MonoBehaviour
 	[SerializeField]
 	FieldGroup fieldGroup;
 
+	[SerializeField]
+	FieldMapEditor fieldMapEditor;
+
 	public void Open () 
 	{
 		gameObject.SetActive(true);
@@ -38,7 +41,6 @@ public class NewMapMenu : MonoBehaviour
 	void CreateMap (int x, int z) 
 	{
 		// The new map starts without the old map's custom markers and mock units.
-		FieldMapEditor fieldMapEditor = FindObjectOfType<FieldMapEditor>();
 		fieldMapEditor.CustomMarkerFieldIndices.Clear();
 		fieldMapEditor.ClearMockUnits();
 		fieldGroup.CreateMap(x, z);

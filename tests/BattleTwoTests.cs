@@ -78,6 +78,7 @@ public class BattleTwoTests : IDisposable
         Assert.Equal((6, 2, 12), (field.Fuel, field.Uranium, field.Scrap));
 
         BattleTests.Tap(field);
+        Assert.NotEqual(0f, Camera.main.transform.localPosition.x);
         Assert.Equal((before.Fuel + 3, before.Uranium + 1, before.Scrap + 6), (player.Fuel, player.Uranium, player.Scrap));
         Assert.True(field.FieldWithLoot);
         BattleTests.Tap(field);
@@ -111,6 +112,18 @@ public class BattleTwoTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => harvester.CurrentTargetType == HarvesterTarget.Resources, 1000));
         Assert.Equal(scrap + 20, player.Scrap);
         Assert.True(EngineHost.RunUntil(() => pool.Resources == 200 - 40, 1000));
+    }
+
+    [Fact]
+    public void OnTheSeedArenaTheHarvesterSetsOffForTheLargestScrapPool()
+    {
+        GameWorld.Start();
+        GameWorld.LogIn();
+        LobbyTests.PickArena();
+        Assert.True(EngineHost.RunUntil(() => GameServer.Backend.State.Matches.LastOrDefault()?.State == GameServer.Match.Open, 100));
+        EngineHost.AddPeer();
+
+        Assert.True(EngineHost.RunUntil(() => DependenciesContainerMainGame.Instance?.LocalArmyStructure?.Harvester?.CurrentField?.IsNeighbor(BattleTests.At(10, 7)) == true, 2000));
     }
 
     [Fact]
