@@ -84,7 +84,6 @@ public abstract class Army : ArmyStateMachine {
         isInArena = false;
         armyStats = GetComponent<ArmyStats>();
         fieldUnit = GetComponent<FieldUnit>();
-        DependenciesContainerMainGame.Instance.OverlayHandler.Init(this);
         Init(this, UnitController, armyStats);
     }
 
@@ -102,6 +101,9 @@ public abstract class Army : ArmyStateMachine {
 
     public override void OnAfterStartClient() {
         base.OnAfterStartClient();
+        if (IsLocalSquat()) {
+            RefreshFieldOfView();
+        }
         SetArmyColor();
         StartCoroutine(DelayedUpdate());
     }

@@ -73,8 +73,8 @@ public class ArmyAttackState : ArmyState
 	void StartAttack()
 	{
 		unitController.StartAttack(armyStateMachine.LockedEnemy);
-		StartCoroutine(AttackRoutine());
 		CreateBattle();
+		StartCoroutine(AttackRoutine());
 	}
 
 	void CreateBattle()

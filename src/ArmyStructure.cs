@@ -157,7 +157,7 @@ public class ArmyStructure : NetworkBehaviour
         CmdCreateGameNetworkController(myFaction, myPlayerId);
     }
 
-    // Looks up the ArmyStructure of the other player, and makes this one the other's enemy, as the
+    // Looks up the ArmyStructure of the other player, takes its faction, and makes this one the other's enemy, as the
     // other started before this one existed.
     public void SetEnmemyArmyStructure() {
         if (enemyArmyStructure != null) {
@@ -169,6 +169,7 @@ public class ArmyStructure : NetworkBehaviour
                 print("other Structure found with count: " + armyStructures.Length);
                 enemyArmyStructure = armyStructure;
                 armyStructure.enemyArmyStructure = this;
+                enemyFaction = armyStructure.myFaction;
             }
         }
     }
@@ -196,6 +197,7 @@ public class ArmyStructure : NetworkBehaviour
     [Command]
     public void CmdCreateGameNetworkController(Faction myFaction, int playerId) {
         this.myFaction = myFaction;
+        if (enemyArmyStructure != null) enemyArmyStructure.enemyFaction = myFaction;
         myPlayerId = playerId;
         StartCoroutine(WaitForNetworkReady());
     }

@@ -229,7 +229,7 @@ public class FieldGroup : MonoBehaviour
     }
 
     /// <summary>
-    /// The pool with the most resources on the map, null when there is none.
+    /// The scrap pool with the most resources on the map, null when there is none: harvesters unload scrap only.
     /// </summary>
     public ResourcePool FindLargestResourcePool()
     {
@@ -237,7 +237,7 @@ public class FieldGroup : MonoBehaviour
         foreach (Field field in Fields)
         {
             ResourcePool pool = field.ResourcePool;
-            if (pool != null && (largest == null || pool.Resources > largest.Resources))
+            if (pool != null && field.ResourceType == ResourceType.Scrap && (largest == null || pool.Resources > largest.Resources))
             {
                 largest = pool;
             }

@@ -131,10 +131,7 @@ public class FieldMapCamera : MonoBehaviour {
 	void Start()
 	{
 		army = DependenciesContainerMainGame.Instance.Army;
-		if (army != null)
-		{
-			DependenciesContainerMainGame.Instance.ArmyChanged += OnArmyChanged;
-		}
+		DependenciesContainerMainGame.Instance.ArmyChanged += OnArmyChanged;
 
 		if (LoadScreenActivator.Instance)
 		{

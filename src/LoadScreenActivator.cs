@@ -74,6 +74,8 @@ public class LoadScreenActivator: MonoBehaviour
 
     public void StartLoading(Action onClosed = null)
     {
+        // A pending open would hide the screen over the new load.
+        StopAllCoroutines();
         // A second call while loading is ignored, and its callback is never run.
         if (IsLoading)
         {

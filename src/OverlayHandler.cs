@@ -77,8 +77,13 @@ public class OverlayHandler : MonoBehaviour
         input.BlockMovement(newState);
     }
 
+    /// <summary>
+    /// Boosts the local player's current army; with none placed yet nothing happens.
+    /// </summary>
     public void StartBoosting()
     {
+        Init(DependenciesContainerMainGame.Instance.Army);
+        if (army == null) return;
         FieldMapCamera.instance.enabled = false;
         canvasManager.SetActiveCanvas(Canvases.Boosting, true);
         canvasManager.SetActiveCanvas(Canvases.Building, false);
@@ -91,7 +96,7 @@ public class OverlayHandler : MonoBehaviour
         FieldMapCamera.instance.enabled = true;
         canvasManager.SetActiveCanvas(Canvases.Boosting, false);
         PhoneVibrate.Cancel();
-        // Init must have run first; army stays null until then.
+        // The army StartBoosting boosted.
         army.Boost(false);
     }
     

@@ -64,7 +64,7 @@ public class SquatCollection
     }
 
     /// <summary>
-    /// The models of playable squads (hero and armies) not on the field yet.
+    /// The models of playable squads (hero and armies) never placed; a destroyed one is not built again.
     /// </summary>
     public List<ArmyDataModel> PlayableSquadsToBuild
     {
@@ -73,7 +73,7 @@ public class SquatCollection
             List<ArmyDataModel> toBuild = new List<ArmyDataModel>();
             foreach (ArmyDataModel dataModel in armyDataModels)
             {
-                if (dataModel != null && (dataModel.unitType == UnitType.Hero || dataModel.unitType.IsCombatUnit()) && squats[dataModel.slot] == null)
+                if (dataModel != null && (dataModel.unitType == UnitType.Hero || dataModel.unitType.IsCombatUnit()) && ReferenceEquals(squats[dataModel.slot], null))
                 {
                     toBuild.Add(dataModel);
                 }

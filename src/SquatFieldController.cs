@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the field a squat stands on: moving to another field frees the old one and occupies the new one (synced to
-/// every client), then raises FieldChanged.
+/// every client), takes a local squat's sight along, then raises FieldChanged.
 /// </summary>
 public class SquatFieldController : MonoBehaviour
 {
@@ -29,14 +29,17 @@ public class SquatFieldController : MonoBehaviour
                 return;
             }
             Squat squat = GetComponent<Squat>();
+            bool moveSight = location != null && squat.IsLocalSquat();
             if (location != null && location.Squat == squat)
             {
                 location.RemoveSquat();
             }
+            if (moveSight) squat.RemoveFieldOfView();
             location = value;
             if (location != null)
             {
                 location.SetSquat(squat);
+                if (moveSight) squat.RefreshFieldOfView();
             }
             FieldChanged?.Invoke(location);
         }

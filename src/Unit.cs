@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// One unit of an army squad. Its stats are the sums of its parts' stats; its health is synced by
+/// One unit of an army squad. Its stats are those its part container reckons, as the hangar shows them; its health is synced by
 /// the squad, and when it runs out the squad removes the unit.
 /// </summary>
 public class Unit : MonoBehaviour, IUnit
@@ -42,21 +42,13 @@ public class Unit : MonoBehaviour, IUnit
         unit.unitController = unitController;
         unit.unitType = dataModel.unitType;
         unit.UnitVisuals.ArmyStats = armyStats;
-        unit.UnitPartContainer.InitFromUnitPartDataModels(dataModel.unitPartIds, dataModel.unitType, 0);
-        UnitPartsInterpeter parts = DependenciesContainer.Instance.UnitPartsInterpeter;
-        foreach (int partId in dataModel.unitPartIds)
-        {
-            UnitPartDataModel part = parts.GetById(partId);
-            if (part == null)
-            {
-                continue;
-            }
-            unit.maxHealth += part.Health + part.Armor;
-            unit.attack += part.Attack;
-            unit.vision += part.Vision;
-            unit.combatRange += part.Range;
-            unit.movementSpeed += part.Speed;
-        }
+        UnitPartContainer container = unit.UnitPartContainer;
+        container.InitFromUnitPartDataModels(dataModel.unitPartIds, dataModel.unitType, 0);
+        unit.maxHealth = container.HitPoints;
+        unit.attack = container.Attack;
+        unit.vision = container.Vision;
+        unit.combatRange = container.Range;
+        unit.movementSpeed = container.Speed;
         unit.health = unit.maxHealth;
         return unit;
     }

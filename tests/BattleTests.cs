@@ -99,6 +99,9 @@ public class BattleTests : IDisposable
         Army army = local.Armies[1];
         Assert.Same(army, target.Squat);
         Assert.Same(target, army.CurrentField);
+        Unit unit = army.GetComponent<ArmyUnitController>().Units[0];
+        // Parts 1 and 2 as the hangar reckons them: summed health and armour, attack and speed; the highest vision; the smallest range.
+        Assert.Equal((36, 3, 2, 1, 3), (unit.MaxHealth, unit.Attack, unit.Vision, unit.CombatRange, unit.MovementSpeed));
         float d = DependenciesContainer.Instance.UnitPartScriptebleObject.DistanceBetweenUnits;
         Assert.Equal(new[] { new Vector3(0, 0, d), new Vector3(-d / 2, 0, 0), new Vector3(d / 2, 0, 0), new Vector3(d / 2, 0, -d), new Vector3(-d / 2, 0, -d) },
             army.GetComponent<ArmyUnitController>().Units.Select(u => u.UnitVisuals.DestinationPosition));
@@ -113,10 +116,19 @@ public class BattleTests : IDisposable
         Assert.Equal(PlayerInputState.PlaceSquad, input.PlayerInputState);
     }
 
+    /// <summary>The player sees the fields within vision of the player's squads where they stand.</summary>
+    private static void AssertSight(ArmyStructure local)
+    {
+        var squats = new Squat[] { local.Constructor, local.Harvester }.Concat(local.Armies.Where(a => a != null));
+        var seen = squats.SelectMany(s => FieldGroup.Instance.GetFields(s.CurrentField, s.Vision)).Distinct().OrderBy(f => f.Index);
+        Assert.Equal(seen, FieldGroup.Instance.Fields.Where(f => f.IsVisible));
+    }
+
     [Fact]
-    public void AFocusedSquadWalksFieldByFieldAlongThePathToATappedField()
+    public void AFocusedSquadWalksFieldByFieldAlongThePathToATappedFieldWithItsSight()
     {
         ArmyStructure local = StartMatch();
+        var explored = FieldGroup.Instance.Fields.Where(f => f.IsExplored).ToList();
         TapDock("ArmyButton1");
         Field start = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
         Tap(start);
@@ -141,6 +153,12 @@ public class BattleTests : IDisposable
         Assert.Equal(path.Skip(1), walked);
         Assert.Same(army, target.Squat);
         Assert.Null(start.Squat);
+        AssertSight(local);
+
+        Field seenBySquad = FieldGroup.Instance.GetFields(target, army.Vision).First(f => f.IsValidDestination(false) && !explored.Contains(f));
+        Tap(seenBySquad);
+        Assert.True(EngineHost.RunUntil(() => army.CurrentField == seenBySquad && !army.FieldUnit.Walking, 2000));
+        AssertSight(local);
     }
 
     /// <summary>Two fingers, each moved from where it was by its delta, for one frame.</summary>
@@ -192,6 +210,19 @@ public class BattleTests : IDisposable
 
         UIInput.Click(GameObject.Find("Focus"));
         Assert.True(EngineHost.RunUntil(onArmy, 2000));
+
+        TapDock("ArmyButton2");
+        Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
+        army = local.Armies[2].transform.position;
+        Assert.True(EngineHost.RunUntil(onArmy, 2000));
+        for (int i = 0; i < 30; i++)
+        {
+            EngineHost.Touch(0, new Touch { position = new Vector2(400, 300), deltaPosition = new Vector2(-30, 0), phase = TouchPhase.Moved });
+            EngineHost.Frame();
+        }
+        Assert.False(onArmy());
+        UIInput.Click(GameObject.Find("Focus"));
+        Assert.True(EngineHost.RunUntil(onArmy, 2000));
     }
 
     private static bool Shown(Squat squat) => squat.GetComponentInChildren<MeshRenderer>(true).enabled;
@@ -210,7 +241,7 @@ public class BattleTests : IDisposable
     public void AnEnemySquadIsHiddenOutsideThePlayersSightAndShownInside()
     {
         ArmyStructure local = StartMatch();
-        Field constructor = local.Constructor.CurrentField, near = At(spawns[0].x + 3, spawns[0].z), far = At(spawns[0].x + 6, spawns[0].z);
+        Field constructor = local.Constructor.CurrentField, near = At(spawns[0].x + 3, spawns[0].z), far = At(spawns[0].x + 5, spawns[0].z);
         TapDock("ArmyButton1");
         Field start = FieldGroup.Instance.GetFields(constructor, 2).First(f => f.IsValidDestination(false) && f.Coordinates.DistanceTo(far.Coordinates) > 4);
         Tap(start);

@@ -36,6 +36,13 @@ public class BattleTwoTests : IDisposable
     {
         ArmyStructure local = BattleTests.StartMatch();
         Army army = PlaceSquad(local);
+        // An enemy the first volley kills, tapped while the squad walks: the walk ends, and the next attack starts.
+        Army weak = EnemySquad(local, army.CurrentField, 2, 8);
+        BattleTests.Tap(FieldGroup.Instance.GetFields(army.CurrentField, 1).First(f => f.IsValidDestination(false) && f.Coordinates.DistanceTo(weak.CurrentField.Coordinates) <= 2));
+        Assert.True(army.ArmyStats.Moving);
+        BattleTests.Tap(weak.CurrentField);
+        Assert.True(EngineHost.RunUntil(() => weak == null && !army.ArmyStats.Moving && !army.IsAttacking, 2000));
+
         Army enemy = EnemySquad(local, army.CurrentField, 2, 1, 2);
         Field field = enemy.CurrentField;
         var units = enemy.GetComponent<ArmyUnitController>().Units;
@@ -87,12 +94,13 @@ public class BattleTwoTests : IDisposable
     }
 
     [Fact]
-    public void TheHarvesterMinesTheLargestPoolAndUnloadsTheScrapAtTheConstructorAgainAndAgain()
+    public void TheHarvesterMinesTheLargestScrapPoolAndUnloadsTheScrapAtTheConstructorAgainAndAgain()
     {
         ArmyStructure local = BattleTests.StartMatch(() =>
         {
             BattleTests.At(4, 10).SetResource(ResourceType.Scrap, 1);
             BattleTests.At(8, 7).SetResource(ResourceType.Scrap, 2);
+            BattleTests.At(4, 3).SetResource(ResourceType.Fuel, 3);
         });
         ResourcePool pool = BattleTests.At(8, 7).ResourcePool;
         Harvester harvester = local.Harvester;
@@ -146,10 +154,13 @@ public class BattleTwoTests : IDisposable
     }
 
     [Fact]
-    public void TheConstructorAndHarvesterDockButtonsFocusThemAndBoostSpeedsTheSquadUpUntilStopped()
+    public void TheConstructorAndHarvesterDockButtonsFocusThemAndBoostSpeedsThePlayersSquadUpUntilStopped()
     {
         ArmyStructure local = BattleTests.StartMatch();
+        UIInput.Click(GameObject.Find("StartBoost"));
+        Assert.True(FieldMapCamera.instance.enabled);
         Army army = PlaceSquad(local);
+        Army enemy = EnemySquad(local, army.CurrentField, 3, 1, 2);
         Transform camera = FieldMapCamera.instance.transform;
         foreach (var (button, squat) in new (string, Squat)[] { ("HarvesterButton", local.Harvester), ("ConstructorButton", local.Constructor) })
         {
@@ -162,6 +173,7 @@ public class BattleTwoTests : IDisposable
         UIInput.Click(GameObject.Find("StartBoost"));
         Assert.Equal(2 * stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
         Assert.True(PhoneVibrate.VibratingUntil > Time.time);
+        Assert.Equal(enemy.ArmyStats.DefaultSpeedSeconds, enemy.ArmyStats.CurrentSpeedSeconds);
         UIInput.Click(GameObject.Find("StopBoost"));
         Assert.Equal(stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
     }

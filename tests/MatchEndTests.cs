@@ -21,9 +21,9 @@ public class MatchEndTests : IDisposable
     /// <summary>
     /// Logs in, picks arena 1 in the overworld, and lets the other player (user 2, whose commands
     /// the test plays) join the lobby; returns the local army structure once the battle is ready and
-    /// the loading screen has opened on it.
+    /// the loading screen has opened on it (or, if not to wait, while it still opens).
     /// </summary>
-    private static ArmyStructure StartMatch(out NetworkConnection peer)
+    private static ArmyStructure StartMatch(out NetworkConnection peer, bool opened = true)
     {
         GameWorld.Start();
         GameWorld.LogIn();
@@ -33,7 +33,7 @@ public class MatchEndTests : IDisposable
         ArmyStructure local = null;
         Assert.True(EngineHost.RunUntil(() => (local = DependenciesContainerMainGame.Instance?.LocalArmyStructure) != null
             && local.GetComponent<PlayerInput2>().enabled, 300));
-        Assert.True(EngineHost.RunUntil(() => !LoadScreenActivator.Instance.gameObject.activeSelf, 300));
+        Assert.True(!opened || EngineHost.RunUntil(() => !LoadScreenActivator.Instance.gameObject.activeSelf, 300));
         ArmyStructure other = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
         other.CmdCreateGameNetworkController(Faction.IronCrusade, 2);
         return local;
@@ -62,6 +62,7 @@ public class MatchEndTests : IDisposable
         AssertReported(4);
         Assert.False(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
         Assert.Equal(123, ServerPlayer(1).Scrap);
+        Assert.Equal(Faction.IronCrusade, DependenciesContainer.Instance.PlayerDataModel.FactionP2);
     }
 
     [Fact]
@@ -83,14 +84,33 @@ public class MatchEndTests : IDisposable
     }
 
     [Fact]
-    public void LosingTheLastSquadWithTooLittleScrapToPlaceAnotherEndsTheMatch()
+    public void WhenTheOtherPlayerLeavesWhileTheLoadingScreenStillOpensTheMatchIsWonAllTheSame()
+    {
+        StartMatch(out NetworkConnection peer, opened: false);
+        EngineHost.Frames(15);
+        Assert.True(LoadScreenActivator.Instance.gameObject.activeSelf);
+
+        EngineHost.DisconnectPeer(peer);
+
+        AssertReported(4);
+        Assert.True(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
+    }
+
+    [Fact]
+    public void LosingTheLastSquadWithTooLittleScrapToPlaceAnotherEndsTheMatchTheHeroDeadFirst()
     {
         ArmyStructure local = StartMatch(out _);
-        BattleTests.TapDock("ArmyButton0");
-        BattleTests.Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
+        foreach (string button in new[] { "ArmyButton0", "ArmyButton1" })
+        {
+            BattleTests.TapDock(button);
+            BattleTests.Tap(FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false)));
+        }
         DependenciesContainer.Instance.PlayerDataModel.Scrap = 0;
 
         local.Hero.Die();
+        EngineHost.Frames(3);
+        Assert.True(NetworkServer.active);
+        local.Armies[1].Die();
 
         AssertReported(4);
         Assert.False(DependenciesContainer.Instance.PlayerDataModel.IsWinner);
