@@ -62,9 +62,12 @@ public static class LogInScene
         SceneBuilder.Set(loading, "openSound", scene.Object<StudioEventEmitter>("OpenSound", loading.transform));
     }
 
-    private static void PopUps(SceneBuilder scene)
+    /// <summary>
+    /// The pop-ups, kept across scenes; under a play-test container they go with it.
+    /// </summary>
+    public static void PopUps(SceneBuilder scene, Transform parent = null)
     {
-        var popUps = scene.Object<PopUpHandler>("PopUps");
+        var popUps = scene.Object<PopUpHandler>("PopUps", parent);
         var backDrop = scene.Object<Animator>("Backdrop", popUps.transform).gameObject;
         var background = scene.Object<Animator>("PopUpBackground", popUps.transform).gameObject;
         var proceed = scene.Object<Button>("Proceed", background.transform);
@@ -82,6 +85,6 @@ public static class LogInScene
         SceneBuilder.Set(popUps, "inputFieldPassWord", password);
         SceneBuilder.Set(popUps, "titleText", scene.Object<Text>("PopUpTitle", background.transform));
         SceneBuilder.Set(popUps, "mainText", scene.Object<Text>("PopUpText", background.transform));
-        Object.DontDestroyOnLoad(popUps.gameObject);
+        if (parent == null) Object.DontDestroyOnLoad(popUps.gameObject);
     }
 }

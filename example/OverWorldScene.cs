@@ -89,11 +89,12 @@ public static class OverWorldScene
     }
 
     /// <summary>
-    /// A switched-off container that PlaytestController uses when no container of the game is in use.
+    /// A switched-off container, with pop-ups, that PlaytestController uses when no container of the game is in use.
     /// </summary>
     public static void PlaytestContainer(SceneBuilder scene)
     {
         var mock = LogInScene.Container(scene.Inactive(scene.Object("MockDependenciesContainer")));
+        LogInScene.PopUps(scene, mock.transform);
         SceneBuilder.Set(scene.Object<PlaytestController>("PlaytestController"), "mockDependenciesContainer", mock);
     }
 
