@@ -12,7 +12,7 @@ class HarvesterThreadsMovement : MonoBehaviour
     private const float caterpillarMoveSpeed = 0.005f;
     private Vector2 textureMovement;
 
-    void Start()
+    void Awake()
     {
         // Renderer.material gives this renderer its own material instance, so only this
         // harvester's tracks scroll.

@@ -132,6 +132,8 @@ public class BattleTwoTests : IDisposable
         EngineHost.AddPeer();
 
         Assert.True(EngineHost.RunUntil(() => DependenciesContainerMainGame.Instance?.LocalArmyStructure?.Harvester?.CurrentField?.IsNeighbor(BattleTests.At(10, 7)) == true, 2000));
+        // The tracks scroll from the first trip on.
+        Assert.DoesNotContain(EngineHost.Log, line => line.Contains("HarvesterThreadsMovement"));
     }
 
     [Fact]
