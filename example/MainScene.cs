@@ -39,7 +39,7 @@ public static class MainScene
         UIScreens(scene, overlay.gameObject, rig);
         SceneBuilder.Set(container, "overlayHandler", overlay);
         scene.Object<Button>("StartBoost", overlay.transform).onClick.AddListener(overlay.StartBoosting);
-        scene.Object<Button>("StopBoost", overlay.transform).onClick.AddListener(overlay.StopBoosting);
+        scene.Object<Button>("StopBoost", overlay.transform.Find("BoostingCanvas")).onClick.AddListener(overlay.StopBoosting);
         var actions = scene.Object<FieldActionsGUI>("FieldActions");
         SceneBuilder.Set(actions, "fieldActionButtonPrefab", EngineHost.Asset(() =>
         {
@@ -62,13 +62,13 @@ public static class MainScene
     /// <summary>
     /// The overlay's screens: the main screen's canvases (its Build button opens the build screen)
     /// and the build screen's menus, with Switch and Back on its troop canvas; the map camera holds
-    /// still while building.
+    /// still while building. The boosting canvas, with StopBoost, shows while boosting.
     /// </summary>
     private static void UIScreens(SceneBuilder scene, GameObject overlay, FieldMapCamera rig)
     {
         Type translation = typeof(CanvasManager).GetNestedType("Translation", BindingFlags.NonPublic);
         var canvases = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(translation));
-        foreach (Canvases canvas in new[] { Canvases.Main, Canvases.Map, Canvases.PlayerHealth, Canvases.NotificationsButton, Canvases.BuildMenu, Canvases.InspectMenu, Canvases.Troop })
+        foreach (Canvases canvas in new[] { Canvases.Main, Canvases.Map, Canvases.PlayerHealth, Canvases.NotificationsButton, Canvases.BuildMenu, Canvases.InspectMenu, Canvases.Troop, Canvases.Boosting })
             canvases.Add(SceneBuilder.Set(Activator.CreateInstance(translation, canvas), "canvasGameObject", scene.Object(canvas + "Canvas", overlay.transform)));
         SceneBuilder.Set(overlay.AddComponent<CanvasManager>(), "startTranslations", canvases);
         SceneBuilder.Set(overlay.AddComponent<InputUIDisabler>(), "Input", rig);
