@@ -351,7 +351,11 @@ public class Field : MonoBehaviour
             else
             {
                 // Needs chunk set. The pool reports changes to the network and destroys itself
-                // through RemoveResourcePool when emptied.
+                // through RemoveResourcePool when emptied; a pool already here gives way to it.
+                if (resourcePool != null)
+                {
+                    RemoveResourcePool();
+                }
                 resourcePool = chunk.CreateResourcePool(this, resourceData);
                 resourcePool.Init(this);
                 resourcePool.OnResourcesEmpty += RemoveResourcePool;
@@ -665,6 +669,10 @@ public class Field : MonoBehaviour
     public void ClearResourceData()
     {
         resourceData = FieldResourceData.CreateEmpty();
+        if (resourcePool != null)
+        {
+            RemoveResourcePool();
+        }
     }
 
     #region Road Config
@@ -768,8 +776,8 @@ public class Field : MonoBehaviour
     }
     
     /// <summary>
-    /// Each value is written as one byte, so it must stay within 0–255. Field order must match Load
-    /// exactly.
+    /// Each value is written as one byte, so it must stay within 0–255 (the prop level, read back
+    /// signed, within -1–127). Field order must match Load exactly.
     /// </summary>
     public void Save(BinaryWriter writer)
     {
@@ -820,7 +828,8 @@ public class Field : MonoBehaviour
         RefreshPosition();
         
         waterLevel = reader.ReadByte();
-        terrainPropLevel = reader.ReadByte();
+        // Read signed, so the -1 of a field without a prop, written as 255, comes back as -1.
+        terrainPropLevel = reader.ReadSByte();
 
         int resIndex = reader.ReadByte();
         var resourceType = (ResourceType) reader.ReadByte();

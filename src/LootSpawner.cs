@@ -31,7 +31,11 @@ public partial class LootSpawner : MonoBehaviour
     public void SpawnSmallPile(Field dField, Vector3 unitpos)
     {
         spawnPoints = dField.SpawnPoints;
-        points.AddRange(spawnPoints.SpawnPoints);
+        // The points are taken anew only once all are used.
+        if (points.Count == 0)
+        {
+            points.AddRange(spawnPoints.SpawnPoints);
+        }
 
         GameObject lootPileInstance = null;
         // A field with uranium gets the uranium pile model instead of the normal one.
@@ -49,8 +53,8 @@ public partial class LootSpawner : MonoBehaviour
 
     private Vector3 GetSpawnPoint()
     {
-        // Picks a random remaining point and removes it, so each point is used once; an empty list
-        // makes Range return 0 and indexing throws.
+        // Picks a random remaining point and removes it, so each point is used once until all are;
+        // a field with no points makes Range return 0 and indexing throws.
         int randomPoint = Random.Range(0, points.Count);
         nextPoint = points[randomPoint];
         points.Remove(points[randomPoint]);

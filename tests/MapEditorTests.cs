@@ -126,6 +126,26 @@ public class MapEditorTests : IDisposable
         Assert.Equal("Cost: 75\n", At(4, 6).UiRect.GetComponent<Text>().text);
     }
 
+    private static int Pools(Field field) => UnityEngine.Object.FindObjectsOfType<ResourcePool>().Count(pool => pool.Field == field);
+
+    [Fact]
+    public void RepaintingFuelKeepsOnePoolAndARiverThroughItRemovesThePools()
+    {
+        Toggle("FuelToggle");
+        Slide("FuelSlider", 2);
+        Paint(At(3, 3), At(4, 3));
+        Slide("FuelSlider", 3);
+        Paint(At(3, 3));
+        Assert.Equal((1, 1), (Pools(At(3, 3)), Pools(At(4, 3))));
+        Assert.Equal(300, At(3, 3).ResourcePool.Resources);
+
+        Toggle("FuelToggle");
+        GameWorld.Find<Dropdown>("RiverMode").value = 1;
+        Paint(At(3, 3), At(4, 3));
+        Assert.True(At(3, 3).HasOutGoingRiver);
+        Assert.All(new[] { At(3, 3), At(4, 3) }, field => Assert.False(field.HasResource || field.CanMine || Pools(field) > 0));
+    }
+
     [Theory]
     [InlineData("SmallMapButton", 21, 15)]
     [InlineData("MediumMapButton", 42, 30)]
@@ -247,6 +267,34 @@ public class MapEditorTests : IDisposable
 
         Assert.Contains("Error: no longer posible to create an arena", EngineHost.Log);
         Assert.Contains("Error: You can no longer delete a arena", EngineHost.Log);
+    }
+
+    [Fact]
+    public void AFieldWithoutAPropAsAwakeLeavesItLoadsBackWithoutOne()
+    {
+        At(2, 2).TerrainPropLevel = -1;
+        byte[] bytes = MapBytes();
+
+        Group.Load(new BinaryReader(new MemoryStream(bytes)));
+
+        Assert.False(At(2, 2).HasTerrainProp);
+        Assert.Equal(bytes, MapBytes());
+    }
+
+    [Fact]
+    public void SmallLootPilesOnOneFieldTakeEverySpotOnceBeforeAnyTwice()
+    {
+        var spawner = new GameObject("Squad").AddComponent<LootSpawner>();
+        SceneBuilder.Set(SceneBuilder.Set(spawner, "lootPile", new GameObject("LootPile")), "uraniumPile", new GameObject("UraniumPile"));
+        Field field = At(6, 6);
+        for (int i = 0; i < 8; i++)
+        {
+            spawner.SpawnSmallPile(field, field.transform.position);
+        }
+
+        var piles = Enumerable.Range(0, field.transform.childCount).Select(i => field.transform.GetChild(i).position).ToList();
+        Assert.Equal(4, piles.Take(4).Distinct().Count());
+        Assert.All(piles.GroupBy(p => p), spot => Assert.Equal(2, spot.Count()));
     }
 
     [Fact]
