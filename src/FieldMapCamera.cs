@@ -154,12 +154,15 @@ public class FieldMapCamera : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Re-enabling clears isZooming; a coroutine stopped by disabling would otherwise leave it set
-	/// and block every later level change.
+	/// Deactivating the object clears isZooming; the coroutine it stops would otherwise leave it set
+	/// and block every later level change. Disabling the component alone lets a change run on.
 	/// </summary>
-	void OnEnable()
+	void OnDisable()
     {
-		isZooming = false;
+		if (!gameObject.activeInHierarchy)
+		{
+			isZooming = false;
+		}
     }
 
     #region Touch Input Handler
