@@ -9,8 +9,7 @@ public class CreateBattleRequest : SignedModel
 
 	public override string GetHash()
 	{
-		// armyIds.ToString() gives the array type name, not its elements, so the hash does not
-		// change with which armies are sent.
-		return string.Format("{0},{1}", matchId, armyIds.ToString());
+		// The match id, then each army id, joined by commas: match 4 with armies 7 and 9 gives "4,7,9".
+		return string.Format("{0},{1}", matchId, string.Join(",", armyIds));
 	}
 }

@@ -107,4 +107,12 @@ public class BackendTests : IDisposable
         EngineHost.Frames(2);
         Assert.Equal("scrap 1", outcome);
     }
+
+    [Fact]
+    public void ABattleRequestSignsItsMatchAndEachArmy()
+    {
+        var request = new CreateBattleRequest { matchId = 4, armyIds = new[] { 7, 9 } };
+
+        Assert.Equal("4,7,9", request.GetHash());
+    }
 }
