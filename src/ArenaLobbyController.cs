@@ -41,8 +41,8 @@ public class ArenaLobbyController : MonoBehaviour
     private Coroutine checkMatchRoutine;
     private bool isCheckingMatch;
     /// <summary>
-    /// Set to ask CheckClientMatchRoutine to exit; the routine clears it again when it exits, so a
-    /// later check starts unflagged.
+    /// Set to ask CheckClientMatchRoutine to exit; the routine clears it again when it exits, and
+    /// StartCheckingMatch clears it before a new check.
     /// </summary>
     private bool stopCheckingMatch;
     private MatchDataModel matchDataModel;
@@ -220,8 +220,7 @@ public class ArenaLobbyController : MonoBehaviour
         // Teardown is awaited fully before the retry counter is touched.
         yield return StartCoroutine(StopMatchMakingRoutine(() => {}));
 
-        // With matchRetryCount 20, the 20th stop shows the popup instead of restarting; LeaveMatch
-        // calls count against this budget too.
+        // With matchRetryCount 20, the 20th stop shows the popup instead of restarting.
         matchRetries--;
         if (matchRetries <= 0)
         {
@@ -465,11 +464,12 @@ public class ArenaLobbyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only logs; matchmaking stays in StartingClient until the countdown popup fires.
+    /// A failed listing restarts matchmaking, as an empty one does.
     /// </summary>
     private void FindClientMatchFailure(string message)
     {
         print("Failed finding UNET matches");
+        ReStartMatchMaking();
     }
     
     private void OnUnetMatchJoinSuccess(MatchDataModel dataModel, MatchInfo matchInfo)
@@ -555,6 +555,8 @@ public class ArenaLobbyController : MonoBehaviour
     
     private void StartCheckingMatch()
     {
+        // A stop asked for while no check ran must not end this new check.
+        stopCheckingMatch = false;
         StartCoroutine(CheckClientMatchRoutine());
     }
 
@@ -633,10 +635,11 @@ public class ArenaLobbyController : MonoBehaviour
     /// </summary>
     /// <param name="OnReadyToLeave">Callback for when the matchmaking is fully stopped</param>
     public void LeaveMatch(Action OnReadyToLeave){
-        StopAllChecks();
-        // Leaving goes through the counted stop, so it consumes a retry and may show the retry
-        // popup instead of calling OnReadyToLeave.
-        StopMatchMaking (OnReadyToLeave);
+        StopCheckingMatch();
+        // Leaving is no retry: it stops as host or client by the present state and runs the
+        // uncounted stop, so OnReadyToLeave is called even with one retry left or a stop running.
+        matchMakingState = matchMakingState.ToStopState();
+        StartCoroutine(StopMatchMakingRoutine(OnReadyToLeave));
     }
 
     private void ShowRetryPopup(string title)

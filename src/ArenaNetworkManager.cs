@@ -167,10 +167,13 @@ public partial class ArenaNetworkManager : NetworkLobbyManager
 		print("Failed updating the Army: " + message);
 	}
 
+	/// <summary>
+	/// Waits until this process runs the server (host) or its client is connected to the host's.
+	/// </summary>
 	private IEnumerator WaitForServer()
 	{
 		var waitForEndOfFrame = new WaitForEndOfFrame();
-		while (!NetworkServer.active)
+		while (!NetworkServer.active && !IsClientConnected())
 		{
 			yield return waitForEndOfFrame;
 		}

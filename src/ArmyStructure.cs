@@ -136,7 +136,9 @@ public class ArmyStructure : NetworkBehaviour
         while (!dataModelsLoaded) {
             yield return null;
         }
-        if (!isLocalPlayer) {
+        // The server sends each structure's data models to the clients; a client may not send a command from a
+        // structure it does not own.
+        if (isServer) {
             CmdSyncDataModels();
         }
     }
@@ -433,6 +435,7 @@ public class ArmyStructure : NetworkBehaviour
     }
     
     public void FromArmyStructureDataModel(ArmyDataModel[] dataModels) {
+        dataModels = ToUnetDataModels(dataModels);
         ArmyDataModel[] dataModelsSlots = FromUnetDataModels(dataModels);
         fieldData = DependenciesContainer.Instance.SelectedArena.data;
         FieldGroup.Instance.CompressedData = fieldData;

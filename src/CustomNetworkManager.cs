@@ -300,8 +300,8 @@ public class CustomNetworkManager : NetworkLobbyManager
 
     public void StartMatch()
     {
-        // allowSceneChange is not set here, so the gate blocks this change unless something set
-        // the flag earlier in the same frame.
+        // The gate lets this one change through.
+        allowSceneChange = true;
         ServerChangeScene(playScene);
     }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -20,6 +21,14 @@ public class LobbyTests : IDisposable
     private static Match LastMatch => Backend.State.Matches.LastOrDefault();
 
     private static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
+
+    /// <summary>The sizes of the matchmaker's matches of this name.</summary>
+    private static int[] Listed(string name)
+    {
+        int[] sizes = null;
+        new GameObject("Lister").AddComponent<NetworkMatch>().ListMatches(0, 10, name, true, 0, 0, (success, info, matches) => sizes = matches.Select(m => m.currentSize).ToArray());
+        return sizes;
+    }
 
     /// <summary>In the overworld, taps the region and then its first arena.</summary>
     public static void PickArena()
@@ -108,5 +117,59 @@ public class LobbyTests : IDisposable
 
         Assert.True(InScene("OverWorld"));
         Assert.False(NetworkServer.active);
+    }
+
+    [Fact]
+    public void AJoinedClientChecksItsMatchEvenAfterARestartWhileNoCheckRan()
+    {
+        PickArena();
+        Assert.True(EngineHost.RunUntil(() => LastMatch?.State == Match.Open, 100));
+        // The peer drops while this player hosts, so matchmaking restarts with no check running;
+        // the restart then joins the other player's open match as client.
+        EngineHost.DisconnectPeer(EngineHost.AddPeer());
+        var opponent = Backend.State.Users[1];
+        var open = new Match { Id = 77, ArenaId = 1, State = Match.Open, MaxPlayers = 2 };
+        open.Players.Add(new IdAndName { Id = opponent.UserId, Name = opponent.UserName });
+        Backend.State.Matches.Add(open);
+        MatchInfo peerMatch = EngineHost.PeerCreatesMatch("77", 2);
+        Assert.True(EngineHost.RunUntil(() => Listed("77").SequenceEqual(new[] { 2 }), 300));
+
+        // The other player's matchmaker match goes away: the client's check finds it gone and
+        // matchmakes again, giving up the data server match.
+        CustomNetworkManager.Instance.matchMaker.DestroyMatch(peerMatch.networkId, 0, (success, info) => { });
+        Assert.True(EngineHost.RunUntil(() => !Backend.State.Matches.Contains(open), 600));
+    }
+
+    [Fact]
+    public void LeavingAHostedMatchDropsItAsHostAndIsReadyWithOneRetryLeft()
+    {
+        PickArena();
+        Assert.True(EngineHost.RunUntil(() => LastMatch?.State == Match.Open, 100));
+        Match hosted = LastMatch;
+        var lobby = GameWorld.Find<ArenaLobbyController>("ArenaLobby");
+        SceneBuilder.Set(lobby, "matchRetries", 1);
+        // The other player has joined the matchmaker's match.
+        NetworkMatch matchMaker = CustomNetworkManager.Instance.matchMaker;
+        matchMaker.ListMatches(0, 10, hosted.Id.ToString(), true, 0, 0,
+            (success, info, matches) => matchMaker.JoinMatch(matches[0].networkId, "", "", "", 0, 0, (joined, joinInfo, match) => { }));
+
+        bool ready = false;
+        lobby.LeaveMatch(() => ready = true);
+
+        Assert.True(EngineHost.RunUntil(() => ready, 300));
+        Assert.DoesNotContain(hosted, Backend.State.Matches);
+        Assert.Empty(Listed(hosted.Id.ToString()));
+    }
+
+    [Fact]
+    public void TheArenaNetworkManagerJoiningAMatchAsClientInitsOnceConnected()
+    {
+        EngineHost.PeerCreatesMatch("AlphaMatch", 2);
+        bool inited = false;
+
+        new GameObject("ArenaNetwork").AddComponent<ArenaNetworkManager>().Init(GameMode.Client, () => inited = true);
+
+        Assert.True(EngineHost.RunUntil(() => inited, 10));
+        Assert.True(NetworkClient.active);
     }
 }
