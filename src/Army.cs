@@ -66,7 +66,7 @@ public abstract class Army : ArmyStateMachine {
     public override float BuildTime { get { return UnitController.BuildTime; } }
     public override int RespawnTime { get { return UnitController.RespawnTime; } }
     public override int AttackSpeed { get { return UnitController.AttackSpeed; } }
-    public override int DamagePerSecond { get { return UnitController.Armor; } }
+    public override int DamagePerSecond { get { return UnitController.DamagePerSecond; } }
     public override int Tier { get { return 0; } }
     public override int PlayerXp { get { return UnitController.PlayerXp; } }
     public override int EnemyXp { get { return UnitController.EnemyXp; } }

@@ -44,6 +44,12 @@ public class ArmyAudioController : AudioController
         FieldMapCamera.instance.OnZoomLevelChange += SetCurrentShootZoomLevel;
     }
 
+    private void OnDestroy()
+    {
+        if (FieldMapCamera.instance != null)
+            FieldMapCamera.instance.OnZoomLevelChange -= SetCurrentShootZoomLevel;
+    }
+
     public void UnitDie()
     {
         if (!playSoundFX)

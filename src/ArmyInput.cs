@@ -103,6 +103,8 @@ public class ArmyInput : InputBase
                 if (HasTouched() && Input.GetTouch(0).phase == TouchPhase.Ended && clicked)
                 {
                     Interact(InteractMode.Tap);
+                    // A tap with no action also ends the touch's interaction.
+                    uiAvailable = false;
                 }
             }
         }

@@ -39,6 +39,8 @@ public class ArmySquadButtonPlacingState : ArmySquadButtonState
 
     public override void ExitState()
     {
+        // A deferred switch to placing mode must not fire after the state is left.
+        StopAllCoroutines();
         playerInput.PlayerInputState = PlayerInputState.ControlSquad;
         armyStructure.OnSquatCreated -= PlaceArmy;
         animator.SetBool(squadDockAnimParams.PlacingHash, false);

@@ -11,6 +11,7 @@ public abstract class ArmyState : NetworkBehaviour, IArmyState
 	protected ArmyStats armyStats;
 	protected ArmyStateType key;
 	protected FieldGroup fieldGroup;
+	private Action pendingAttack;
 
 	public abstract ArmyStateType ArmyStateName { get; }
 	public abstract void EnterState(FieldPath path);
@@ -26,6 +27,8 @@ public abstract class ArmyState : NetworkBehaviour, IArmyState
 		this.unitController = unitController;
 		this.armyStats = armyStats;
 		this.fieldGroup = DependenciesContainerMainGame.Instance.FieldGroup;
+		// A state may take an attack order while another state's walk is under way.
+		this.fieldUnit = GetComponent<FieldUnit>();
 
 		// Each state registers itself under its own ArmyStateName, so Init must run before any
 		// transition to it.
@@ -47,15 +50,17 @@ public abstract class ArmyState : NetworkBehaviour, IArmyState
 		if ((armyStateMachine.LockedEnemy == null) && (enemy != null))
 		{
 			// While the army is moving, locking and the attack transition are deferred until the
-			// unit reaches its next field.
+			// unit reaches its next field; a later call replaces the deferred attack.
 			if (armyStats.Moving)
 			{
-				fieldUnit.OnFieldChangedTrigger += () =>
+				fieldUnit.OnFieldChangedTrigger -= pendingAttack;
+				pendingAttack = () =>
 				{
 					fieldUnit.StopWalking();
 					armyStateMachine.LockedEnemy = enemy;
 					armyStateMachine.Transition(ArmyStateType.ATTACK, null);
 				};
+				fieldUnit.OnFieldChangedTrigger += pendingAttack;
 			}
 			else
 			{

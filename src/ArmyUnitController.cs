@@ -65,7 +65,7 @@ public class ArmyUnitController : UnitController
 
 	public override int DamagePerSecond
 	{
-		get { return units[0].UnitPartContainer.Armor; }
+		get { return units[0].UnitPartContainer.DamagePerSecond; }
 	}
 
 	public override int Tier
@@ -244,7 +244,7 @@ public class ArmyUnitController : UnitController
 
 	public void Build(Unit unitPrefab)
 	{
-		var unit = Instantiate(unitPrefab);
+		armyVisuals.AddAditionalUnit(unitPrefab);
 
 		DependenciesContainer.Instance.ArmyDataService.AddUnits(armyId, 1, OnCreateUnitSuccess, OnCreateUnitFailure);
 	}

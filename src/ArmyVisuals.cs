@@ -42,7 +42,7 @@ public class ArmyVisuals : NetworkBehaviour
         newUnitVisuals.transform.SetParent(unitsRoot.transform);
         newUnitVisuals.ArmyStats = army.ArmyStats;
 
-        unitController.Units.Add(unit);
+        unitController.Units.Add(newUnit);
 
         ApplyFormation();
     }
@@ -222,6 +222,12 @@ public class ArmyVisuals : NetworkBehaviour
     [ClientRpc]
     public void RpcRotateToPosition(Quaternion toRotation)
     {
+        // The owning squad started its rotation directly, so it ignores the broadcast.
+        if (army.IsLocalSquat())
+        {
+            return;
+        }
+
         StartCoroutine(RotateAllUnitsRoutine(toRotation, false));
     }
     #endregion

@@ -40,14 +40,11 @@ public class ConstructorSquadButtonFocusedState : ConstructorSquadButtonState
     }
 
     /// <summary>
-    /// Both AwakeState and InitInArena subscribe the death handler and call Activate, so after
-    /// setup the killed transition is registered twice.
+    /// InitInArena subscribes the death handler and calls Activate, once.
     /// </summary>
     protected override void AwakeState()
     {
         killedState = GetComponent<ConstructorSquadButtonKilledState>();
-        constructor.OnBeforeSquatDies += (constructorIndex) => { TransitionState(killedState); };
-        button.Activate(constructor);
         InitInArena ();
     }
     

@@ -65,8 +65,10 @@ public partial class FieldUnit : NetworkBehaviour
     public void Die()
     {
         if (Location)
+        {
             fieldGroup.DecreaseVisibility(Location, armyStats.Vision, true);
-        Location.RemoveSquat();
+            Location.RemoveSquat();
+        }
         Destroy(gameObject);
     }
 
@@ -158,9 +160,6 @@ public partial class FieldUnit : NetworkBehaviour
             currentTravelLocation = pathToTravel[travelProgress];
 
             // pause if army on currentTravelLocation
-            if (CurrentTravelLocation.HasSquat && CurrentTravelLocation.Squat != squat)
-                StopWalking();
-
             yield return StartCoroutine(HandleBlockedPath());
 
             if (!walking)
@@ -310,11 +309,10 @@ public partial class FieldUnit : NetworkBehaviour
 
         unitController.StopWalking();
 
+        // walking is reset before finishAction so a Travel call from it starts a new walk.
+        walking = false;
         finishAction();
         squat.ClearPath();
-        // walking is reset last so a Travel call from finishAction still counts as mid-walk and
-        // appends to the path.
-        walking = false;
 
         yield return null;
     }

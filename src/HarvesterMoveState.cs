@@ -37,6 +37,8 @@ public class HarvesterMoveState : HarvesterState
         }
 
         fieldsToTravel.Clear();
+        // A stop ends only the trip it was given in.
+        stopping = false;
 
         // The target is chosen again on every entry, so each trip goes to whatever
         // DetermineNewTarget returns at that moment.

@@ -22,9 +22,10 @@ class HarvesterThreadsMovement : MonoBehaviour
 
     public void StartMoving()
     {
+        bool wasMoving = moving;
         moving = true;
 
-        if (moving)
+        if (!wasMoving)
             StartCoroutine(MoveWheels());
     }
 

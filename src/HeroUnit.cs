@@ -39,6 +39,7 @@ public class HeroUnit : MonoBehaviour, IUnit, IHealth
     int uraniumDrop;
     private Gun gun;
     private bool attacking;
+    private Coroutine muzzleFlashCoroutine, bulletCoroutine;
     private Field enemyField;
     private Squat enemy;
     private HeroUnitController unitController;
@@ -74,7 +75,7 @@ public class HeroUnit : MonoBehaviour, IUnit, IHealth
 
     public int DamagePerSecond
     {
-        get { return armor; }
+        get { return damagePerSecond; }
     }
 
     public int Tier
@@ -366,8 +367,11 @@ public class HeroUnit : MonoBehaviour, IUnit, IHealth
         transform.LookAt(enemy.transform.position);
         attacking = true;
         animator.SetBool(animParams.ShootHash, true);
-        StartCoroutine(MuzzleFlashRoutine());
-        StartCoroutine(BulletRoutine());
+        // Routines of an earlier attack may still be running; they make way for the new ones.
+        if (muzzleFlashCoroutine != null) StopCoroutine(muzzleFlashCoroutine);
+        if (bulletCoroutine != null) StopCoroutine(bulletCoroutine);
+        muzzleFlashCoroutine = StartCoroutine(MuzzleFlashRoutine());
+        bulletCoroutine = StartCoroutine(BulletRoutine());
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ using UnityEngine;
      public override float BuildTime => heroUnit.BuildTime;
      public override int RespawnTime => heroUnit.RespawnTime;
      public override int AttackSpeed => heroUnit.AttackSpeed;
-     public override int DamagePerSecond => heroUnit.Armor;
+     public override int DamagePerSecond => heroUnit.DamagePerSecond;
      public override int Tier => 0;
      public override int PlayerXp => heroUnit.PlayerXp;
      public override int EnemyXp => heroUnit.EnemyXp;

@@ -36,7 +36,7 @@ public class ScreenShake : MonoBehaviour
             float x = Random.Range(-1f, 1f) * magnitude;
             float y = Random.Range(-1f, 1f) * magnitude;
 
-            targetCamera.transform.localPosition = new Vector3(x, y, originalPos.z);
+            targetCamera.transform.localPosition = new Vector3(originalPos.x + x, originalPos.y + y, originalPos.z);
 
             timer += Time.deltaTime;
 

@@ -10,6 +10,8 @@ public class UnitStateMachine : MonoBehaviour
     protected void Awake ()
     {
         currentState = initialState;
+        if (currentState != null)
+            currentState.EnterState ();
     }
 
     /// <summary>

@@ -62,6 +62,7 @@ public class UnitVisuals : MonoBehaviour, IHealth {
     private Gun[] guns;
     private GameObject[] muzzleFlashes;
     private bool attacking;
+    private Coroutine muzzleFlashCoroutine, bulletCoroutine;
     private bool walking = false;
     private Squat enemy;
     private Field enemyField;
@@ -159,9 +160,12 @@ public class UnitVisuals : MonoBehaviour, IHealth {
 
         attacking = true;
         animator.SetBool(shootName, true);
-        StartCoroutine(MuzzleFlashRoutine());
+        // Routines of an earlier attack may still be running; they make way for the new ones.
+        if (muzzleFlashCoroutine != null) StopCoroutine(muzzleFlashCoroutine);
+        if (bulletCoroutine != null) StopCoroutine(bulletCoroutine);
+        muzzleFlashCoroutine = StartCoroutine(MuzzleFlashRoutine());
 
-        StartCoroutine(BulletRoutine());
+        bulletCoroutine = StartCoroutine(BulletRoutine());
     }
 
     public void StopShooting() {
@@ -280,7 +284,7 @@ public class UnitVisuals : MonoBehaviour, IHealth {
         destinationRotation = toRotation;
 
         Vector3 oldPosition = transform.localPosition;
-        Quaternion oldRotation = transform.rotation;
+        Quaternion oldRotation = transform.localRotation;
 
         Quaternion tempRotation = Quaternion.LookRotation(turnedFormationPosition - transform.localPosition);
 
@@ -299,7 +303,7 @@ public class UnitVisuals : MonoBehaviour, IHealth {
             transform.localRotation = Quaternion.Lerp(oldRotation, tempRotation, t);
             yield return null;
         }
-        transform.rotation = tempRotation;
+        transform.localRotation = tempRotation;
 
         // The floor of 0.8 caps the walk at 1.25 s however slow the army is.
         float formationMoveSpeed = Mathf.Max(0.8f, ArmyStats.CurrentSpeedSeconds * 2);

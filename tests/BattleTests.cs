@@ -19,11 +19,17 @@ public class BattleTests : IDisposable
     /// <summary>A finger taps the field where the battle camera shows its centre.</summary>
     internal static void Tap(Field field)
     {
+        EngineHost.Tap(ScreenPoint(field));
+        EngineHost.Frames(3);
+    }
+
+    /// <summary>Where the battle camera shows the field's centre on the screen.</summary>
+    internal static Vector2 ScreenPoint(Field field)
+    {
         Camera camera = DependenciesContainerMainGame.Instance.MainCamera;
         Vector3 v = Quaternion.Inverse(camera.transform.rotation) * (field.transform.position - camera.transform.position);
         float tan = (float)Math.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
-        EngineHost.Tap(new Vector2((v.x / (v.z * tan * camera.aspect) + 1f) / 2f * Screen.width, (v.y / (v.z * tan) + 1f) / 2f * Screen.height));
-        EngineHost.Frames(3);
+        return new Vector2((v.x / (v.z * tan * camera.aspect) + 1f) / 2f * Screen.width, (v.y / (v.z * tan) + 1f) / 2f * Screen.height);
     }
 
     internal static void TapDock(string button)
@@ -308,5 +314,52 @@ public class BattleTests : IDisposable
         Assert.Equal(2 * stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
         army.LockedEnemy = local.Constructor;
         Assert.Equal(stats.DefaultSpeedSeconds / 2, stats.CurrentSpeedSeconds);
+    }
+    [Fact]
+    public void ASquadPausesForASquadLeavingItsPathWalksOnFromItsFinishCallbackIgnoresUITapsAfterAnIdleTapAndDiesOffTheMap()
+    {
+        ArmyStructure local = StartMatch();
+        Field a = FieldGroup.Instance.Fields.First(f => new[] { f, f.GetNeighbor(FieldDirection.E), f.GetNeighbor(FieldDirection.E)?.GetNeighbor(FieldDirection.E),
+            f.GetNeighbor(FieldDirection.E)?.GetNeighbor(FieldDirection.E)?.GetNeighbor(FieldDirection.E) }.All(n => n != null && n.IsValidDestination(false)));
+        Field b = a.GetNeighbor(FieldDirection.E), c = b.GetNeighbor(FieldDirection.E), d = c.GetNeighbor(FieldDirection.E);
+        TapDock("ArmyButton1");
+        Tap(a);
+        Army army = local.Armies[1];
+        Vector3 position = army.transform.position;
+        Assert.True(EngineHost.RunUntil(() => Math.Abs(FieldMapCamera.instance.transform.position.x - position.x) < 0.01f, 2000));
+
+        // Another squad stands on the third field of the path and leaves a second after the squad reaches it.
+        Tap(d);
+        ArmyStructure peer = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+        peer.CmdCreateArmy(ArmyDataModel.Create(9, new[] { 1, 2 }, 1, 2, UnitType.Infantry), 1, c.Position);
+        Army other = peer.Armies[1];
+        other.CurrentField = c;
+        Assert.True(EngineHost.RunUntil(() => army.FieldUnit.CurrentTravelLocation == c, 2000));
+        EngineHost.Frames(30);
+        Assert.True(army.FieldUnit.Walking);
+        other.CurrentField = FieldGroup.Instance.Fields.First(f => f.IsValidDestination(false) && f.Coordinates.DistanceTo(c.Coordinates) > 4);
+        Assert.True(EngineHost.RunUntil(() => army.CurrentField == d && !army.FieldUnit.Walking, 2000));
+
+        // A walk whose finish callback sets off on the next walk.
+        FieldGroup group = FieldGroup.Instance;
+        army.FieldUnit.Travel(group.SearchPath(d, c, (f, _) => f.IsValidDestination(true)), () => { },
+            () => army.FieldUnit.Travel(group.SearchPath(c, b, (f, _) => f.IsValidDestination(true))));
+        Assert.True(EngineHost.RunUntil(() => army.CurrentField == b && !army.FieldUnit.Walking, 2000));
+
+        // A tap on a field that is no destination and holds no squad, then a tap on a panel of the UI over a free field.
+        Tap(group.Fields.First(f => !f.IsValidDestination(false) && f.Squat == null));
+        var panel = new GameObject("Panel");
+        panel.transform.position = ScreenPoint(d);
+        UIInput.Click(panel);
+        EngineHost.Frames(30);
+        Assert.Same(b, army.CurrentField);
+        Assert.False(army.ArmyStats.Moving);
+
+        // A squad off the map, on no field, is removed all the same.
+        army.CurrentField = null;
+        army.transform.position = new Vector3(-1000f, 0f, -1000f);
+        army.FieldUnit.Die();
+        EngineHost.Frame();
+        Assert.True(army == null);
     }
 }

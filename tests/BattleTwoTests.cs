@@ -192,4 +192,100 @@ public class BattleTwoTests : IDisposable
         UIInput.Click(GameObject.Find("StopBoost"));
         Assert.Equal(stats.DefaultSpeedSeconds, stats.CurrentSpeedSeconds);
     }
+    /// <summary>The bullets fired in the next frames.</summary>
+    private static int BulletsFired(int frames)
+    {
+        var before = new HashSet<Bullet>(UnityEngine.Object.FindObjectsOfType<Bullet>());
+        var fired = new HashSet<Bullet>();
+        for (int i = 0; i < frames; i++)
+        {
+            EngineHost.Frame();
+            fired.UnionWith(UnityEngine.Object.FindObjectsOfType<Bullet>().Where(b => !before.Contains(b)));
+        }
+        return fired.Count;
+    }
+
+    [Fact]
+    public void SquadsAndTheHeroReportTheirDamagePerSecondAndTheHeroFiresOneBulletAtATime()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        // Parts 1 and 2 give 2 + 1 damage per second (and 2 + 4 armour); the hero's part 12 gives 6 (armour 5).
+        Assert.Equal((3, 3), (army.DamagePerSecond, army.UnitController.DamagePerSecond));
+        BattleTests.TapDock("ArmyButton0");
+        Field start = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
+        BattleTests.Tap(start);
+        Hero hero = (Hero)local.Armies[0];
+        Assert.Equal((6, 6), (hero.DamagePerSecond, hero.GetComponentInChildren<HeroUnit>().DamagePerSecond));
+        Assert.True(EngineHost.RunUntil(() => local.GetComponent<PlayerInput2>().PlayerInputState == PlayerInputState.ControlSquad && hero.GetComponent<ArmyInput>().enabled, 300));
+
+        Army enemy = EnemySquad(local, start, 2, 1, 5);
+        BattleTests.Tap(enemy.CurrentField);
+        Assert.True(hero.IsAttacking);
+        // A shot at most every two intervals of 0.2 s: 8 in 3 s.
+        Assert.InRange(BulletsFired(90), 1, 8);
+    }
+
+    [Fact]
+    public void TappingAnEnemyTwiceWhileTheSquadWalksOffFromAnAttackStartsOneAttackOnTheNextField()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        Army enemy = EnemySquad(local, army.CurrentField, 2, 1, 5);
+        BattleTests.Tap(enemy.CurrentField);
+        Assert.True(army.IsAttacking);
+
+        BattleTests.Tap(FieldGroup.Instance.GetFields(army.CurrentField, 1).First(f => f.IsValidDestination(false) && f.Coordinates.DistanceTo(enemy.CurrentField.Coordinates) <= 2));
+        Assert.True(army.ArmyStats.Moving);
+        var hits = new List<float>();
+        foreach (Unit unit in enemy.GetComponent<ArmyUnitController>().Units) unit.OnChangeHealth += _ => hits.Add(Time.time);
+        BattleTests.Tap(enemy.CurrentField);
+        BattleTests.Tap(enemy.CurrentField);
+        Assert.True(EngineHost.RunUntil(() => hits.Count > 0 && !army.ArmyStats.Moving, 2000));
+        EngineHost.Frame();
+        Assert.True(army.IsAttacking);
+        Assert.Equal(army.GetComponent<ArmyUnitController>().Units.Count, hits.Count(t => t == hits[0]));
+    }
+
+    [Fact]
+    public void ABuiltUnitJoinsTheSquadTheUnitsOfATurnedSquadTurnFromTheirFacingAndTheCameraShakesAboutItsPlace()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Army army = PlaceSquad(local);
+        var controller = army.GetComponent<ArmyUnitController>();
+        Transform root = controller.Units[0].transform.parent;
+        controller.Build(controller.UnitPrefab);
+        Assert.Equal(6, controller.Units.Distinct().Count());
+        Assert.Same(root, controller.Units[5].transform.parent);
+        EngineHost.Frames(120);
+
+        army.FieldUnit.Orientation = 90f;
+        UnitVisuals visuals = controller.Units[1].UnitVisuals;
+        Quaternion facing = visuals.transform.localRotation;
+        visuals.DestinationPosition += new Vector3(1f, 0f, 0f);
+        Assert.Equal(0f, Quaternion.Angle(facing, visuals.transform.localRotation), 1);
+
+        Transform camera = Camera.main.transform;
+        Vector3 place = camera.localPosition = new Vector3(5f, 3f, camera.localPosition.z);
+        DependenciesContainer.Instance.ScreenShake.ShakeCamera();
+        for (int i = 0; i < 10; i++)
+        {
+            Assert.InRange(camera.localPosition.x, place.x - 0.8f, place.x + 0.8f);
+            Assert.InRange(camera.localPosition.y, place.y - 0.8f, place.y + 0.8f);
+            EngineHost.Frame();
+        }
+    }
+
+    [Fact]
+    public void AHarvesterStoppedOnItsWayHarvestsOnItsNextTrip()
+    {
+        ArmyStructure local = BattleTests.StartMatch(() => BattleTests.At(11, 7).SetResource(ResourceType.Scrap, 2));
+        Harvester harvester = local.Harvester;
+        harvester.StopAction();
+        EngineHost.Frames(300);
+        Assert.Equal(0, harvester.Resources.Scrap);
+
+        harvester.TransitionState(harvester.GetComponent<HarvesterMoveState>());
+        Assert.True(EngineHost.RunUntil(() => harvester.Resources.Scrap > 0, 2000));
+    }
 }

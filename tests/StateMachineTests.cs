@@ -126,4 +126,26 @@ public class StateMachineTests : IDisposable
         while (e != null && !(e is TypeInitializationException)) e = e.InnerException;
         Assert.Contains("must be an enum", e.InnerException.Message);
     }
+    public class Stance : UnitState
+    {
+        public readonly List<string> Calls = new List<string>();
+        public override void EnterState() => Calls.Add("enter");
+        public override void ExitState() => Calls.Add("exit");
+        public override void UpdateState() { }
+    }
+
+    [Fact]
+    public void AUnitStateMachineEntersItsInitialStateBeforeItLeavesIt()
+    {
+        var go = new GameObject("unit");
+        go.SetActive(false);
+        Stance first = go.AddComponent<Stance>(), second = go.AddComponent<Stance>();
+        var unitMachine = SceneBuilder.Set(go.AddComponent<UnitStateMachine>(), "initialState", first);
+        go.SetActive(true);
+
+        unitMachine.Transition(second);
+
+        Assert.Equal(new[] { "enter", "exit" }, first.Calls);
+        Assert.Equal(new[] { "enter" }, second.Calls);
+    }
 }
