@@ -33,11 +33,12 @@ public class MessageModal: MonoBehaviour
 
     public void OnConfirm()
     {
-        // The action runs before Close clears it, so it can read or reopen the modal.
+        // Close runs before the action, so an action that reopens the modal leaves it open.
+        Action confirmed = this.confirmed;
+        Close();
         if (confirmed != null)
         {
             confirmed();
         }
-        Close();
     }
 }

@@ -261,8 +261,10 @@ public class PopUpHandler : MonoBehaviour
         cancelButton.onClick.RemoveAllListeners();
         cancelButton.onClick.AddListener(() =>
         {
-            // Invoked without a null check; every caller in this class passes a lambda.
-            CancelAction();
+            // Invoked without a null check; every caller in this class passes a lambda. A click
+            // while the popup is already closing is ignored, as in ClosePopUp.
+            if (PopupActive)
+                CancelAction();
         }
         );
     }
@@ -305,6 +307,9 @@ public class PopUpHandler : MonoBehaviour
     /// </summary>
     public void ClosePopUp(Action AfterTimerAction = null)
     {
+        // A close already under way ignores further clicks, so its action runs once.
+        if (!PopupActive)
+            return;
         PopupActive = false;
 
         // The opposite trigger is reset so that an open trigger still pending cannot replay after

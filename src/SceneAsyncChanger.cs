@@ -31,13 +31,14 @@ public class SceneAsyncChanger : MonoBehaviour
     }
     public void StartChangeSceneAsync(bool goToNewSceneDirectly, bool loadingScreen)
     {
-        StartCoroutine(LoadGameRoutine(goToNewSceneDirectly));
         useLoadingScreen = loadingScreen;
 
         LoadScreenActivator.Instance.UseLoadingBar = true;
 
         if (useLoadingScreen) LoadScreenActivator.Instance.StartLoading();
 
+        // Started last: it runs to its first yield at once, so the flag and the screen must be set.
+        StartCoroutine(LoadGameRoutine(goToNewSceneDirectly));
 
     }
     IEnumerator LoadGameRoutine(bool goToNewScene)

@@ -118,6 +118,41 @@ public class ScreensTests : IDisposable
         UIInput.Click(GameObject.Find("Ok"));
         Assert.True(EngineHost.RunUntil(() => ran, 100));
     }
+
+    [Fact]
+    public void AClickedTwicePopUpRunsItsActionOnceAndAFollowUpItOpensStaysOpen()
+    {
+        int accepted = 0;
+        PopUpHandler.Instance.Accept(() => { accepted++; PopUpHandler.Instance.ErrorMesg(null, true, "Bought", "Sensor Head"); }, null, true, "Buy", "Buy this part?");
+        UIInput.Click(GameObject.Find("Proceed"));
+        UIInput.Click(GameObject.Find("Proceed"));
+        EngineHost.Frames(120);
+
+        Assert.Equal(1, accepted);
+        Assert.Equal("Bought", GameWorld.Find<Text>("PopUpTitle").text);
+        Assert.True(PopUpHandler.Instance.PopupActive);
+
+        var modal = new GameObject("Modal").AddComponent<MessageModal>();
+        var message = new GameObject("Message").AddComponent<Text>();
+        SceneBuilder.Set(modal, "messageText", message);
+        modal.Open("Saved", () => modal.Open("Share it?", () => { }));
+        modal.OnConfirm();
+        Assert.True(modal.gameObject.activeSelf);
+        Assert.Equal("Share it?", message.text);
+    }
+
+    [Fact]
+    public void ASecondSceneChangeLoadsOnlyOnceTheLoadingScreenHasClosed()
+    {
+        GameWorld.ChangeScene(5);
+        var changer = DependenciesContainer.Instance.SceneAsyncChanger;
+        changer.ChangeNextSceneInt(5);
+        changer.LoadSceneWithAll();
+
+        Assert.True(EngineHost.RunUntil(() => changer.isLoading, 200));
+        AnimatorStateInfo screen = LoadScreenActivator.Instance.animator.GetCurrentAnimatorStateInfo(0);
+        Assert.True(screen.IsName("close") && screen.normalizedTime >= 1, "the screen is closed when the load starts");
+    }
 }
 
 /// <summary>The social tab of the overworld: dragged within its borders, then snapped or flicked.</summary>
