@@ -117,11 +117,11 @@ public class MainGameAudioController: AudioController
     {
         if (play)
         {
-            music.EventInstance.setVolume(0);
+            music.EventInstance.setVolume(1);
         }
         else
         {
-            music.EventInstance.setVolume(1);
+            music.EventInstance.setVolume(0);
         }
     }
 

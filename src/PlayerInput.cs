@@ -70,7 +70,8 @@ public class PlayerInput : NetworkBehaviour
         if (HasTouched() && Input.GetTouch(0).phase == TouchPhase.Ended && clicked)
         {
             // Fires on the frame the first touch ends, which needs that touch to still be counted
-            // in touchCount.
+            // in touchCount. clicked is reset so a later multi-touch start does not fire a tap.
+            clicked = false;
             Interact(InteractMode.Tap);
         }
     }

@@ -82,10 +82,11 @@ public class PlayerInput2 : InputBase
         {
             if (HasMoved() == false)
             {
-                // clicked is never reset here, so it only guards against a first touch that began
-                // over UI or with extra fingers.
+                // clicked is reset once the tap fires, so a later touch that began over UI or with
+                // extra fingers never fires a tap.
                 if (HasTouched() && Input.GetTouch(0).phase == TouchPhase.Ended && clicked == true)
                 {
+                    clicked = false;
                     Interact(InteractMode.Tap);
                 }
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using FMODUnity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -54,6 +55,40 @@ public class BattleUITests : IDisposable
         Assert.Equal(400f, GameObject.Find("SocialTab").transform.position.x);
         Assert.Equal(camera, FieldMapCamera.instance.transform.position);
         Assert.True(FieldMapCamera.instance.enabled);
+    }
+
+    [Fact]
+    public void BattleMusicPlaysWithTheMusicSwitchOnAndGoesSilentWithItOff()
+    {
+        BattleTests.StartMatch();
+        StudioEventEmitter music = GameObject.Find("MainGameAudio").transform.Find("music").GetComponent<StudioEventEmitter>();
+        music.EventInstance.getVolume(out float on);
+        ApplicationSettings.Instance.PlayMusic = false;
+        music.EventInstance.getVolume(out float off);
+        Assert.Equal((1f, 0f), (on, off));
+    }
+
+    [Fact]
+    public void AButtonTappedOverTheMapAfterAMapTapPlacesNoSquad()
+    {
+        ArmyStructure local = BattleTests.StartMatch();
+        Vector3 camera = Vector3.zero;
+        Assert.True(EngineHost.RunUntil(() => camera == (camera = FieldMapCamera.instance.transform.position), 2000));
+        BattleTests.TapDock("ArmyButton1");
+        BattleTests.Tap(local.Constructor.CurrentField);
+        Field free = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
+
+        Camera view = DependenciesContainerMainGame.Instance.MainCamera;
+        Vector3 v = Quaternion.Inverse(view.transform.rotation) * (free.transform.position - view.transform.position);
+        float tan = (float)Math.Tan(view.fieldOfView * 0.5f * Mathf.Deg2Rad);
+        var button = new GameObject("OverTheMap").AddComponent<Button>();
+        button.transform.position = new Vector2((v.x / (v.z * tan * view.aspect) + 1f) / 2f * Screen.width, (v.y / (v.z * tan) + 1f) / 2f * Screen.height);
+        UIInput.Click(button.gameObject);
+        EngineHost.Frames(3);
+        Assert.Null(local.Armies[1]);
+
+        BattleTests.Tap(free);
+        Assert.NotNull(local.Armies[1]);
     }
 
     private static bool Shown(string canvas) => GameObject.Find("Overlay").transform.Find(canvas + "Canvas").gameObject.activeSelf;
