@@ -12,7 +12,7 @@ public class PrestigeStatsGUI : MonoBehaviour
     [SerializeField] private Image progressBar;
 
     /// <summary>
-    /// The three stat events refresh the panel; the subscriptions are never removed here.
+    /// The three stat events refresh the panel; OnDestroy removes the subscriptions.
     /// </summary>
     private void Start()
     {
@@ -21,6 +21,15 @@ public class PrestigeStatsGUI : MonoBehaviour
         currentUserStats.OnChangeHeroesKilled += EditStatUI;
         currentUserStats.OnChangeMatchesPlayed += EditStatUI;
         EditStatUI();
+    }
+
+    private void OnDestroy()
+    {
+        // Start may never have run, if the panel was never opened.
+        if (currentUserStats == null) return;
+        currentUserStats.OnChangeArmiesKilled -= EditStatUI;
+        currentUserStats.OnChangeHeroesKilled -= EditStatUI;
+        currentUserStats.OnChangeMatchesPlayed -= EditStatUI;
     }
 
     private void EditStatUI()

@@ -19,6 +19,7 @@ public class ResourcesGUI : MonoBehaviour
     [SerializeField] private Color ActiveColor, NonActiveColor;
 
     private PlayerDataModel playerDataModel;
+    private System.Action<int> onChangeFuel, onChangeScrap, onChangeUranium;
     private float prevScrap, prevUranium, prevFuel;
     private bool firstTime = true;
     private float fadeSpeed = 1;
@@ -48,7 +49,7 @@ public class ResourcesGUI : MonoBehaviour
 
     private void SubScribeToData()
     {
-        playerDataModel.OnChangeFuel += fuel =>
+        playerDataModel.OnChangeFuel += onChangeFuel = fuel =>
         {
             fuelText.text = fuel.ToString();
             // The delta is computed before prevFuel is updated. Swapping these two lines would
@@ -56,18 +57,29 @@ public class ResourcesGUI : MonoBehaviour
             LootAdd(fuelChangeText, fuel - prevFuel);
             prevFuel = fuel;
         };
-        playerDataModel.OnChangeScrap += scrap =>
+        playerDataModel.OnChangeScrap += onChangeScrap = scrap =>
         {
             scrapText.text = scrap.ToString();
             LootAdd(scrapChangeText, scrap - prevScrap);
             prevScrap = scrap;
         };
-        playerDataModel.OnChangeUranium += uranium =>
+        playerDataModel.OnChangeUranium += onChangeUranium = uranium =>
         {
             uraniumText.text = uranium.ToString();
             LootAdd(uraniumChangeText, uranium - prevUranium);
             prevUranium = uranium;
         };
+    }
+
+    /// <summary>
+    /// The data model outlives this object, so its handlers are removed here.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (playerDataModel == null) return;
+        playerDataModel.OnChangeFuel -= onChangeFuel;
+        playerDataModel.OnChangeScrap -= onChangeScrap;
+        playerDataModel.OnChangeUranium -= onChangeUranium;
     }
 
     /// <summary>

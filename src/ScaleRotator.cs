@@ -71,7 +71,7 @@ public partial class ScaleRotator : MonoBehaviour
 		{
 			tempPos = posOffset;
 			tempPos.y += Mathf.Sin(Time.fixedTime * Mathf.PI * frequency) * amplitude;
-			transform.position = tempPos;
+			transform.localPosition = tempPos;
 		}
 	}
 }

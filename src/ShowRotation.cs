@@ -102,7 +102,7 @@ public class ShowRotation : MonoBehaviour
 		}
 
 		// Snaps the remaining fraction of a degree before the callback runs.
-		transform.rotation = target;
+		transform.localRotation = target;
 
 		if( rotationReached != null )
 		{

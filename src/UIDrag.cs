@@ -60,11 +60,11 @@ public class UIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
     {
         Vector2 Pos = eventData.position + diff;
         // Outside either border on an axis, the position snaps to the border on that side;
-        // positions at or below start go to start.
+        // positions at or below start go to start. Either border may be unset.
         if (((endBorder != null) && (Pos.x > endBorder.position.x)) || ((startBorder != null) && (Pos.x <= StartBorder.x)))
-            Pos.x = (Pos.x > StartBorder.x) ? endBorder.position.x : StartBorder.x;
+            Pos.x = (startBorder == null || Pos.x > StartBorder.x) ? endBorder.position.x : StartBorder.x;
         if (((endBorder != null) && (Pos.y > endBorder.position.y)) || ((startBorder != null) && (Pos.y <= StartBorder.y)))
-            Pos.y = (Pos.y > StartBorder.y) ? endBorder.position.y : StartBorder.y;
+            Pos.y = (startBorder == null || Pos.y > StartBorder.y) ? endBorder.position.y : StartBorder.y;
 
         // The scaling is applied after clamping, so a negative or non-one scale can place the
         // panel past the borders.

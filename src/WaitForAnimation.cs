@@ -17,7 +17,7 @@ public class WaitForAnimation : CustomYieldInstruction
         this.normalizedTime = normalizedTime;
         this.expectedStateName = expectedStateName;
         this.unexpectedStateName = unexpectedStateName;
-        layer = 0; //unused
+        this.layer = layer;
     }
     public override bool keepWaiting
     {

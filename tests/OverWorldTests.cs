@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -43,6 +44,32 @@ public class OverWorldTests : IDisposable
         Assert.Equal(90f, GameObject.Find("Earth").transform.rotation.eulerAngles.y, 1);
         Assert.True(EngineHost.RunUntil(() => GameServer.Backend.State.Matches.LastOrDefault()?.State == GameServer.Match.Open, 600));
         Assert.Equal(1, GameServer.Backend.State.Matches.Last().ArenaId);
+    }
+
+    [Fact]
+    public void TheContinentSelectorTurnsATiltedGlobeToTheRegionToo()
+    {
+        SceneBuilder.Set(DependenciesContainer.Instance.ServerAPI, "mockArena2P", 0);
+        GameObject.Find("OverWorld").transform.rotation = Quaternion.Euler(0f, 0f, 23f);
+        UIInput.Click(GameObject.Find("Continent0"));
+
+        Assert.True(EngineHost.RunUntil(() => LoadScreenActivator.Instance.IsLoading, 2000));
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f), GameObject.Find("Earth").transform.localRotation) < 1f);
+    }
+
+    [Fact]
+    public void TheResourceBarAndProfileStatsLetGoOfThePlayerWhenTheOverworldCloses()
+    {
+        UIInput.Click(GameObject.Find("Profile"));
+        EngineHost.Frames(2);
+        PlayerDataModel player = DependenciesContainer.Instance.PlayerDataModel;
+        GameWorld.ChangeScene(3);
+
+        foreach (string change in new[] { "OnChangeFuel", "OnChangeScrap", "OnChangeUranium", "OnChangeMatchesPlayed" })
+        {
+            var handlers = (Delegate)typeof(PlayerDataModel).GetField(change, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player);
+            Assert.DoesNotContain(handlers?.GetInvocationList() ?? new Delegate[0], d => d.Target is UnityEngine.Object o && o == null);
+        }
     }
 
     [Fact]
