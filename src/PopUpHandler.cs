@@ -354,8 +354,8 @@ public class PopUpHandler : MonoBehaviour
             AfterTimerAction();
 
         // canSpawnPopUp becomes true again only after the close timer and its actions have
-        // finished.
-        canSpawnPopUp = true;
+        // finished, and stays false while a popup the action opened is shown.
+        canSpawnPopUp = !PopupActive;
     }
 
     #endregion

@@ -130,7 +130,7 @@ public class ScreensTests : IDisposable
 
         Assert.Equal(1, accepted);
         Assert.Equal("Bought", GameWorld.Find<Text>("PopUpTitle").text);
-        Assert.True(PopUpHandler.Instance.PopupActive);
+        Assert.True(PopUpHandler.Instance.PopupActive && !PopUpHandler.Instance.canSpawnPopUp);
 
         var modal = new GameObject("Modal").AddComponent<MessageModal>();
         var message = new GameObject("Message").AddComponent<Text>();
