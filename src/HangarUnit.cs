@@ -17,6 +17,11 @@ public partial class HangarUnit : MonoBehaviour
     /// The first destination places the unit straight away; later ones animate the move.
     /// </summary>
     private bool start = true;
+    /// <summary>
+    /// The walk to the current destination; a new destination stops it and walks on from where
+    /// the unit stands.
+    /// </summary>
+    private Coroutine moving;
 
     private const string walkName = "Walking";
     private const string shootName = "Shooting";
@@ -40,7 +45,8 @@ public partial class HangarUnit : MonoBehaviour
             {
                 destinationPosition = value;
                 InPosition = false;
-                StartCoroutine(RotateToPosition(destinationRotation));
+                if (moving != null) StopCoroutine(moving);
+                moving = StartCoroutine(RotateToPosition(destinationRotation));
             }
         }
     }

@@ -26,6 +26,13 @@ public class StatsInfoPanel : MonoBehaviour
     private int maxValue;
 
     /// <summary>
+    /// The running fill or size animations of the two bars; a new value stops the bar's earlier
+    /// one, so the last value set is the one shown.
+    /// </summary>
+    private Coroutine oldValueLerp;
+    private Coroutine newValueLerp;
+
+    /// <summary>
     /// Shows newValue and animates both fills as fractions of maxValue, which must be positive.
     /// </summary>
     public void SetCircle(int oldValue, int newValue, int maxValue)
@@ -33,8 +40,8 @@ public class StatsInfoPanel : MonoBehaviour
         valueField.text = newValue.ToString();
         if (oldValueBar && newValueBar)
         {
-            StartCoroutine(LerpCircle(oldValueBar, (float) oldValue/maxValue));
-            StartCoroutine(LerpCircle(newValueBar, (float) newValue/maxValue));
+            oldValueLerp = Restart(oldValueLerp, LerpCircle(oldValueBar, (float) oldValue/maxValue));
+            newValueLerp = Restart(newValueLerp, LerpCircle(newValueBar, (float) newValue/maxValue));
         }
 
         this.maxValue = maxValue;
@@ -51,7 +58,9 @@ public class StatsInfoPanel : MonoBehaviour
         valueField.text = value.ToString();
         if (oldValueBar && newValueBar)
         {
-            StartCoroutine(LerpCircle(oldValueBar, (float) value/maxValue));
+            oldValueLerp = Restart(oldValueLerp, LerpCircle(oldValueBar, (float) value/maxValue));
+            if (newValueLerp != null)
+                StopCoroutine(newValueLerp);
             newValueBar.fillAmount = 0;
         }
     }
@@ -77,6 +86,16 @@ public class StatsInfoPanel : MonoBehaviour
     public void SetNewValue(int newValue)
     {
         SetCircle(oldValue, newValue, maxValue);
+    }
+
+    /// <summary>
+    /// Stops the bar's running animation, if any, and starts the next one.
+    /// </summary>
+    private Coroutine Restart(Coroutine running, IEnumerator next)
+    {
+        if (running != null)
+            StopCoroutine(running);
+        return StartCoroutine(next);
     }
 
     private IEnumerator LerpBar(Image bar, Vector2 targetSize)
@@ -115,12 +134,12 @@ public class StatsInfoPanel : MonoBehaviour
             newValueBar.color = targetColor;
             // Example: old 3, new 5, max 10, holder width 200. The old bar is 60 wide and the new
             // bar +40. With new 1 instead, the new bar is -40 and is drawn leftward.
-            StartCoroutine(LerpBar(oldValueBar, new Vector2((float) oldValue/maxValue*(totalSize.x), 0)));
+            oldValueLerp = Restart(oldValueLerp, LerpBar(oldValueBar, new Vector2((float) oldValue/maxValue*(totalSize.x), 0)));
             
             if (oldValue < newValue)
-                StartCoroutine(LerpBar(newValueBar, new Vector2((float)(newValue - oldValue) / maxValue * (totalSize.x), 0)));
+                newValueLerp = Restart(newValueLerp, LerpBar(newValueBar, new Vector2((float)(newValue - oldValue) / maxValue * (totalSize.x), 0)));
             else
-                StartCoroutine(LerpBar(newValueBar, -new Vector2((float)(oldValue - newValue) / maxValue * (totalSize.x), 0)));
+                newValueLerp = Restart(newValueLerp, LerpBar(newValueBar, -new Vector2((float)(oldValue - newValue) / maxValue * (totalSize.x), 0)));
         }
     }
 

@@ -311,7 +311,7 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
         unitPartScriptebleObject = DependenciesContainer.Instance.UnitPartScriptebleObject;
         unitType = unitName;
 
-        // All ten slots start with the same empty model instance.
+        // All ten slots start empty.
         var initParts = new UnitPartDataModel();
 
         engine = new UnitPartforList(UnitPartType.Engine, UnitPartLocation.Engine, initParts, this);
@@ -425,6 +425,7 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
         // the part setters.
         unit = Instantiate(p, position, rotation, parent);
         unitVisualizer = (UnitVisualizer)unit.GetComponent(typeof(UnitVisualizer));
+        animator = unit.GetComponent<Animator>();
     }
 
     public void SetAllUnitParts()
@@ -747,7 +748,7 @@ public class UnitPartforList
     {
         type = _type;
         unitPartLocation = _unitPartLocation;
-        unitPart = _unitPart;
+        UnitPart = _unitPart;
     }
 
     public UnitPartType Type { get => type; }

@@ -35,7 +35,7 @@ public class UnitpartForBlueprintUI : MonoBehaviour
             instance = Instantiate(posibleUnitPart.Prefab, transform);
 
         instance.transform.localPosition = new Vector3();
-        instance.transform.localRotation = new Quaternion();
+        instance.transform.localRotation = Quaternion.identity;
 
         // The camera is cached here, so Update must not run before Init.
         camera = DependenciesContainerHangar.Instance.MainCamera.GetComponent<Camera>();
@@ -48,7 +48,8 @@ public class UnitpartForBlueprintUI : MonoBehaviour
         if (PopUpHandler.Instance.PopupActive)
             return;
 
-        if (Input.GetMouseButtonDown(0))
+        // A touch is also reported as a mouse click, and the touch branch below handles it.
+        if (Input.GetMouseButtonDown(0) && Input.touchCount == 0)
         {
             Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 

@@ -242,4 +242,63 @@ public class HangarTests : IDisposable
         EngineHost.Frames(30);
         Assert.Equal(2f, choices.localPosition.x, 3);
     }
+
+    [Fact]
+    public void UnitsSentToNewSlotsWhileWalkingAreInPositionOnlyInTheirNewSlots()
+    {
+        HangarArmy artillery = Hsm.Armies[2];
+        artillery.AddAditionalUnit();
+        EngineHost.Frames(10);
+        Assert.False(artillery.InPosition);
+        artillery.AddAditionalUnit();
+
+        for (int frame = 0; frame < 120; frame++)
+        {
+            EngineHost.Frame();
+            foreach (HangarUnit unit in artillery.Units.Where(u => u.InPosition))
+                Assert.True(unit.transform.localPosition == Quaternion.Euler(0, 180, 0) * unit.DestinationPosition, "frame " + frame + ": "
+                    + unit.transform.localPosition + " is not " + Quaternion.Euler(0, 180, 0) * unit.DestinationPosition);
+        }
+        Assert.True(artillery.InPosition);
+        Assert.Equal(5, artillery.Units.Count);
+    }
+
+    [Fact]
+    public void PartContainersMadeEmptyOrWithMissingPartsTakeParts()
+    {
+        UnitPartsInterpeter parts = DependenciesContainer.Instance.UnitPartsInterpeter;
+        UnitPartContainer missing = UnitPartContainer.CreateUnitPartContainerWithParts(Hsm.UnitPositions[3], UnitType.Infantry,
+            parts.GetById(1), null, null, null, null, null, null, null, null, null);
+        Assert.Equal(new[] { 1 }, missing.UnitPartIds);
+        Assert.NotNull(missing.GetTorso.UnitPart);
+
+        UnitPartContainer empty = UnitPartContainer.CreateUnitPartContainer(Hsm.UnitPositions[4], UnitType.Infantry);
+        empty.ChangeUnitParts(parts.GetById(2));
+        EngineHost.Frames(2);
+        Assert.Equal(new[] { 2 }, empty.UnitPartIds);
+        Assert.DoesNotContain(EngineHost.Log, l => l.Contains("NullReferenceException"));
+    }
+
+    [Fact]
+    public void AStatBarSetAgainWhileItMovesEndsOnTheLastValue()
+    {
+        Click("ZoomArea1");
+        StatsInfoPanel health = GameObject.Find("CloseUpInfo").transform.Find("health").GetComponent<StatsInfoPanel>();
+        Image oldBar = health.transform.Find("OldBar").GetComponent<Image>();
+        Image newBar = health.transform.Find("NewBar").GetComponent<Image>();
+
+        health.SetCircle(0, 100, 100);
+        EngineHost.Frame();
+        health.SetCircle(100, 10, 100);
+        EngineHost.Frames(100);
+        Assert.Equal(1f, oldBar.fillAmount);
+        Assert.Equal(0.1f, newBar.fillAmount);
+
+        health.SetCircle(0, 100, 100);
+        EngineHost.Frame();
+        health.SetCircle(30, 100);
+        EngineHost.Frames(100);
+        Assert.Equal(0.3f, oldBar.fillAmount);
+        Assert.Equal(0f, newBar.fillAmount);
+    }
 }
