@@ -65,16 +65,16 @@ public class ItemShopState : ShopState
             OnChange?.Invoke();
         }
 
-        // While an animation runs, a request made after the swap is deferred: only the latest is
-        // kept in OnFinish and replayed when the run finishes, as a new part so that it is not
-        // taken for the one shown. A request made before the swap has just become the part the
-        // run shows, so only its text and buy action are updated below.
+        // While an animation runs, the model of a request made after the swap is deferred: only
+        // the latest is kept in OnFinish and replayed when the run finishes, as a new part so that
+        // it is not taken for the one shown. A request made before the swap has just become the
+        // part the run shows. Either way its text and buy action are updated below at once, so the
+        // buy button buys the part it names.
         if(shopAnimations.Animating)
         {
             if(shopAnimations.CurrentObjectCreated)
             {
                 OnFinish = () => { currentObject = null; ChangeAction(newObject, showAtStart, OnChange); };
-                return;
             }
         }
 

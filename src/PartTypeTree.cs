@@ -55,8 +55,9 @@ public class PartTypeTree {
         public override List<UnitPartDataModel> PosibleUnitParts(UnitType unitName, int playerTier, string unitPartName, StateObject stateObject) {
             List<UnitPartDataModel> posibleUnitParts = new List<UnitPartDataModel>();
             posibleUnitParts.AddRange(this.partNameTree[(byte) unitName].PosibleUnitParts(unitName, playerTier, unitPartName, stateObject));
-            // Parts filed under UnitType.ALL are appended after the unit's own parts.
-            if (unitName.IsCombatUnit() || unitName != UnitType.CombatUnit) {
+            // Parts filed under UnitType.ALL are appended after the unit's own parts; for ALL itself
+            // they are its own parts.
+            if ((unitName.IsCombatUnit() || unitName != UnitType.CombatUnit) && unitName != UnitType.ALL) {
                 posibleUnitParts.AddRange(this.partNameTree[(byte) UnitType.ALL].PosibleUnitParts(unitName, playerTier, unitPartName, stateObject));
             }
             return posibleUnitParts;
@@ -134,9 +135,9 @@ public class PartTypeTree {
         public virtual List<UnitPartDataModel> ShopUnitPartsList(int playerTier, StateObject stateObject) {
             List<UnitPartDataModel> shopUnitPartsList = new List<UnitPartDataModel>();
             foreach (UnitPartDataModel unitPart in this.unitparts) {
-                // Compares against the tier on the current player's data model, read through
+                // Keeps the tiers up to the one on the current player's data model, read through
                 // DependenciesContainer, not the playerTier argument.
-                if (unitPart.Tier >= DependenciesContainer.Instance.User.PlayerDataModel.tier) {
+                if (unitPart.Tier <= DependenciesContainer.Instance.User.PlayerDataModel.tier) {
                     if (unitPart.Prefab != null && unitPart.Prefab.transform.childCount > 0) {
                         shopUnitPartsList.Add(unitPart);
                     }

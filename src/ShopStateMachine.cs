@@ -56,10 +56,10 @@ public class ShopStateMachine : StateMachine<ShopStateType, ShopState> {
                 PopUpHandler.Instance.ErrorMesg(null, true, "Item Missing", "Nothing selected");
             } else {
                 System.Action cancelAction = DependenciesContainerStore.Instance.StoreAudioController.BuyCancel;
-                buyAction += DependenciesContainerStore.Instance.StoreAudioController.BuyProceed;
+                System.Action proceedAction = buyAction + DependenciesContainerStore.Instance.StoreAudioController.BuyProceed;
                 // Nothing is bought here; buyAction only runs if the player accepts the pop-up,
                 // and cancelling plays the cancel sound.
-                PopUpHandler.Instance.Accept(buyAction, cancelAction, true, CurrentState.PopUpTextTitle(), CurrentState.PopUpTextSubTitle());
+                PopUpHandler.Instance.Accept(proceedAction, cancelAction, true, CurrentState.PopUpTextTitle(), CurrentState.PopUpTextSubTitle());
                 audioController.Buy();
             }
         }

@@ -41,14 +41,15 @@ public class StoreCamAnimations : AnimatorController
     }
 
     /// <summary>
-    /// Replays a ToItemParts call that came in while the object was inactive. Animator triggers
-    /// cannot be set on an inactive object.
+    /// Replays, once, a ToItemParts call that came in while the object was inactive. Animator
+    /// triggers cannot be set on an inactive object.
     /// </summary>
     void OnEnable()
     {
         PlayStartPosition();
 
         lastCalled?.Invoke();
+        lastCalled = null;
     }
 
     public void BackToMain()

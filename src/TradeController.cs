@@ -34,7 +34,8 @@ public class TradeController : MonoBehaviour {
         allUraniumCosts[(int)CustomProductType.Scrap] = this.scrapCostInUranium;
         allUraniumCosts[(int)CustomProductType.BoostPack] = this.boostCostInUranium;
         allUraniumCosts[(int)CustomProductType.InsuranceSubscription] = this.insuranceCostInUranium;
-        allUraniumCosts[(int)CustomProductType.Uranium] = this.insuranceCostInUranium;
+        // Uranium is what the table prices in, so a uranium costs one.
+        allUraniumCosts[(int)CustomProductType.Uranium] = 1;
     }
 
     public void BuyResource(int fuel, int scrap, int insurances) {

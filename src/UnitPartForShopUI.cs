@@ -28,7 +28,7 @@ public class UnitPartForShopUI : MonoBehaviour
 
         // The spawned model is reset to its slot's origin so every part lines up the same way.
         prefab.transform.localPosition = new Vector3();
-        prefab.transform.localRotation = new Quaternion();
+        prefab.transform.localRotation = Quaternion.identity;
 
         // A tier above 99 gets the inaccessible material on every mesh, for display only.
         if(posibleUnitPart.Tier > 99)

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The store's part table: a type button shows the parts of that type on sale at the player's tier
-/// in a row, a tapped part is previewed on the item lift, and the lift's model is swapped here.
+/// The store's part table: a type button shows the parts of that type on sale up to the player's
+/// tier in a row, a tapped part is previewed on the item lift, and the lift's model is swapped here.
 /// </summary>
 public class UnitPartSelector : MonoBehaviour
 {

@@ -65,7 +65,7 @@ public class UnitPartsInterpeter
     }
 
     /// <summary>
-    /// The parts of the type on sale at the player's tier, for every unit type.
+    /// The parts of the type on sale up to the player's tier, for every unit type.
     /// </summary>
     public List<UnitPartDataModel> ShopUnitParts(UnitPartType type)
     {

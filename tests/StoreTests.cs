@@ -153,4 +153,57 @@ public class StoreTests : IDisposable
         Click("CloseStore");
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Hangar", 600));
     }
+
+    [Fact]
+    public void APartNotForSaleTappedAfterTheLiftSwappedItsModelIsNotBought()
+    {
+        var lift = GameWorld.Find<ItemShopAnimations>("ItemLift");
+        Click("TorsoParts");
+        Click("Plate");
+        Assert.True(EngineHost.RunUntil(() => lift.CurrentObjectCreated, 300));
+        Click("Bulwark");
+        Click("Buy");
+        Assert.Equal("You may not buy this Part", GameWorld.Find<Text>("PopUpTitle").text);
+        Click("Proceed");
+        Transform location = GameObject.Find("ItemLocation").transform;
+        Assert.True(EngineHost.RunUntil(() => !lift.Animating && location.GetChild(0).name == "Bulwark(Clone)", 300));
+        EngineHost.Frames(30);
+        Assert.DoesNotContain(6, ServerPlayer.PurchasedUnitPartIds);
+        Assert.Equal("Bulwark", Name);
+    }
+
+    [Fact]
+    public void APlayerAboveTierOneIsOfferedTheLowerTiersParts()
+    {
+        GameWorld.Start();
+        ServerPlayer.Xp = 500;
+        GameWorld.LogIn();
+        GameWorld.ChangeScene(Store);
+        Assert.Equal(2, Player.tier);
+
+        Click("EngineParts");
+        Assert.NotNull(GameObject.Find("Crawler"));
+        Click("TorsoParts");
+        Assert.NotNull(GameObject.Find("Plate"));
+        Assert.NotNull(GameObject.Find("Heavy Plate"));
+    }
+
+    [Fact]
+    public void APartsViewAskedForWhileTheRigWasHiddenIsShownOnlyOnce()
+    {
+        GameObject rig = GameObject.Find("StoreRig");
+        Animator selector = GameWorld.Find<Animator>("unitTypeSelector");
+        Click("ResourcesSection");
+        rig.SetActive(false);
+        Click("ItemsSection");
+        rig.SetActive(true);
+        Assert.True(EngineHost.RunUntil(() => selector.GetBool("InScreen"), 120));
+
+        Click("ThroneSection");
+        EngineHost.Frames(120);
+        rig.SetActive(false);
+        rig.SetActive(true);
+        EngineHost.Frames(120);
+        Assert.False(selector.GetBool("InScreen"));
+    }
 }
