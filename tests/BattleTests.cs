@@ -32,6 +32,9 @@ public class BattleTests : IDisposable
         return new Vector2((v.x / (v.z * tan * camera.aspect) + 1f) / 2f * Screen.width, (v.y / (v.z * tan) + 1f) / 2f * Screen.height);
     }
 
+    /// <summary>The other player's structure.</summary>
+    internal static ArmyStructure Peer(ArmyStructure local) => UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+
     internal static void TapDock(string button)
     {
         UIInput.Click(GameObject.Find(button + "Tap"));
@@ -255,7 +258,7 @@ public class BattleTests : IDisposable
         Field start = FieldGroup.Instance.GetFields(constructor, 2).First(f => f.IsValidDestination(false) && f.Coordinates.DistanceTo(far.Coordinates) > 4);
         Tap(start);
         Army army = local.Armies[1];
-        ArmyStructure peer = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+        ArmyStructure peer = Peer(local);
         peer.CmdCreateArmy(ArmyDataModel.Create(9, new[] { 1, 2 }, 1, 2, UnitType.Infantry), 1, far.Position);
         Army enemy = peer.Armies[1];
         enemy.CurrentField = far;
@@ -330,7 +333,7 @@ public class BattleTests : IDisposable
 
         // Another squad stands on the third field of the path and leaves a second after the squad reaches it.
         Tap(d);
-        ArmyStructure peer = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+        ArmyStructure peer = Peer(local);
         peer.CmdCreateArmy(ArmyDataModel.Create(9, new[] { 1, 2 }, 1, 2, UnitType.Infantry), 1, c.Position);
         Army other = peer.Armies[1];
         other.CurrentField = c;

@@ -9,8 +9,6 @@ public class BattleTwoTests : IDisposable
 {
     public void Dispose() => EngineHost.Reset();
 
-    private static ArmyStructure Peer(ArmyStructure local) => UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
-
     /// <summary>Places the player's first squad next to the constructor and waits until the player controls it.</summary>
     private static Army PlaceSquad(ArmyStructure local)
     {
@@ -24,7 +22,7 @@ public class BattleTwoTests : IDisposable
     private static Army EnemySquad(ArmyStructure local, Field near, int distance, params int[] parts)
     {
         Field field = FieldGroup.Instance.GetFields(near, distance).First(f => f.Coordinates.DistanceTo(near.Coordinates) == distance && f.IsValidDestination(false));
-        ArmyStructure peer = Peer(local);
+        ArmyStructure peer = BattleTests.Peer(local);
         peer.CmdCreateArmy(ArmyDataModel.Create(9, parts, 1, 2, UnitType.Infantry), 1, field.Position);
         Army enemy = peer.Armies[1];
         enemy.CurrentField = field;

@@ -34,7 +34,7 @@ public class MatchEndTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => (local = DependenciesContainerMainGame.Instance?.LocalArmyStructure) != null
             && local.GetComponent<PlayerInput2>().enabled, 300));
         Assert.True(!opened || EngineHost.RunUntil(() => !LoadScreenActivator.Instance.gameObject.activeSelf, 300));
-        ArmyStructure other = UnityEngine.Object.FindObjectsOfType<ArmyStructure>().Single(s => s != local);
+        ArmyStructure other = BattleTests.Peer(local);
         other.CmdCreateGameNetworkController(Faction.IronCrusade, 2);
         return local;
     }

@@ -78,11 +78,8 @@ public class BattleUITests : IDisposable
         BattleTests.Tap(local.Constructor.CurrentField);
         Field free = FieldGroup.Instance.GetFields(local.Constructor.CurrentField, 2).First(f => f.IsValidDestination(false));
 
-        Camera view = DependenciesContainerMainGame.Instance.MainCamera;
-        Vector3 v = Quaternion.Inverse(view.transform.rotation) * (free.transform.position - view.transform.position);
-        float tan = (float)Math.Tan(view.fieldOfView * 0.5f * Mathf.Deg2Rad);
         var button = new GameObject("OverTheMap").AddComponent<Button>();
-        button.transform.position = new Vector2((v.x / (v.z * tan * view.aspect) + 1f) / 2f * Screen.width, (v.y / (v.z * tan) + 1f) / 2f * Screen.height);
+        button.transform.position = BattleTests.ScreenPoint(free);
         UIInput.Click(button.gameObject);
         EngineHost.Frames(3);
         Assert.Null(local.Armies[1]);
