@@ -103,8 +103,7 @@ public class FieldPath : IForm
 
     public bool CanReach(ArmyStateMachine army, FieldGroup fieldGroup)
     {
-        bool canReach = this.fieldIndices.Count > 1;
-        return canReach;
+        return this.fieldIndices.Count > 1;
     }
 
     /// <summary>
