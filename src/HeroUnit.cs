@@ -210,8 +210,8 @@ public class HeroUnit : MonoBehaviour, IUnit, IHealth
             prefab = factionsData.GetHeroPrefab(faction);
         }
 
-        GameObject singleAnimationInstance = (GameObject)Instantiate(prefab);
-        HeroUnit instance = (HeroUnit)Instantiate(heroUnitPrefab);
+        GameObject singleAnimationInstance = Instantiate(prefab);
+        HeroUnit instance = Instantiate(heroUnitPrefab);
 
         // The model's handler needs the audio controller before any step or shot sound plays.
         singleAnimationInstance.GetComponent<HeroInGameAnimationAudioHandler>().SetAudioController(audioController);
