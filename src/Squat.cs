@@ -346,11 +346,11 @@ public abstract class Squat : NetworkBehaviour, IHealth
     public virtual IEnumerator DelayedUpdate()
     {
         yield return new WaitForSeconds(DelayedUpdateInterval);
-        Field Dfield = fieldGroup.GetField(transform.position);
-        if (Dfield != PreviousField)
+        Field field = fieldGroup.GetField(transform.position);
+        if (field != PreviousField)
         {
             LootSpawn(PreviousField);
-            PreviousField = Dfield;
+            PreviousField = field;
         }
     }
 
@@ -379,15 +379,15 @@ public abstract class Squat : NetworkBehaviour, IHealth
         DestroySquad();
     }
 
-    public void LootSpawn(Field Dfield)
+    public void LootSpawn(Field field)
     {
-        if (Dfield.FieldWithLoot && !Dfield.LootSpawned)
+        if (field.FieldWithLoot && !field.LootSpawned)
         {
-            Dfield.RemoveSmallPiles();
-            LootSpawner.SpawnMainPileSetLootAble(Dfield);
-            Dfield.LootSpawned = true;
-            Dfield.DisableHighlight();
-            EnableHighlightLoot(Dfield, Dfield.YourLoot);
+            field.RemoveSmallPiles();
+            LootSpawner.SpawnMainPileSetLootAble(field);
+            field.LootSpawned = true;
+            field.DisableHighlight();
+            EnableHighlightLoot(field, field.YourLoot);
         }
     }
 
@@ -433,9 +433,9 @@ public abstract class Squat : NetworkBehaviour, IHealth
 
     public void CheckAllUncompleteLootFields()
     {
-        foreach (Field Dfield in DeathFields)
+        foreach (Field deathField in DeathFields)
         {
-            LootSpawn(Dfield);
+            LootSpawn(deathField);
         }
         DeathFields.Clear();
     }
@@ -481,30 +481,30 @@ public abstract class Squat : NetworkBehaviour, IHealth
 			writer.Write(armyStructureId);
 			return true;
 		}
-		bool flag = false;
+		bool wroteDirtyBits = false;
 		if ((base.syncVarDirtyBits & 1u) != 0u)
 		{
-			if (!flag)
+			if (!wroteDirtyBits)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyBits = true;
 			}
 			writer.WritePackedUInt32((uint)squatIndex);
 		}
 		if ((base.syncVarDirtyBits & 2u) != 0u)
 		{
-			if (!flag)
+			if (!wroteDirtyBits)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				flag = true;
+				wroteDirtyBits = true;
 			}
 			writer.Write(armyStructureId);
 		}
-		if (!flag)
+		if (!wroteDirtyBits)
 		{
 			writer.WritePackedUInt32(base.syncVarDirtyBits);
 		}
-		return flag;
+		return wroteDirtyBits;
 	}
 
 	public override void OnDeserialize(NetworkReader reader, bool initialState)
@@ -515,12 +515,12 @@ public abstract class Squat : NetworkBehaviour, IHealth
 			armyStructureId = reader.ReadNetworkId();
 			return;
 		}
-		int num = (int)reader.ReadPackedUInt32();
-		if ((num & 1) != 0)
+		int dirtyBits = (int)reader.ReadPackedUInt32();
+		if ((dirtyBits & 1) != 0)
 		{
 			squatIndex = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 2) != 0)
+		if ((dirtyBits & 2) != 0)
 		{
 			armyStructureId = reader.ReadNetworkId();
 		}
