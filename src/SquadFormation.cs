@@ -69,19 +69,19 @@ public class SquadFormation
         destenations[index++] = new Vector3(0, 0, (nrOfRowsInSquad - 1) / 2f * distanceUnits);
 
         int unitsLeft = squadsize - 1;
-        for (int index2 = 1; ((index2 < nrOfRows[squadsize - 1]) && (squadsize > 1)) && index2 < maxNrOfUnitsInSquad; index2++)
+        for (int row = 1; ((row < nrOfRows[squadsize - 1]) && (squadsize > 1)) && row < maxNrOfUnitsInSquad; row++)
         {
             // Integer division hands the remainder to later rows. For size 6 there are 3 rows and
             // 5 units left, so row 1 gets 5/2 = 2 and row 2 gets 3.
-            float unitsInRow = Mathf.FloorToInt(unitsLeft / (nrOfRowsInSquad - index2));
+            float unitsInRow = Mathf.FloorToInt(unitsLeft / (nrOfRowsInSquad - row));
 
             // Odd and even rows fill in mirrored x order.
-            int directionChange = index2 % 2 == 1 ? 1 : -1;
+            int directionChange = row % 2 == 1 ? 1 : -1;
 
-            for (int index3 = 0; index3 < unitsInRow; index3++)
+            for (int column = 0; column < unitsInRow; column++)
             {
                 // Centres the row on x = 0. Two units land at -0.5 and +0.5 times distanceUnits.
-                destenations[index++] = new Vector3((index3 - (unitsInRow - 1) / 2) * directionChange * distanceUnits, 0, ((nrOfRowsInSquad - 1) / 2f - index2) * distanceUnits);
+                destenations[index++] = new Vector3((column - (unitsInRow - 1) / 2) * directionChange * distanceUnits, 0, ((nrOfRowsInSquad - 1) / 2f - row) * distanceUnits);
                 unitsLeft--;
             }
         }
