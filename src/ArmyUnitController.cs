@@ -36,7 +36,7 @@ public class ArmyUnitController : UnitController
 	[SerializeField]
 	private int maxUnits = 10;
 
-	private HashSet<UnitType> unitNames;
+	private HashSet<UnitType> unitTypes;
 
 	public override string Name
 	{
@@ -178,7 +178,7 @@ public class ArmyUnitController : UnitController
 
 		armyStats = GetComponent<ArmyStats>();
 
-		unitNames = new HashSet<UnitType>();
+		unitTypes = new HashSet<UnitType>();
 
 		// The id starts as the army slot index. The ArmyId setter can replace it later.
 		armyId = GetComponent<Army>().SlotIndex;
@@ -325,7 +325,7 @@ public class ArmyUnitController : UnitController
 
 		health = 0;
 
-		unitNames.Clear();
+		unitTypes.Clear();
 
 		// Dead units add nothing to health or type names. For example, units at 40, 25 and a dead
 		// one give Health 65.
@@ -336,7 +336,7 @@ public class ArmyUnitController : UnitController
 				continue;
 			}
 
-			unitNames.Add(unit.unitType);
+			unitTypes.Add(unit.unitType);
 			health += unit.Health;
 		}
 

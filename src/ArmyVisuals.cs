@@ -48,18 +48,18 @@ public class ArmyVisuals : NetworkBehaviour
     }
 
     [ClientRpc]
-    public void RpcDeactivateUnit(int unitIndex)
+    public void RpcDeactivateUnit(int unitType)
     {
         // The unit type travels over the network as an int. Every unit of that type is
         // deactivated.
-        DeactivateUnit((UnitType)unitIndex);
+        DeactivateUnit((UnitType)unitType);
     }
 
-    private void DeactivateUnit(UnitType unitName)
+    private void DeactivateUnit(UnitType unitType)
     {
         foreach (var unit in unitController.Units)
         {
-            if (unit.UnitType == unitName)
+            if (unit.UnitType == unitType)
             {
                 unit.UnitVisuals.Deactivate();
             }
