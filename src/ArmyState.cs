@@ -90,10 +90,10 @@ public abstract class ArmyState : NetworkBehaviour, IArmyState
 	public virtual bool CanMove(FieldPath path)
 	{
 		var field = fieldGroup.GetField(path.DestinationIndex);
-		var paths = path.CanReach(armyStateMachine, fieldGroup);
+		var canReach = path.CanReach(armyStateMachine, fieldGroup);
 		// A move needs a reachable destination with no squat on it, and is refused while
 		// defending.
-		return paths && field.Squat == null && !armyStats.Defending;
+		return canReach && field.Squat == null && !armyStats.Defending;
 	}
 
 	private bool IsFieldVisible(Field targetField)

@@ -105,8 +105,8 @@ public class HarvesterMoveState : HarvesterState
         // This many fields are dropped from the end of the path. For resources it drops 1; for a
         // return it drops FieldRadius. With 10 fields and a radius of 2, pathLength is 8 and
         // indices 1 to 7 are walked.
-        int checkIndex = harvester.CurrentTargetType == HarvesterTarget.Resources ? 1 : harvester.ArmyStructure.Constructor.FieldRadius;
-        pathLength = fieldsToTravel.Count - checkIndex;
+        int droppedFields = harvester.CurrentTargetType == HarvesterTarget.Resources ? 1 : harvester.ArmyStructure.Constructor.FieldRadius;
+        pathLength = fieldsToTravel.Count - droppedFields;
         // Index 0 is the field the harvester stands on, so travel starts at 1 and blends from
         // index - 1.
         travelProgress = 1;

@@ -25,9 +25,9 @@ public class UnitHolderParentManager : MonoBehaviour
         UnitRotationAnimationHandler unitRotationAnimationHandler = GetComponent<UnitRotationAnimationHandler>();
 
         unitRotationAnimationHandler.OnStartTurn += OnRotate;
-        unitRotationAnimationHandler.OnEndTurn += (rot) =>
+        unitRotationAnimationHandler.OnEndTurn += (direction) =>
         {
-            StartCoroutine(OnRotateEnd(rot));
+            StartCoroutine(OnRotateEnd(direction));
         };
     }
 

@@ -68,7 +68,7 @@ public class UnitVisuals : MonoBehaviour, IHealth {
     private Field enemyField;
     private Animator animator = null;
 
-    private bool start = true;
+    private bool firstPlacement = true;
 
     private const string walkName = "Walking";
     private const string shootName = "Shooting";
@@ -101,7 +101,7 @@ public class UnitVisuals : MonoBehaviour, IHealth {
         set {
             // The first assignment always runs, even with an unchanged value, so the unit snaps
             // into its slot. Later assignments only run on a real change.
-            if (destinationPosition != value || this.start) {
+            if (destinationPosition != value || this.firstPlacement) {
                 destinationPosition = value;
                 StartCoroutine(RotateToPosition(destinationRotation));
             }
@@ -270,7 +270,7 @@ public class UnitVisuals : MonoBehaviour, IHealth {
     /// </summary>
     public IEnumerator RotateToPosition(Quaternion toRotation) {
 
-        if (this.start) {
+        if (this.firstPlacement) {
             SetStartPositions();
             yield break;
         }
@@ -322,7 +322,7 @@ public class UnitVisuals : MonoBehaviour, IHealth {
 
     public void SetStartPositions() {
         // Clears the first-placement flag so later destination changes animate.
-        this.start = false;
+        this.firstPlacement = false;
         transform.localRotation = destinationRotation;
         transform.localPosition = this.destinationRotation * destinationPosition;
     }
