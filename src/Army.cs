@@ -109,8 +109,7 @@ public abstract class Army : ArmyStateMachine {
     }
 
     public void FromArmyDataModel() {
-        ArmyDataModel dataModel = armyDataModel;
-        UnitController.Init(dataModel, armyStructureNetworkController);
+        UnitController.Init(armyDataModel, armyStructureNetworkController);
     }
 
     /// <summary>

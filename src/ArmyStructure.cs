@@ -183,9 +183,7 @@ public class ArmyStructure : NetworkBehaviour
                 int unitPartsLength = dataModels[i].unitPartIds.Length;
                 UnitPartDataModel[] unitParts = new UnitPartDataModel[unitPartsLength];
                 for (int j = 0; j < unitParts.Length; j++) {
-                    UnitPartDataModel unitPart =
-                        unitPartsInterpeter.GetById(dataModels[i].unitPartIds[j]);
-                    unitParts[j] = unitPart;
+                    unitParts[j] = unitPartsInterpeter.GetById(dataModels[i].unitPartIds[j]);
                 }
                 dataModels[i].SetUnitParts(unitParts);
             }
