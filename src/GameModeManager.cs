@@ -51,10 +51,10 @@ public class GameModeManager : MonoBehaviour
 
         DependenciesContainer dependtenciesContainer = DependenciesContainer.Instance;
 
-        ArmyStructure army = DependenciesContainerMainGame.Instance.LocalArmyStructure;
+        ArmyStructure armyStructure = DependenciesContainerMainGame.Instance.LocalArmyStructure;
         PlayerDataModel data = dependtenciesContainer.PlayerDataModel;
-        DependenciesContainer.Instance.PlayerDataModel.FactionP2 = army.EnemyFaction;
-        DependenciesContainer.Instance.PlayerDataModel.ExpGained = army.XpGained;
+        DependenciesContainer.Instance.PlayerDataModel.FactionP2 = armyStructure.EnemyFaction;
+        DependenciesContainer.Instance.PlayerDataModel.ExpGained = armyStructure.XpGained;
 
         int myId = dependtenciesContainer.User.PlayerDataModel.playerId;
 
@@ -68,10 +68,10 @@ public class GameModeManager : MonoBehaviour
         // Slot 0 is this player, slot 1 the enemy.
         FinishMatchPlayer[] finishPlayers = new FinishMatchPlayer[2];
 
-        finishPlayers[0] = new FinishMatchPlayer { playerId = army.MyPlayerId, xpEarned = army.XpGained };
-        if (army.EnemyArmyStructure != null)
+        finishPlayers[0] = new FinishMatchPlayer { playerId = armyStructure.MyPlayerId, xpEarned = armyStructure.XpGained };
+        if (armyStructure.EnemyArmyStructure != null)
         {
-            finishPlayers[1] = new FinishMatchPlayer { playerId = army.EnemyArmyStructure.MyPlayerId, xpEarned = army.EnemyArmyStructure.XpGained };
+            finishPlayers[1] = new FinishMatchPlayer { playerId = armyStructure.EnemyArmyStructure.MyPlayerId, xpEarned = armyStructure.EnemyArmyStructure.XpGained };
         }
 
         FinishMatchRequest finishMatchRequest = new FinishMatchRequest { id = dependtenciesContainer.MatchDataService.ActiveMatchId, players = finishPlayers };
