@@ -55,9 +55,9 @@ public partial class LootSpawner : MonoBehaviour
     {
         // Picks a random remaining point and removes it, so each point is used once until all are;
         // a field with no points makes Range return 0 and indexing throws.
-        int randomPoint = Random.Range(0, points.Count);
-        nextPoint = points[randomPoint];
-        points.Remove(points[randomPoint]);
+        int randomIndex = Random.Range(0, points.Count);
+        nextPoint = points[randomIndex];
+        points.Remove(points[randomIndex]);
         return nextPoint;
     }
 

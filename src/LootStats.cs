@@ -35,9 +35,7 @@ public class LootStats : MonoBehaviour
         }
 
         // Loot counts as yours when the local player is the opponent of the fallen army.
-        bool yourLoot = !army.IsInSameStructure(opponentArmyStructure) && opponentArmyStructure.isLocalPlayer;
-
-        dField.YourLoot = yourLoot;
+        dField.YourLoot = !army.IsInSameStructure(opponentArmyStructure) && opponentArmyStructure.isLocalPlayer;
 
 
 
