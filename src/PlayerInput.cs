@@ -109,9 +109,7 @@ public class PlayerInput : NetworkBehaviour
     private bool SelectTargetField()
     {
         // Create a ray for a raycast to store touched objects.
-        Field newField = fieldGroup.GetField(mainCamera.ScreenPointToRay(Input.mousePosition));
-
-        targetField = newField;
+        targetField = fieldGroup.GetField(mainCamera.ScreenPointToRay(Input.mousePosition));
 
         return true;
     }
@@ -164,9 +162,7 @@ public class PlayerInput : NetworkBehaviour
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
         // Returning false tells UNet nothing was written, so this behaviour syncs no state.
-        bool allbits = false;
-
-        return allbits;
+        return false;
     }
 
     /// <summary>

@@ -142,9 +142,7 @@ public class PlayerInput2 : InputBase
         // Uses Input.mousePosition, which Unity fills from the first touch on mobile.
         Field newField = fieldGroup.GetField(mainCamera.ScreenPointToRay(Input.mousePosition));
 
-        bool success = CheckIfLootField(newField);
-
-        if (success == false)
+        if (CheckIfLootField(newField) == false)
             return false;
 
         newField.LootPickUpStage();
