@@ -136,11 +136,9 @@ public class FieldActionsGUI : MonoBehaviour
                 button.ButtonId = buttons[i].ButtonId;
 
 
-                // A separate local per iteration so each listener keeps its own button.
-                FieldActionButton btn = button;
                 button.GetComponent<Button>().onClick.AddListener(delegate
                 {
-                    PressButton(btn.ButtonId);
+                    PressButton(button.ButtonId);
                 });
 
                 RectTransform rect = button.GetComponent<RectTransform>();

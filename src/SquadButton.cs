@@ -64,16 +64,14 @@ public abstract class SquadButton : MonoBehaviour,  ISquadButton
     {
         Color iconColor = icon.color;
         // Only alpha changes; the icon tint keeps its RGB.
-        Color newColor = new Color(iconColor.r, iconColor.g, iconColor.b, alpha);
-        icon.color = newColor;
+        icon.color = new Color(iconColor.r, iconColor.g, iconColor.b, alpha);
     }
 
     public void SetIconAlpha(bool active)
     {
         // An inactive button is dimmed to the dock's standby alpha, 0.2 by default, rather than
         // hidden.
-        var alpha = active ? 1f : squadDock.StandbyIconAlpha;
-        SetIconAlpha(alpha);
+        SetIconAlpha(active ? 1f : squadDock.StandbyIconAlpha);
     }
 
 
