@@ -40,7 +40,6 @@ public struct ArenaDataModel
 
     public static ArenaDataModel FromGetArenaResponse(GetArenaResponse response)
     {
-        ArenaDataModel arenaDataModel = new ArenaDataModel(response.id, response.name, response.numberOfPlayers, Convert.FromBase64String(response.data));
-        return arenaDataModel;
+        return new ArenaDataModel(response.id, response.name, response.numberOfPlayers, Convert.FromBase64String(response.data));
     }
 }

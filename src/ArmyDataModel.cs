@@ -48,7 +48,7 @@ public class ArmyDataModel : ISquatDataModel
 	/// <param name="unitType">type of the units</param>
 	public static ArmyDataModel Create(int id, int[] unitPartIds, int slot, int unitCount, UnitType unitType)
 	{
-		ArmyDataModel armyDataModel = new ArmyDataModel
+		return new ArmyDataModel
 		{
 			id = id,
 			unitPartIds = unitPartIds,
@@ -56,7 +56,6 @@ public class ArmyDataModel : ISquatDataModel
 			unitCount = Math.Min(unitCount, DependenciesContainer.Instance.UnitPartScriptebleObject.MaxUnitsInSquad),
 			unitType = unitType
 		};
-		return armyDataModel;
 	}
 
 	public void SetUnitParts(UnitPartDataModel[] unitParts)

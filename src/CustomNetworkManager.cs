@@ -310,8 +310,7 @@ public class CustomNetworkManager : NetworkLobbyManager
     /// </summary>
     public Transform GetStartPosition(int index)
     {
-        var startPosition = startPositions[index];
-        return startPosition;
+        return startPositions[index];
     }
     
     #region // scene handling
