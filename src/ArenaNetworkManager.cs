@@ -72,7 +72,7 @@ public partial class ArenaNetworkManager : NetworkLobbyManager
 		if (startPositions.Count > 0)
 		{
 			var startPosition = GetStartPosition();
-			player = (GameObject)Instantiate(prefab, startPosition.position, startPosition.rotation);
+			player = Instantiate(prefab, startPosition.position, startPosition.rotation);
 		}
 		else
 		{
@@ -82,7 +82,7 @@ public partial class ArenaNetworkManager : NetworkLobbyManager
 				if (fields[i].IsSpawnable)
 				{
 					var fieldTransform = fields[i].transform;
-					player = (GameObject)Instantiate(prefab, fieldTransform.position, fieldTransform.rotation);
+					player = Instantiate(prefab, fieldTransform.position, fieldTransform.rotation);
 					break;
 				}
 			}
