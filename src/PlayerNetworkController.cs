@@ -353,48 +353,48 @@ public class PlayerNetworkController : NetworkBehaviour
 			writer.WritePackedUInt32((uint)userLevel);
 			return true;
 		}
-		bool flag = false;
+		bool wroteSyncVars = false;
 		if ((base.syncVarDirtyBits & 1u) != 0u)
 		{
-			if (!flag)
+			if (!wroteSyncVars)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				flag = true;
+				wroteSyncVars = true;
 			}
 			writer.WritePackedUInt32((uint)userId);
 		}
 		if ((base.syncVarDirtyBits & 2u) != 0u)
 		{
-			if (!flag)
+			if (!wroteSyncVars)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				flag = true;
+				wroteSyncVars = true;
 			}
 			writer.Write((int)faction);
 		}
 		if ((base.syncVarDirtyBits & 4u) != 0u)
 		{
-			if (!flag)
+			if (!wroteSyncVars)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				flag = true;
+				wroteSyncVars = true;
 			}
 			writer.Write(userName);
 		}
         if ((base.syncVarDirtyBits & 8u) != 0u)
         {
-            if (!flag)
+            if (!wroteSyncVars)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
-                flag = true;
+                wroteSyncVars = true;
             }
             writer.WritePackedUInt32((uint)userLevel);
         }
-        if (!flag)
+        if (!wroteSyncVars)
 		{
 			writer.WritePackedUInt32(base.syncVarDirtyBits);
 		}
-		return flag;
+		return wroteSyncVars;
 	}
 
 	public override void OnDeserialize(NetworkReader reader, bool initialState)
@@ -407,20 +407,20 @@ public class PlayerNetworkController : NetworkBehaviour
 			userLevel = (int)reader.ReadPackedUInt32();
 			return;
 		}
-		int num = (int)reader.ReadPackedUInt32();
-		if ((num & 1) != 0)
+		int dirtyBits = (int)reader.ReadPackedUInt32();
+		if ((dirtyBits & 1) != 0)
 		{
 			userId = (int)reader.ReadPackedUInt32();
 		}
-		if ((num & 2) != 0)
+		if ((dirtyBits & 2) != 0)
 		{
 			faction = (Faction)reader.ReadInt32();
 		}
-		if ((num & 4) != 0)
+		if ((dirtyBits & 4) != 0)
 		{
 			userName = reader.ReadString();
 		}
-		if ((num & 8) != 0)
+		if ((dirtyBits & 8) != 0)
 		{
 			userLevel = (int)reader.ReadPackedUInt32();
 		}
