@@ -27,9 +27,9 @@ public class PlayerDataServer : DataServer
 		}, failureHandler));
 	}
 
-	public void GetPlayerBlueprint(string url, string unitPartID, Action<GetplayerBlueprintResponce> successHandler, Action<string> failureHandler)
+	public void GetPlayerBlueprint(string url, string blueprintId, Action<GetplayerBlueprintResponce> successHandler, Action<string> failureHandler)
 	{
-		StartCoroutine(DoGetRequest<GetplayerBlueprintResponce>(url, unitPartID, (response) =>
+		StartCoroutine(DoGetRequest<GetplayerBlueprintResponce>(url, blueprintId, (response) =>
 		{
 			successHandler(response);
 		}, failureHandler));
@@ -57,8 +57,8 @@ public class PlayerDataServer : DataServer
         }, failureHandler));
 	}
 
-	public void DeletePlayerBlueprint(string url, string unitPartID, Action successHandler, Action<string> failureHandler)
+	public void DeletePlayerBlueprint(string url, string blueprintId, Action successHandler, Action<string> failureHandler)
 	{
-		StartCoroutine(DoDeleteRequest(url, unitPartID, successHandler, failureHandler));
+		StartCoroutine(DoDeleteRequest(url, blueprintId, successHandler, failureHandler));
 	}
 }

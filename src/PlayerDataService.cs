@@ -68,10 +68,10 @@ public class PlayerDataService : DataService
 		playerDataServer.BuyResource(url, buyResourceRequest, successHandler, failureHandler);
 	}
 
-	public void GetPlayerBlueprint(string unitPartID, Action<GetplayerBlueprintResponce> successHandler, Action<string> failureHandler)
+	public void GetPlayerBlueprint(string blueprintId, Action<GetplayerBlueprintResponce> successHandler, Action<string> failureHandler)
 	{
 		var url = DependenciesContainer.Instance.ServerAPI.GetPlayerBlueprint;
-		playerDataServer.GetPlayerBlueprint(url, unitPartID, successHandler, failureHandler);
+		playerDataServer.GetPlayerBlueprint(url, blueprintId, successHandler, failureHandler);
 	}
 
 	public void GetPlayerBlueprintByUnitType(UnitType unitType, Action<GetplayerBlueprintResponce> successHandler, Action<string> failureHandler)
@@ -86,9 +86,9 @@ public class PlayerDataService : DataService
 		playerDataServer.CreatePlayerBlueprint(url, createPlayerBluepintRequest, successHandler, failureHandler);
 	}
 
-	public void DeletePlayerBlueprint(string unitPartID, Action successHandler, Action<string> failureHandler)
+	public void DeletePlayerBlueprint(string blueprintId, Action successHandler, Action<string> failureHandler)
 	{
 		var url = DependenciesContainer.Instance.ServerAPI.DeletePlayerBlueprint;
-		playerDataServer.DeletePlayerBlueprint(url, unitPartID, successHandler, failureHandler);
+		playerDataServer.DeletePlayerBlueprint(url, blueprintId, successHandler, failureHandler);
 	}
 }
