@@ -23,9 +23,9 @@ public class UserDataServer : DataServer
         StartCoroutine(DoPostRequest(url, getTokenRequest, successhandler, failureHandler));
     }
 
-    public void Register(string url, RegisterRequest getTokenRequest, System.Action<BearerTockenResponse> successhandler, System.Action<string> failureHandler)
+    public void Register(string url, RegisterRequest registerRequest, System.Action<BearerTockenResponse> successhandler, System.Action<string> failureHandler)
     {
-        StartCoroutine(DoPostRequest(url, getTokenRequest, successhandler, failureHandler));
+        StartCoroutine(DoPostRequest(url, registerRequest, successhandler, failureHandler));
     }
 
     /// <summary>

@@ -60,10 +60,10 @@ public class UserDataService : DataService
         GetToken(getTokenRequest, successhandler, failureHandler);
     }
 
-    public void Register(RegisterRequest getTokenRequest, System.Action<BearerTockenResponse> successhandler, System.Action<string> failureHandler)
+    public void Register(RegisterRequest registerRequest, System.Action<BearerTockenResponse> successhandler, System.Action<string> failureHandler)
     {
         string url = DependenciesContainer.Instance.ServerAPI.Register;
-        UserDataServer.Register(url, getTokenRequest, successhandler, failureHandler);
+        UserDataServer.Register(url, registerRequest, successhandler, failureHandler);
     }
 
     public void GetMe(System.Action<UserDataModel> successhandler, System.Action<string> failureHandler)
