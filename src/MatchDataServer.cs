@@ -17,10 +17,10 @@ public class MatchDataServer : DataServer
 		StartCoroutine(DoGetRequest<GetMatchResponse>(url, matchId, response => { successhandler.Invoke(MatchDataModel.FromGetMatchResponse(response)); }, failureHandler));
 	}
 
-    public void JoinMatch(string url, string id, Action<MatchDataModel> successhandler, Action<string> failureHandler)
+    public void JoinMatch(string url, string arenaId, Action<MatchDataModel> successhandler, Action<string> failureHandler)
     {
         // The match id goes in the URL suffix and no request body is sent.
-        StartCoroutine(base.DoPostRequest<JoinMatchResponse>(url, id, response => { successhandler.Invoke(MatchDataModel.FromJoinMatchResponse(response)); }, failureHandler));
+        StartCoroutine(base.DoPostRequest<JoinMatchResponse>(url, arenaId, response => { successhandler.Invoke(MatchDataModel.FromJoinMatchResponse(response)); }, failureHandler));
     }
 
     public void OpenMatch(string url, string matchId, Action<MatchDataModel> successHandler, Action<string> failureHandler)

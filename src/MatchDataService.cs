@@ -39,10 +39,10 @@ public class MatchDataService : DataService
         matchDataServer.GetPlayerMatches(url, successHandler, failureHandler);
     }
 
-    public void JoinMatch(int id, Action<MatchDataModel> successHandler, Action<string> failureHandler)
+    public void JoinMatch(int arenaId, Action<MatchDataModel> successHandler, Action<string> failureHandler)
     {
         var url = serverAPI.JoinMatch;
-        matchDataServer.JoinMatch(url, id.ToString(), successHandler, failureHandler);
+        matchDataServer.JoinMatch(url, arenaId.ToString(), successHandler, failureHandler);
     }
 
     public void OpenMatch(int matchId, Action<MatchDataModel> successHandler, Action<string> failureHandler)
