@@ -14,14 +14,14 @@ public class FinishMatchRequest : SignedModel
 	public override string GetHash()
 	{
 
-		List<string> hasStrings = new List<string>();
+		List<string> hashParts = new List<string>();
 
 		// A null players array throws here.
 		foreach (FinishMatchPlayer player in players)
 		{
-			hasStrings.Add(player.playerId.ToString());
-			hasStrings.Add(player.xpEarned.ToString());
+			hashParts.Add(player.playerId.ToString());
+			hashParts.Add(player.xpEarned.ToString());
 		}
-		return string.Join(",", hasStrings.ToArray());
+		return string.Join(",", hashParts.ToArray());
     }
 }

@@ -54,10 +54,10 @@ public class LevelingDataModel
 		return levelingDataModels;
 	}
 
-	public static LevelingDataModel FromGetLevelResponse(GetLevelsResponce getLevelsResponces)
+	public static LevelingDataModel FromGetLevelResponse(GetLevelsResponce getLevelsResponce)
 	{
-		return new LevelingDataModel(getLevelsResponces.number, getLevelsResponces.requiredXp, getLevelsResponces.tier, getLevelsResponces.squad1Size,
-			getLevelsResponces.squad2Size, getLevelsResponces.squad3Size, getLevelsResponces.squad4Size, getLevelsResponces.squad5Size,
-			getLevelsResponces.uranium, getLevelsResponces.scrap, getLevelsResponces.diesel);
+		return new LevelingDataModel(getLevelsResponce.number, getLevelsResponce.requiredXp, getLevelsResponce.tier, getLevelsResponce.squad1Size,
+			getLevelsResponce.squad2Size, getLevelsResponce.squad3Size, getLevelsResponce.squad4Size, getLevelsResponce.squad5Size,
+			getLevelsResponce.uranium, getLevelsResponce.scrap, getLevelsResponce.diesel);
 	}
 }
