@@ -607,7 +607,7 @@ public class ArenaLobbyController : MonoBehaviour
                 }
 
                 waitForRequest = false;
-            }, (extInfor) =>
+            }, (message) =>
             {
                 // A failed listing ends the checks without restarting.
                 waitForRequest = false;
