@@ -344,7 +344,7 @@ public class FieldNetworkController : NetworkBehaviour
             networkWriter.WritePackedUInt32((uint)kCmdCmdSyncSquat);
             networkWriter.Write(GetComponent<NetworkIdentity>().netId);
             // squatIdentity may be NetworkInstanceId.Invalid when the squat was null.
-            networkWriter.Write((NetworkInstanceId)squatIdentity);
+            networkWriter.Write(squatIdentity);
             networkWriter.WritePackedUInt32((uint)fieldIndex);
             this.SendCommandInternal(networkWriter, 0, "CmdSyncSquat");
         }
@@ -526,7 +526,7 @@ public class FieldNetworkController : NetworkBehaviour
             networkWriter.Write((short)2);
             networkWriter.WritePackedUInt32((uint)kRpcRpcSyncSquat);
             networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-            networkWriter.Write((NetworkInstanceId)squatIdentity);
+            networkWriter.Write(squatIdentity);
             networkWriter.WritePackedUInt32((uint)fieldIndex);
             this.SendRPCInternal(networkWriter, 0, "RpcSyncSquat");
         }
@@ -657,8 +657,7 @@ public class FieldNetworkController : NetworkBehaviour
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool flag = default(bool);
-        return flag;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)
