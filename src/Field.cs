@@ -508,8 +508,7 @@ public class Field : MonoBehaviour
     {
         if (fieldContent == FieldContent.SpawnPoint)
         {
-            var spawnPosition = transform;
-            NetworkManager.RegisterStartPosition(spawnPosition);
+            NetworkManager.RegisterStartPosition(transform);
         }
     }
 
