@@ -288,11 +288,11 @@ public class FieldMapCamera : MonoBehaviour {
 		// Direction is rotated by the rig's yaw so panning matches the screen after rotation; the
 		// larger axis sets the speed.
 		Vector3 direction = transform.localRotation * new Vector3(panDelta.x, 0.0f, panDelta.z).normalized;
-		float angle = Mathf.Max(Mathf.Abs(panDelta.x), Mathf.Abs(panDelta.z));
+		float panAmount = Mathf.Max(Mathf.Abs(panDelta.x), Mathf.Abs(panDelta.z));
 
 		// Speed scales from moveSpeedMinZoom at zoom 0 to moveSpeedMaxZoom at zoom 1, so panning
 		// is faster when zoomed out.
-		float speed = Mathf.Lerp(moveSpeedMinZoom, moveSpeedMaxZoom, Zoom) * angle * Time.deltaTime;
+		float speed = Mathf.Lerp(moveSpeedMinZoom, moveSpeedMaxZoom, Zoom) * panAmount * Time.deltaTime;
 
 		Vector3 position = transform.localPosition;
 		position += direction * speed;
