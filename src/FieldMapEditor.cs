@@ -119,9 +119,9 @@ public class FieldMapEditor : MonoBehaviour
 		InitPropDropdown();
 		InitBiomeDropdown();
 		// The listeners read the dropdown's value rather than the callback argument.
-		biomeDropDown.onValueChanged.AddListener( (int a) => { ChangeBiome(biomeDropDown.value);});
+		biomeDropDown.onValueChanged.AddListener( (int index) => { ChangeBiome(biomeDropDown.value);});
 		ChangeBiome(0);
-		terrainTypeDropdown.onValueChanged.AddListener((int a) => { SetTerrainTypeIndex(terrainTypeDropdown.value);});
+		terrainTypeDropdown.onValueChanged.AddListener((int index) => { SetTerrainTypeIndex(terrainTypeDropdown.value);});
 	}
 
 	private void Start () 
@@ -308,9 +308,9 @@ public class FieldMapEditor : MonoBehaviour
 		brushSize = (int)size;
 	}
 
-	public void SetPropRotation(float size)
+	public void SetPropRotation(float rotation)
 	{
-		propRotation = size;
+		propRotation = rotation;
 	}
 
 	public void SetRiverMode (int mode) 
