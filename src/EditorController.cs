@@ -154,10 +154,8 @@ public class EditorController : MonoBehaviour
         path += markerName;
         if (File.Exists(path))
         {
-            FileStream fileStream = File.OpenRead(path);
-
             // Open file for reading
-            using (var sr = new BinaryReader(fileStream))
+            using (var sr = new BinaryReader(File.OpenRead(path)))
             {
                 // The list is replaced, not appended to, before reading.
                 fieldMapEditor.CustomMarkerFieldIndices = new List<int>();
