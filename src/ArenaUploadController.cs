@@ -49,8 +49,7 @@ public class ArenaUploadController : MonoBehaviour
 
 		byte[] serializedMapData = File.ReadAllBytes(filePath);
 		// The arena id is fixed at testArenaId, so each file read yields a model with the same id.
-		ArenaDataModel dataModel = new ArenaDataModel(testArenaId, mockArenaMapName, mockNumberOfPlayers, serializedMapData);
-		return dataModel;
+		return new ArenaDataModel(testArenaId, mockArenaMapName, mockNumberOfPlayers, serializedMapData);
 	}
 
 	private void CreateArenaSuccess(ArenaDataModel dataModel)

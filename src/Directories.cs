@@ -72,8 +72,8 @@ public class Directories : SingletonScriptableObject<Directories>
 
     private string Combine(string folder, string name)
     {
-        string p = Path.Combine(Application.persistentDataPath, folder);
-        return Path.Combine(p, name);
+        string folderPath = Path.Combine(Application.persistentDataPath, folder);
+        return Path.Combine(folderPath, name);
     }
 
     /// <summary>
