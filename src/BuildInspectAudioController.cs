@@ -143,14 +143,14 @@ public class BuildInspectAudioController : AudioController
         }
     }
 
-    public void BuildUnit(UnitType name)
+    public void BuildUnit(UnitType unitType)
     {
         if (!playSoundFX)
         {
             return;
         }
         createUnit.Play();
-        switch(name)
+        switch(unitType)
         {
             // Parameter values do not follow enum order: Infantry 0, Artillery 1, Cavalry 2.
             case UnitType.Infantry:
