@@ -7,9 +7,9 @@ public class BuildStatsGUI : MonoBehaviour
     /// <summary>
     /// Every updater refreshes itself; the representation passed in is not handed on to them.
     /// </summary>
-    public void UpdateUI(UnitRepresentation obj)
+    public void UpdateUI(UnitRepresentation representation)
     {
-        ChangeAllStats(obj);
+        ChangeAllStats(representation);
     }
 
     void ChangeAllStats(UnitRepresentation representation)
