@@ -52,9 +52,9 @@ public class CloseUpHangarState : MainHangarState
         buildInspectCameraAnimator.SetInteger(closeUpAnimationParameterKey, HangarStateMachine.CurrentAreaIdx);
     }
 
-    public override void EnterState(HangarStateType newState)
+    public override void EnterState(HangarStateType oldState)
     {
-        base.EnterState(newState);
+        base.EnterState(oldState);
 
         DependenciesContainer.Instance.LODController.SwitchLOD(1);
 
