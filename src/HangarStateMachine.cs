@@ -97,14 +97,12 @@ public class HangarStateMachine : StateMachine<HangarStateType, HangarState>
 
     private int CalculateUnitAmount()
     {
-        int unitAmount = 0;
-        return unitAmount;
+        return 0;
     }
 
     public void ChangeState(int newStateNumber)
     {
-        HangarStateType newState = (HangarStateType) newStateNumber;
-        ChangeState(newState);
+        ChangeState((HangarStateType) newStateNumber);
     }
 
     /// <summary>

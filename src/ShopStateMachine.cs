@@ -37,8 +37,7 @@ public class ShopStateMachine : StateMachine<ShopStateType, ShopState> {
     /// a ShopStateType value.
     /// </summary>
     public void ChangeState(int newStateNumber) {
-        ShopStateType shopState = (ShopStateType)newStateNumber;
-        this.SetState(shopState);
+        this.SetState((ShopStateType)newStateNumber);
     }
 
     public void ChangeState(ShopStateType newState) {
