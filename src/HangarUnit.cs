@@ -55,17 +55,16 @@ public partial class HangarUnit : MonoBehaviour
 
     public static HangarUnit CreateFromDataModel(ArmyDataModel dataModel)
     {
-        HangarUnit unity = new GameObject().AddComponent<HangarUnit>();
-        unity.name = "UnitHangar";
-        ResetTransform.ResetScale(unity.transform);
-        unity.unitName = dataModel.unitType;
-        unity.unitPartContainer = global::UnitPartContainer.CreateUnitPartContainer(unity.transform, unity.unitName);
-        unity.unitPartContainer.FromUnitPartDataModels(dataModel.unitPartIds);
+        HangarUnit unit = new GameObject().AddComponent<HangarUnit>();
+        unit.name = "UnitHangar";
+        ResetTransform.ResetScale(unit.transform);
+        unit.unitName = dataModel.unitType;
+        unit.unitPartContainer = global::UnitPartContainer.CreateUnitPartContainer(unit.transform, unit.unitName);
+        unit.unitPartContainer.FromUnitPartDataModels(dataModel.unitPartIds);
 
         // The animator is taken from the spawned part models.
-        Animator animator = unity.GetComponentInChildren<Animator>();
-        unity.animator = animator;
-        return unity;
+        unit.animator = unit.GetComponentInChildren<Animator>();
+        return unit;
     }
 
     public IEnumerator RotateToPosition(Quaternion toRotation)
