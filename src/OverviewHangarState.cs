@@ -69,9 +69,9 @@ public class OverviewHangarState : MainHangarState
         audioController = DependenciesContainerHangar.Instance.HangarAudioController;
         // Six areas, one per unit position, each found under its position's parent; unitPositions
         // must hold at least six entries.
-        areaTextures = new HangarArea[6];
+        areaTextures = new HangarArea[numberOfUnitPlatforms];
 
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < numberOfUnitPlatforms; i++)
         {
             areaTextures[i] = unitPositions[i].parent.GetComponentInChildren<HangarArea>();
         }
@@ -166,20 +166,18 @@ public class OverviewHangarState : MainHangarState
 
     private void UpdatePlatformsAvailable()
     {
-        int amountOfUnitPlatforms = 6;
-
-        for (int i = 0; i < amountOfUnitPlatforms; i++)
+        for (int i = 0; i < numberOfUnitPlatforms; i++)
         {
-            int i2 = i;
+            int areaIndex = i;
 
             // Maps loop index to area index: 0 to 4 become 1 to 5, and 5 stays 5, so area 5 is
             // checked twice while the i == 4 guard skips the second check.
             if (i > 4)
-                i2 += 0;
+                areaIndex += 0;
             else
-                i2 += 1;
-            if (HangarStateMachine.Armies != null && i != 4 && HangarStateMachine.Armies[i2] == null)
-                areaTextures[i2].SetAvailableTexture();
+                areaIndex += 1;
+            if (HangarStateMachine.Armies != null && i != 4 && HangarStateMachine.Armies[areaIndex] == null)
+                areaTextures[areaIndex].SetAvailableTexture();
         }
     }
 
