@@ -13,27 +13,27 @@ public class UnitPartForShopUI : MonoBehaviour
         unitPartSelector = shopUnitPartsUI;
         this.posibleUnitPart = posibleUnitPart;
 
-        GameObject prefab;
+        GameObject instance;
 
         if (type == UnitPartType.Arms)
         {
             // Arms use the first grandchild of the prefab instead of the whole prefab.
-            prefab = Instantiate(posibleUnitPart.Prefab.transform.GetChild(0).GetChild(0).gameObject, UnitPartLocation);
+            instance = Instantiate(posibleUnitPart.Prefab.transform.GetChild(0).GetChild(0).gameObject, UnitPartLocation);
         }
         else
         {
-            prefab = Instantiate(posibleUnitPart.Prefab, UnitPartLocation);
+            instance = Instantiate(posibleUnitPart.Prefab, UnitPartLocation);
         }
 
 
         // The spawned model is reset to its slot's origin so every part lines up the same way.
-        prefab.transform.localPosition = new Vector3();
-        prefab.transform.localRotation = Quaternion.identity;
+        instance.transform.localPosition = new Vector3();
+        instance.transform.localRotation = Quaternion.identity;
 
         // A tier above 99 gets the inaccessible material on every mesh, for display only.
         if(posibleUnitPart.Tier > 99)
         {
-            var meshes = prefab.transform.GetComponentsInChildren<MeshRenderer>();
+            var meshes = instance.transform.GetComponentsInChildren<MeshRenderer>();
 
             for (int i = 0; i < meshes.Length; i++)
             {
