@@ -392,27 +392,27 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
 
     public void CreateUnit(Vector3 position, Quaternion rotation, Transform parent)
     {
-        GameObject p;
+        GameObject prefab;
         switch (unitType)
         {
             case UnitType.Hero:
-                p = unitPartScriptebleObject.HeroUnitPrefab;
+                prefab = unitPartScriptebleObject.HeroUnitPrefab;
                 break;
             case UnitType.Constructor:
-                p = unitPartScriptebleObject.ConstructorUnitPrefab;
+                prefab = unitPartScriptebleObject.ConstructorUnitPrefab;
                 break;
             case UnitType.Infantry:
-                p = unitPartScriptebleObject.InfantryUnitPrefab;
+                prefab = unitPartScriptebleObject.InfantryUnitPrefab;
                 break;
             case UnitType.Harvester:
                 // Harvester units use the enhancer prefab.
-                p = unitPartScriptebleObject.EnhancerUnitPrefab;
+                prefab = unitPartScriptebleObject.EnhancerUnitPrefab;
                 break;
             case UnitType.Artillery:
-                p = unitPartScriptebleObject.ArtilleryUnitPrefab;
+                prefab = unitPartScriptebleObject.ArtilleryUnitPrefab;
                 break;
             case UnitType.Cavalry:
-                p = unitPartScriptebleObject.CavalryUnitPrefab;
+                prefab = unitPartScriptebleObject.CavalryUnitPrefab;
                 break;
             // For an unknown type nothing is spawned, and unit and unitVisualizer keep their old
             // values. Later part changes then have no visualizer to update.
@@ -423,7 +423,7 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
 
         // The model is spawned as a child of the given parent, and its visualizer is cached for
         // the part setters.
-        unit = Instantiate(p, position, rotation, parent);
+        unit = Instantiate(prefab, position, rotation, parent);
         unitVisualizer = (UnitVisualizer)unit.GetComponent(typeof(UnitVisualizer));
         animator = unit.GetComponent<Animator>();
     }
@@ -593,19 +593,19 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
 
         UnitPartDataModel emptyPart = new UnitPartDataModel();
 
-        engine.UnitPart = dataModels[1] != null ? dataModels[1] : emptyPart;
+        engine.UnitPart = dataModels[(int)UnitPartType.Engine] != null ? dataModels[(int)UnitPartType.Engine] : emptyPart;
         // A missing chassis, torso, head or arms entry is null here. The slot setter turns it into
         // an empty part.
-        chassis.UnitPart = dataModels[2];
-        torso.UnitPart = dataModels[3];
+        chassis.UnitPart = dataModels[(int)UnitPartType.Chassis];
+        torso.UnitPart = dataModels[(int)UnitPartType.Torso];
         // The single mount part from the list is put into all four side slots.
-        mountL2.UnitPart = dataModels[5] != null ? dataModels[5] : emptyPart;
-        mountL1.UnitPart = dataModels[5] != null ? dataModels[5] : emptyPart;
-        mountC.UnitPart = dataModels[7] != null ? dataModels[7] : emptyPart;
-        mountR1.UnitPart = dataModels[5] != null ? dataModels[5] : emptyPart;
-        mountR2.UnitPart = dataModels[5] != null ? dataModels[5] : emptyPart;
-        head.UnitPart = dataModels[6];
-        arms.UnitPart = dataModels[4];
+        mountL2.UnitPart = dataModels[(int)UnitPartType.Mount] != null ? dataModels[(int)UnitPartType.Mount] : emptyPart;
+        mountL1.UnitPart = dataModels[(int)UnitPartType.Mount] != null ? dataModels[(int)UnitPartType.Mount] : emptyPart;
+        mountC.UnitPart = dataModels[(int)UnitPartType.MountCenter] != null ? dataModels[(int)UnitPartType.MountCenter] : emptyPart;
+        mountR1.UnitPart = dataModels[(int)UnitPartType.Mount] != null ? dataModels[(int)UnitPartType.Mount] : emptyPart;
+        mountR2.UnitPart = dataModels[(int)UnitPartType.Mount] != null ? dataModels[(int)UnitPartType.Mount] : emptyPart;
+        head.UnitPart = dataModels[(int)UnitPartType.Head];
+        arms.UnitPart = dataModels[(int)UnitPartType.Arms];
 
         SetAllUnitParts();
     }
