@@ -346,11 +346,10 @@ public class BuildHangarState : EditHangarState
 
     public void ShowAllUnits(bool show)
     {
-        // These fixed indices are the byte values of the three stand types; they must match the
-        // UnitType enum values.
-        allBlueprint[5].gameObject.SetActive(show);
-        allBlueprint[3].gameObject.SetActive(show);
-        allBlueprint[7].gameObject.SetActive(show);
+        // The three stand types, indexed by their UnitType value as in GetPlayerBlueprintSucces.
+        allBlueprint[(byte)UnitType.Infantry].gameObject.SetActive(show);
+        allBlueprint[(byte)UnitType.Artillery].gameObject.SetActive(show);
+        allBlueprint[(byte)UnitType.Cavalry].gameObject.SetActive(show);
 
         switchHandle.SetActive(show);
     }
