@@ -328,9 +328,9 @@ public partial class BlueprintHangarState : EditHangarState
         foreach (UnitPartDataModel dataModel in possibleUnitParts) {
             if (dataModel.Prefab.transform.childCount > 0)
             {
-                UnitpartForBlueprintUI go = Instantiate(prefab, possibleUnitPartsParent);
-                go.Init(this, dataModel, type);
-                go.transform.localPosition -= new Vector3(i * distanceBetweenObjects, 0, 0);
+                UnitpartForBlueprintUI partChoice = Instantiate(prefab, possibleUnitPartsParent);
+                partChoice.Init(this, dataModel, type);
+                partChoice.transform.localPosition -= new Vector3(i * distanceBetweenObjects, 0, 0);
                 i++;
             }
         }
