@@ -70,12 +70,12 @@ public class PartTypeTreeOld
         public override List<PosibleUnitPart> ShopUnitPartsList(int playerTier, StateObject stateObject)
         {
             List<PosibleUnitPart> result = new List<PosibleUnitPart>();
-            foreach (var tier in partNameTree)
+            foreach (var unitTypeTree in partNameTree)
             {
                 // Each unit type's subtree ends in ToHighTier, so the state is reset before the
                 // next one.
                 stateObject.State = PossibleUnitPartStates.PossibleLeft;
-                result.AddRange(tier.ShopUnitPartsList(playerTier, stateObject));
+                result.AddRange(unitTypeTree.ShopUnitPartsList(playerTier, stateObject));
             }
             return result;
         }
