@@ -104,22 +104,22 @@ public class UnitStatsToInfoPanel : MonoBehaviour
     /// Uses the per-part maxima and leaves the title alone. Only parts show resource costs, as
     /// plain values without circles.
     /// </summary>
-    public void SetUnitStatsToInfoPanelPart(UnitPartDataModel unit)
+    public void SetUnitStatsToInfoPanelPart(UnitPartDataModel part)
     {
-        health.SetCircle(unit.Health, unitPartScriptebleObject.MaxHealth);
-        attack.SetCircle(unit.Attack, unitPartScriptebleObject.MaxAttack);
-        armor.SetCircle(unit.Armor, unitPartScriptebleObject.MaxDefend);
-        speed.SetCircle(unit.Speed, unitPartScriptebleObject.MaxSpeed);
-        vision.SetCircle(unit.Vision, unitPartScriptebleObject.MaxVision);
-        range.SetCircle(unit.Range, unitPartScriptebleObject.MaxRange);
-        buildCost.SetCircle(unit.BuildCost, unitPartScriptebleObject.MaxBuildCost);
-        weight.SetCircle(unit.Weight, unitPartScriptebleObject.MaxWeight);
-        attackSpeed.SetCircle(unit.AttackSpeed, unitPartScriptebleObject.MaxattackSpeed);
-        damagePerSecond.SetCircle(unit.DamagePerSecond, unitPartScriptebleObject.MaxDamagePerSecond);
+        health.SetCircle(part.Health, unitPartScriptebleObject.MaxHealth);
+        attack.SetCircle(part.Attack, unitPartScriptebleObject.MaxAttack);
+        armor.SetCircle(part.Armor, unitPartScriptebleObject.MaxDefend);
+        speed.SetCircle(part.Speed, unitPartScriptebleObject.MaxSpeed);
+        vision.SetCircle(part.Vision, unitPartScriptebleObject.MaxVision);
+        range.SetCircle(part.Range, unitPartScriptebleObject.MaxRange);
+        buildCost.SetCircle(part.BuildCost, unitPartScriptebleObject.MaxBuildCost);
+        weight.SetCircle(part.Weight, unitPartScriptebleObject.MaxWeight);
+        attackSpeed.SetCircle(part.AttackSpeed, unitPartScriptebleObject.MaxattackSpeed);
+        damagePerSecond.SetCircle(part.DamagePerSecond, unitPartScriptebleObject.MaxDamagePerSecond);
 
-        scrapCost.SetNewValue(unit.ScrapCost);
-        uraniumCost.SetNewValue(unit.UraniumCost);
-        fuelCost.SetNewValue(unit.FuelCost);
+        scrapCost.SetNewValue(part.ScrapCost);
+        uraniumCost.SetNewValue(part.UraniumCost);
+        fuelCost.SetNewValue(part.FuelCost);
     }
 
 }
