@@ -75,7 +75,7 @@ public class AnimatorController : MonoBehaviour
         if (waitTime > 0)
         {
             if (currentRoutine != null && cancelCurrentRoutine) StopCoroutine(currentRoutine);
-            currentRoutine = StartCoroutine(SetSetIntegerCoroutine(currentAnimator, argument, value, waitTime));
+            currentRoutine = StartCoroutine(SetIntegerCoroutine(currentAnimator, argument, value, waitTime));
 
         }
         else
@@ -119,7 +119,7 @@ public class AnimatorController : MonoBehaviour
         currentAnimator.SetFloat(argument, value);
 
     }
-    IEnumerator SetSetIntegerCoroutine(Animator currentAnimator, string argument, int value = 0, float waitTime = 0)
+    IEnumerator SetIntegerCoroutine(Animator currentAnimator, string argument, int value = 0, float waitTime = 0)
     {
         yield return new WaitForSeconds(waitTime);
         currentAnimator.SetInteger(argument, value);
