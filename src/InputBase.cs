@@ -19,13 +19,13 @@ public abstract class InputBase : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity))
         {
-            GameObject gameObject = hit.collider.gameObject;
+            GameObject hitObject = hit.collider.gameObject;
             // Hitting a unit selects the field it stands on rather than the field under the hit
             // point.
-            Squat fuc = gameObject.GetComponent<Squat>();
-            if (fuc != null)
+            Squat squat = hitObject.GetComponent<Squat>();
+            if (squat != null)
             {
-                return fuc.CurrentField;
+                return squat.CurrentField;
             }
             else
             {
