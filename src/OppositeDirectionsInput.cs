@@ -24,11 +24,11 @@ public class OppositeDirectionsInput : TouchInput
         {
             return 0;
         }
-        Vector2 tzero = t1.position - t1.deltaPosition;
-        Vector2 tone = t2.position - t2.deltaPosition;
+        Vector2 t1PreviousPosition = t1.position - t1.deltaPosition;
+        Vector2 t2PreviousPosition = t2.position - t2.deltaPosition;
 
         float result = t1.deltaPosition.magnitude + t2.deltaPosition.magnitude;
-        if((tzero - tone).magnitude < (t1.position - t2.position).magnitude)
+        if((t1PreviousPosition - t2PreviousPosition).magnitude < (t1.position - t2.position).magnitude)
         {
             result *= -1;
         }
