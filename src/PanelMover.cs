@@ -21,10 +21,9 @@ public partial class PanelMover : MonoBehaviour
     protected IEnumerator Open(RectTransform uiPart, Vector2 destination)
     {
         ongoingMovement = true;
-        var startMovePos = uiPart.position;
 
         Vector2 moveVector = destination - (Vector2)uiPart.position;
-        float f = 1f;
+        float distance = 1f;
 
         // With useDuration the step is a fraction of the whole move, so speedDuration acts as a
         // duration; otherwise it is a speed along the direction. Example: a 300-unit move with
@@ -34,13 +33,13 @@ public partial class PanelMover : MonoBehaviour
         // not rescale it.
         step *= Time.deltaTime;
 
-        while (f > 0)
+        while (distance > 0)
         {
-            Vector3 leftX = (Vector3)destination - uiPart.position;
+            Vector3 remaining = (Vector3)destination - uiPart.position;
             // The last step is clamped to the remaining distance so the panel lands exactly on
             // destination and the loop can end.
-            uiPart.position += leftX.magnitude > step.magnitude ? step : leftX;
-            f = (uiPart.position - (Vector3)destination).magnitude;
+            uiPart.position += remaining.magnitude > step.magnitude ? step : remaining;
+            distance = (uiPart.position - (Vector3)destination).magnitude;
             yield return null;
         }
 
@@ -53,17 +52,16 @@ public partial class PanelMover : MonoBehaviour
     protected IEnumerator ChangeDirection(RectTransform uiPart, Vector2 destination)
     {
         ongoingMovement = true;
-        var startMovePos = uiPart.position;
 
-        float f = 1f;
+        float distance = 1f;
 
         step = -step;
 
-        while (f > 0)
+        while (distance > 0)
         {
-            Vector3 leftX = (Vector3)destination - uiPart.position;
-            uiPart.position += leftX.magnitude > step.magnitude ? step : leftX;
-            f = (uiPart.position - (Vector3)destination).magnitude;
+            Vector3 remaining = (Vector3)destination - uiPart.position;
+            uiPart.position += remaining.magnitude > step.magnitude ? step : remaining;
+            distance = (uiPart.position - (Vector3)destination).magnitude;
             yield return null;
         }
 
