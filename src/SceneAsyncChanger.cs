@@ -58,11 +58,11 @@ public class SceneAsyncChanger : MonoBehaviour
             while (!asyncLoad.isDone)
             {
                 // Scaled so that progress 0.9 shows as 100 and 0.45 shows as 50.
-                float LoadFloat = asyncLoad.progress * 100.0f;
-                LoadFloat /= 90f;
-                LoadFloat *= 100f;
+                float loadPercentage = asyncLoad.progress * 100.0f;
+                loadPercentage /= 90f;
+                loadPercentage *= 100f;
 
-                if (useLoadingScreen) LoadScreenActivator.Instance.SetPercentage(LoadFloat);
+                if (useLoadingScreen) LoadScreenActivator.Instance.SetPercentage(loadPercentage);
 
                 yield return null;
             }
