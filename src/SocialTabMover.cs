@@ -16,7 +16,7 @@ public class SocialTabMover : PanelMover, IBeginDragHandler, IDragHandler, IEndD
 
     #region PrivateField
     
-        private UIDrag socialTabDrag;
+        private UIDrag uiDrag;
         private Vector2 startPoint;
         private Vector2 endPoint;
         RectTransform thisUIPart;
@@ -37,9 +37,9 @@ public class SocialTabMover : PanelMover, IBeginDragHandler, IDragHandler, IEndD
     /// </summary>
     private void Start()
     {
-        socialTabDrag = GetComponent<UIDrag>();
-        startPoint = socialTabDrag.StartBorder;
-        endPoint = socialTabDrag.EndBorder;
+        uiDrag = GetComponent<UIDrag>();
+        startPoint = uiDrag.StartBorder;
+        endPoint = uiDrag.EndBorder;
         thisUIPart = gameObject.GetComponent<RectTransform>();
         // Kept so each new drag can undo a speed raised by a fast flick.
         originSpeed = speedDuration;
@@ -85,7 +85,7 @@ public class SocialTabMover : PanelMover, IBeginDragHandler, IDragHandler, IEndD
         }
 
         // A leftward flick moves to the start border, any other to the end border.
-        currentRoutine = StartCoroutine(Open(thisUIPart, xDistance < 0 ? (Vector2) startPoint : endPoint));
+        currentRoutine = StartCoroutine(Open(thisUIPart, xDistance < 0 ? startPoint : endPoint));
     }
 
 
@@ -94,10 +94,10 @@ public class SocialTabMover : PanelMover, IBeginDragHandler, IDragHandler, IEndD
     /// </summary>
     private void MoveToClosest()
     {
-        Vector2 tmp = transform.position;
-        Vector2 distStart = tmp - startPoint;
-        Vector2 distEnd = tmp - endPoint;
-        currentRoutine = StartCoroutine(Open(thisUIPart, distStart.magnitude < distEnd.magnitude ? (Vector2)startPoint : endPoint));
+        Vector2 panelPosition = transform.position;
+        Vector2 distStart = panelPosition - startPoint;
+        Vector2 distEnd = panelPosition - endPoint;
+        currentRoutine = StartCoroutine(Open(thisUIPart, distStart.magnitude < distEnd.magnitude ? startPoint : endPoint));
     }
    #endregion
 }
