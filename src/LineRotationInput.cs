@@ -55,7 +55,7 @@ public class LineRotationInput : TouchInput
         float angleDelta = 0;
 
         //Gets angle change in degrees between previous touch angle positions for both fingers
-        float start = GetLineAngle(t1.position, t2.position);
+        float startAngle = GetLineAngle(t1.position, t2.position);
         float startNegativeAngle = GetLineAngle(t1.position, t2.position, false);
 
         angleDelta = startNegativeAngle - GetLineAngle(t1.position - t1.deltaPosition, t2.position - t2.deltaPosition, false);
@@ -103,13 +103,13 @@ public class LineRotationInput : TouchInput
         if (prevNegativeAngle == notSet || prevAngle == notSet)
         {
             prevNegativeAngle = startNegativeAngle;
-            prevAngle = start;
+            prevAngle = startAngle;
 
             return 0;
         }
 
         prevNegativeAngle = startNegativeAngle;
-        prevAngle = start;
+        prevAngle = startAngle;
 
         return angleDelta;
     }
