@@ -41,8 +41,8 @@ public class CanvasManager : MonoBehaviour
         for (int i = 0; i < startTranslations.Count; i++)
         {
             Canvases canvas = startTranslations[i].Canvas;
-            GameObject gameObject = startTranslations[i].GameObject;
-            AddCanvas(canvas, gameObject);
+            GameObject canvasObject = startTranslations[i].GameObject;
+            AddCanvas(canvas, canvasObject);
         }
     }
     /// <summary>
