@@ -17,10 +17,10 @@ public class HandleHandler : MonoBehaviour
     SwipeInturpeter inturpeter = new SwipeInturpeter();
     private void Awake()
     {
-        var component = GetComponent<SwipeGestureRecognizerComponentScript>();
+        var swipeRecognizer = GetComponent<SwipeGestureRecognizerComponentScript>();
         // Every state change is forwarded, but the interpreter ignores all except Ended, so each
         // swipe fires at most once.
-        component.GestureStateUpdated.AddListener((gestureInfo) =>
+        swipeRecognizer.GestureStateUpdated.AddListener((gestureInfo) =>
         {
             inturpeter.Inturpet(gestureInfo as SwipeGestureRecognizer);
         });
