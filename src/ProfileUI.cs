@@ -42,8 +42,7 @@ public class ProfileUI : MonoBehaviour
                     faction = Faction.IronCrusade;
                 } 
                 FactionData data = factionsData.GetFactionData(faction);
-                Sprite icon = data.Icon;
-                heroIcon.sprite = icon; 
+                heroIcon.sprite = data.Icon; 
                 heroIcon.color = data.PrimaryColor;
         }
 
