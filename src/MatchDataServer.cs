@@ -19,7 +19,7 @@ public class MatchDataServer : DataServer
 
     public void JoinMatch(string url, string arenaId, Action<MatchDataModel> successhandler, Action<string> failureHandler)
     {
-        // The match id goes in the URL suffix and no request body is sent.
+        // The arena id goes in the URL suffix and no request body is sent.
         StartCoroutine(base.DoPostRequest<JoinMatchResponse>(url, arenaId, response => { successhandler.Invoke(MatchDataModel.FromJoinMatchResponse(response)); }, failureHandler));
     }
 

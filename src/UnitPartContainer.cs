@@ -567,7 +567,7 @@ public class UnitPartContainer : MonoBehaviour, ICloneable
     public void FromUnitPartDataModels(int[] unitPartsIds)
     {
         // The array is indexed by the integer value of PartType, so it has one entry per enum
-        // name. The fixed indexes used below depend on that enum order.
+        // name.
         UnitPartDataModel[] dataModels = new UnitPartDataModel[Enum.GetNames(typeof(UnitPartType)).Length];
 
         for (int i = 0; i < unitPartsIds.Length; i++)
