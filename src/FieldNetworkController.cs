@@ -253,7 +253,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdSyncSquat called on client.");
+            Debug.LogError("Command CmdSyncSquat called on client.");
         }
         else
         {
@@ -269,7 +269,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdSetResourceData called on client.");
+            Debug.LogError("Command CmdSetResourceData called on client.");
         }
         else
         {
@@ -286,7 +286,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdUpdateResources called on client.");
+            Debug.LogError("Command CmdUpdateResources called on client.");
         }
         else
         {
@@ -302,7 +302,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdSyncOccupiedByWalking called on client.");
+            Debug.LogError("Command CmdSyncOccupiedByWalking called on client.");
         }
         else
         {
@@ -314,7 +314,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdRemoveLootPile called on client.");
+            Debug.LogError("Command CmdRemoveLootPile called on client.");
         }
         else
         {
@@ -330,7 +330,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"Command function CmdSyncSquat called on server.");
+            Debug.LogError("Command function CmdSyncSquat called on server.");
         }
         else if (base.isServer)
         {
@@ -354,7 +354,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"Command function CmdSetResourceData called on server.");
+            Debug.LogError("Command function CmdSetResourceData called on server.");
         }
         else if (base.isServer)
         {
@@ -380,7 +380,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"Command function CmdUpdateResources called on server.");
+            Debug.LogError("Command function CmdUpdateResources called on server.");
         }
         else if (base.isServer)
         {
@@ -405,7 +405,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"Command function CmdSyncOccupiedByWalking called on server.");
+            Debug.LogError("Command function CmdSyncOccupiedByWalking called on server.");
         }
         else if (base.isServer)
         {
@@ -428,7 +428,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"Command function CmdRemoveLootPile called on server.");
+            Debug.LogError("Command function CmdRemoveLootPile called on server.");
         }
         else if (base.isServer)
         {
@@ -454,7 +454,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"RPC RpcSyncSquat called on server.");
+            Debug.LogError("RPC RpcSyncSquat called on server.");
         }
         else
         {
@@ -466,7 +466,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"RPC RpcSetResourceData called on server.");
+            Debug.LogError("RPC RpcSetResourceData called on server.");
         }
         else
         {
@@ -478,7 +478,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"RPC RpcUpdateResources called on server.");
+            Debug.LogError("RPC RpcUpdateResources called on server.");
         }
         else
         {
@@ -490,7 +490,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"RPC RpcSyncOccupiedByWalking called on server.");
+            Debug.LogError("RPC RpcSyncOccupiedByWalking called on server.");
         }
         else
         {
@@ -502,7 +502,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            Debug.LogError((object)"RPC RpcRemoveLootPile called on server.");
+            Debug.LogError("RPC RpcRemoveLootPile called on server.");
         }
         else
         {
@@ -517,7 +517,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"RPC Function RpcSyncSquat called on client.");
+            Debug.LogError("RPC Function RpcSyncSquat called on client.");
         }
         else
         {
@@ -536,7 +536,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"RPC Function RpcSetResourceData called on client.");
+            Debug.LogError("RPC Function RpcSetResourceData called on client.");
         }
         else
         {
@@ -556,7 +556,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"RPC Function RpcUpdateResources called on client.");
+            Debug.LogError("RPC Function RpcUpdateResources called on client.");
         }
         else
         {
@@ -577,7 +577,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"RPC Function RpcSyncOccupiedByWalking called on client.");
+            Debug.LogError("RPC Function RpcSyncOccupiedByWalking called on client.");
         }
         else
         {
@@ -596,7 +596,7 @@ public class FieldNetworkController : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"RPC Function RpcRemoveLootPile called on client.");
+            Debug.LogError("RPC Function RpcRemoveLootPile called on client.");
         }
         else
         {
