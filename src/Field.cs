@@ -341,21 +341,15 @@ public class Field : MonoBehaviour
         {
             resourceData = new FieldResourceData(resourceIndex, resourceType);
 
-            if (resourceData.IsEmpty)
+            // A pool already here gives way, to none or to the new one.
+            if (resourcePool!= null)
             {
-                if (resourcePool!= null)
-                {
-                    RemoveResourcePool();
-                }
+                RemoveResourcePool();
             }
-            else
+            if (!resourceData.IsEmpty)
             {
                 // Needs chunk set. The pool reports changes to the network and destroys itself
-                // through RemoveResourcePool when emptied; a pool already here gives way to it.
-                if (resourcePool != null)
-                {
-                    RemoveResourcePool();
-                }
+                // through RemoveResourcePool when emptied.
                 resourcePool = chunk.CreateResourcePool(this, resourceData);
                 resourcePool.Init(this);
                 resourcePool.OnResourcesEmpty += RemoveResourcePool;
