@@ -123,13 +123,9 @@ public class BattleTwoTests : IDisposable
     [Fact]
     public void OnTheSeedArenaTheHarvesterSetsOffForTheLargestScrapPool()
     {
-        GameWorld.Start();
-        GameWorld.LogIn();
-        LobbyTests.PickArena();
-        Assert.True(EngineHost.RunUntil(() => GameServer.Backend.State.Matches.LastOrDefault()?.State == GameServer.Match.Open, 100));
-        EngineHost.AddPeer();
+        ArmyStructure local = MatchEndTests.StartMatch(out _);
 
-        Assert.True(EngineHost.RunUntil(() => DependenciesContainerMainGame.Instance?.LocalArmyStructure?.Harvester?.CurrentField?.IsNeighbor(BattleTests.At(10, 7)) == true, 2000));
+        Assert.True(EngineHost.RunUntil(() => local.Harvester?.CurrentField?.IsNeighbor(BattleTests.At(10, 7)) == true, 2000));
         // The tracks scroll from the first trip on.
         Assert.DoesNotContain(EngineHost.Log, line => line.Contains("HarvesterThreadsMovement"));
     }

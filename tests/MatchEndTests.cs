@@ -23,7 +23,7 @@ public class MatchEndTests : IDisposable
     /// the test plays) join the lobby; returns the local army structure once the battle is ready and
     /// the loading screen has opened on it (or, if not to wait, while it still opens).
     /// </summary>
-    private static ArmyStructure StartMatch(out NetworkConnection peer, bool opened = true)
+    internal static ArmyStructure StartMatch(out NetworkConnection peer, bool opened = true)
     {
         GameWorld.Start();
         GameWorld.LogIn();
