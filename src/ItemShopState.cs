@@ -77,14 +77,16 @@ public class ItemShopState : ShopState
                 OnFinish = () => { currentObject = null; ChangeAction(newObject, showAtStart, OnChange); };
             }
         }
-
-        // The finish callback clears OnFinish after invoking it, so a deferred change runs only
-        // once.
-        if (!shopAnimations.Animating) StartCoroutine(shopAnimations.HandleReplaceItemAnimation(showAtStart, () =>
+        else
         {
-            OnFinish?.Invoke();
-            OnFinish = null;
-        }));
+            // The finish callback clears OnFinish after invoking it, so a deferred change runs only
+            // once.
+            StartCoroutine(shopAnimations.HandleReplaceItemAnimation(showAtStart, () =>
+            {
+                OnFinish?.Invoke();
+                OnFinish = null;
+            }));
+        }
 
         // Only unlocked parts get a working buy action. Every other state gets a no-op, so the
         // shared buy button does nothing.
